@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class DisableOnAndroid : MonoBehaviour {
+
+    void Start()
+    {
+        gameObject.SetActive(false);
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class PanelController : MonoBehaviour
+{
+    [SerializeField] private GameObject panel;
+
+    public void GoBack() 
+    {
+
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class SMBDeactivateOnExit : StateMachineBehaviour
+{
+    public override void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+    {
+        animator.gameObject.SetActive(false);
+    }
+}

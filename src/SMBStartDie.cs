@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class SMBStartDie : StateMachineBehaviour
+{
+    public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+    {
+        Achievements.IncreaseKilledEnemiesCount();
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.Assertions;
+
+public class SMBUnlock : StateMachineBehaviour 
+{
+    public override void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+    {
+        Debug.Log("unlock on state exit");
+        animator.gameObject.GetComponentInParent<GameObject>().SetActive(false);
+    }
+}

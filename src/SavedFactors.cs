@@ -1,0 +1,24 @@
+using System;
+using System.Collections.Generic;
+
+[Serializable]
+public class SavedFactors
+{
+    public static SavedFactors instance;
+    public Dictionary<string, bool> skills = new Dictionary<string, bool>();
+    public string[] slots = new string[3];
+
+    public int attackDamage;
+    public float criticalChance;
+    public float recoilPower;
+    public float doubleShotChance;
+    public float barriersArmor;
+    public float sceneHealth;
+
+    static SavedFactors()
+    {
+        instance = new SavedFactors();
+        PlayerProgress.LoadFactors();
+    }
+    
+}
