@@ -1,7 +1,4 @@
 using UnityEngine;
-using static MusiciansInfo;
-using static SkillsInfo;
-using static ColorsInfo;
 
 public static class Achievements
 {

@@ -61,15 +61,15 @@ public static class Achievments
     }
     public static void IncrementWinLevels()
     {
-        winLevels = SavedAchievements.instance.winLevels;
+        winLevels = SavedAchievements.instance.winLevelsStreak;
         winLevels++;
-        SavedAchievements.instance.winLevels = winLevels;
+        SavedAchievements.instance.winLevelsStreak = winLevels;
         PlayerProgress.SaveAchievements();
     }
 
     public static void RemoveWinLevels()
     {
-		SavedAchievements.instance.winLevels = 0;
+		SavedAchievements.instance.winLevelsStreak = 0;
 		PlayerProgress.SaveAchievements();
     }
 

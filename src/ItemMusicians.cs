@@ -1,4 +1,3 @@
-using UI.MapAndMusic.ShopUI;
 using UnityEngine;
 using UnityEngine.UI;
 
