@@ -4,7 +4,6 @@
  * Start registers the hit effect prefab with the pool and stores the scale. OnEnable turns the
  * collider back on and restores that stored scale, so a reused instance starts small again.
  */
-using DG.Tweening;
 using UnityEngine;
 
 [RequireComponent(typeof(Rigidbody2D))]

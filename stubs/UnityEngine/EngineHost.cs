@@ -1,0 +1,42 @@
+// Stand-in for the engine's own side, as a host or a test drives it: resetting the world, registering scene
+// builders, running frames, setting serialized fields by name and filling unset references with placeholders.
+using System;
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine
+{
+    public static class EngineHost
+    {
+        public static bool QuitRequested { get; internal set; }
+
+        public static string LastOpenedUrl { get; internal set; }
+
+        public static void Reset()
+        {
+            Engine.Clear();
+            SceneManager.Reset();
+            Input.Reset();
+            Time.Reset();
+            PlayerPrefs.Forget();
+            Resources.Forget();
+            AudioListener.volume = 1f;
+            QuitRequested = false;
+            LastOpenedUrl = null;
+        }
+
+        public static void RegisterScene(string name, Action build) => SceneManager.builders[name] = build;
+
+        public static void Frame(float deltaTime = 0.02f) => Engine.Frame(deltaTime);
+
+        public static void Run(float seconds, float deltaTime = 0.02f)
+        {
+            for (double elapsed = 0; elapsed + 1e-6 < seconds; elapsed += deltaTime) Frame(deltaTime);
+        }
+
+        public static void SetField(object target, string fieldName, object value) => Cloning.SetField(target, fieldName, value);
+
+        public static T Get<T>(object target, string fieldName) => (T)Cloning.GetField(target, fieldName);
+
+        public static void FillPlaceholders(GameObject root) => Cloning.FillPlaceholders(root);
+    }
+}
