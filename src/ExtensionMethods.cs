@@ -28,9 +28,9 @@ public static class ExtensionMethods
         return center + new Vector3(GetRandomOffset(-box.size.x / 2, box.size.x / 2), GetRandomOffset(-box.size.y / 2, box.size.y / 2));
     }
 
-    public static float RoundTo5(this float value)
+    public static int RoundTo5(this float value)
     {
-        return Mathf.Round(value / 5f) * 5f;
+        return Mathf.RoundToInt(value / 5f) * 5;
     }
 
     public static float WithPrecision(this float value, int digits)
