@@ -30,7 +30,8 @@ namespace UnityEngine
 
         public static void Run(float seconds, float deltaTime = 0.02f)
         {
-            for (double elapsed = 0; elapsed + 1e-6 < seconds; elapsed += deltaTime) Frame(deltaTime);
+            int frames = (int)Math.Ceiling(seconds / deltaTime - 1e-4);
+            for (int i = 0; i < frames; i++) Frame(deltaTime);
         }
 
         public static void SetField(object target, string fieldName, object value) => Cloning.SetField(target, fieldName, value);

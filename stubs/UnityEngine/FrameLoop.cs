@@ -33,8 +33,9 @@ namespace UnityEngine
             frameCount++;
             unscaledDelta = dt;
             delta = dt * scale;
-            now += delta;
-            unscaledNow += dt;
+            // Summed as the decimal values given (0.02, not the nearest float), so waits end on the expected frame.
+            now += (double)(decimal)dt * (double)(decimal)scale;
+            unscaledNow += (double)(decimal)dt;
         }
 
         internal static void Reset()

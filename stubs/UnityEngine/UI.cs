@@ -94,7 +94,8 @@ namespace UnityEngine.UI
     public class Selectable : UIBehaviour
     {
         [SerializeField] bool m_Interactable = true;
-        [SerializeField] Graphic m_TargetGraphic;
+        // Left to Awake (the object's own Graphic) rather than filled with a placeholder.
+        [SerializeField, HideInInspector] Graphic m_TargetGraphic;
 
         public bool interactable
         {
