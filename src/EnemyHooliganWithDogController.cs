@@ -15,6 +15,7 @@ public class EnemyHooliganWithDogController : LandEnemyController
 
     protected override void Awake()
     {
+        base.Awake();
         Pool.instance.RegisterObjectPrefab(dogPrefab, 1);
         Pool.instance.RegisterObjectPrefab(hooliganPrefab, 1);
     }

@@ -64,13 +64,12 @@ public class EnemyPolicemanController : LandEnemyController
 
     public override void PlayerKillsEnemy()
     {
-        base.PlayerKillsEnemy();
-
         if (!enemyCore.IsAlive())
         {
             return;
         }
 
+        base.PlayerKillsEnemy();
         SavedGameProgress.instance.rateGamePanelWasShown = false;
         PlayerProgress.SaveGameProgress();
         Contracts.ContractsManager.instance.IncrementGoal(Contracts.GoalType.KillThirdBoss);

@@ -1,5 +1,4 @@
 using UnityEngine;
-using static WeaponEnums;
 
 [RequireComponent(typeof(EnemyCore))]
 [RequireComponent(typeof(Renderer))]

@@ -146,7 +146,7 @@ public class VocalistController : PlayerController
 
     public void CheckIfVocalistScared()
     {
-        if(FindObjectOfType<EnemyWhoScares>() != null && FindObjectOfType<EnemyWhoScares>().EnemyType == EnemyType.SCARABE)
+        if(FindObjectOfType<EnemyWhoScares>() != null && FindObjectOfType<EnemyWhoScares>().EnemyType == EnemyWhoScares.Type.Bee)
         {
             VocalistScared = true;
         }
