@@ -21,12 +21,11 @@ public class HighscoreManager : MonoBehaviour
     const string cemeteryPrivateCode = "YOUR_CEMETERY_PRIVATE_CODE";
 	const string cemeteryPublicCode = "YOUR_CEMETERY_PUBLIC_CODE";
 
-	const string webURL = "http://dreamlo.com/lb/";
-	
 	#endregion
 
 	#region Fields 
 
+	[SerializeField] private string webURL = "http://dreamlo.com/lb/";
     public LevelHighscore[] levelHighscores;
     public SurvivalHighscore[] survivalHighscores;
 	private HighscoreDisplay display;
