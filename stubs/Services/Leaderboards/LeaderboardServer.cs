@@ -2,7 +2,8 @@
 // loopback (127.0.0.1). Each board has a private code, for adding scores, and a public code, for reading
 // them. GET {Url}{privateCode}/add/{name}/{score} stores the score under the name (a name keeps its
 // best score); GET {Url}{publicCode}/pipe/ answers the board best first, one "name|score" line each.
-// Names are kept as they were sent, after percent-decoding ('+' stays '+').
+// Names are kept as they were sent, after percent-decoding ('+' stays '+'), with '|' and line breaks
+// turned into spaces.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -175,7 +176,9 @@ namespace Leaderboards
             }
             if (segments.Length == 5 && segments[0] == "lb" && segments[2] == "add")
             {
-                return Add(Uri.UnescapeDataString(segments[1]), Uri.UnescapeDataString(segments[3]), segments[4], out status);
+                // A name may not break the "name|score" lines it is answered in.
+                string name = Uri.UnescapeDataString(segments[3]).Replace('|', ' ').Replace('\n', ' ').Replace('\r', ' ');
+                return Add(Uri.UnescapeDataString(segments[1]), name, segments[4], out status);
             }
             status = 400;
             return "ERROR: unknown request " + path;
