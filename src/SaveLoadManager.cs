@@ -33,7 +33,7 @@ public static class SaveLoadManager
         {
             BinaryFormatter bf = new BinaryFormatter();
             bf.Binder = new SaveDataBinder(typeof(T).Assembly);
-            FileStream fs = new FileStream(Application.persistentDataPath + "/" + name + ".sav", FileMode.Create);
+            FileStream fs = new FileStream(Application.persistentDataPath + "/" + name + ".sav", FileMode.Open);
             T data = (T)bf.Deserialize(fs);
             fs.Close();
             return data;
