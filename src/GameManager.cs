@@ -283,7 +283,6 @@ public class GameManager : MonoBehaviour {
 
 	private void RateGame() {
 		claimedStars = ClaimStars();
-		GiveStars(claimedStars);
 		MoneyManager.AddDiamonds(1);
 		uiManager.UpdateBonusDiamonds(1);
 		if(claimedStars == 3) {
@@ -293,6 +292,7 @@ public class GameManager : MonoBehaviour {
 			Achievements.IncrementNoDestroyedStageWins();
 			AchievementsManager.CheckNoDestroyedStageAchievement();
 		}
+		GiveStars(claimedStars);
 	}
 
 	private int ClaimStars() {
