@@ -88,7 +88,7 @@ namespace WheelOfFortune
 
         private void Update()
         {
-            if (currentSpeed > speedThreshold) // Perform wheel spin if speed is above threshold
+            if (Mathf.Abs(currentSpeed) > speedThreshold) // Perform wheel spin if speed is above threshold
             {
                 wheelImage.transform.Rotate(Vector3.back * currentSpeed);
                 currentSpeed *= drag; // Deceleration
