@@ -16,6 +16,7 @@ public class MainMenuUIManager : MonoBehaviour {
     [SerializeField] private Image achievementsArrow;
     
     public GameObject bandNamePanel;
+    [SerializeField] private Text bandNameInputText;
 
     private float timer;
     private const float maxTimeBetweenDoubleClick = 0.5f;
@@ -33,6 +34,13 @@ public class MainMenuUIManager : MonoBehaviour {
 
     public void OpenBandNamePanel() {
         bandNamePanel.SetActive(true);
+    }
+
+    public void SaveBandName() {
+        if(!string.IsNullOrEmpty(bandNameInputText.text)) {
+            PlayerPrefs.SetString("BAND_NAME", bandNameInputText.text);
+            bandNamePanel.SetActive(false);
+        }
     }
 
     private void PreviousButtonClick() {
