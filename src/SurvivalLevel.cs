@@ -95,6 +95,7 @@ public class SurvivalLevel : MonoBehaviour
         uiController.ActivateBeforePlayingBlackBackground(true);
         Data.instance.SurvivalLevel = true;
         Data.instance.theme = theme;
+        Data.instance.CurrentPlayedLevel = new[] { GameSetting.END_LEVEL_HOMETOWN, GameSetting.END_LEVEL_CIRCUS, GameSetting.END_LEVEL_CITY, GameSetting.END_LEVEL_CEMETERY }[(int)theme];
 
         if (GetComponent<Wave>() != null)
         {

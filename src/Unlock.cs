@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 public class Unlock : MonoBehaviour
 {
-    public static int numberLevelStatic;
+    public static int numberLevelStatic { get { return Data.instance.CurrentPlayedLevel; } set { Data.instance.CurrentPlayedLevel = value; } }
     public static List<EnemyInformation>[] cachedWaves;
 
     [SerializeField]
