@@ -86,9 +86,10 @@ public static class Program
         return float.Parse(word, CultureInfo.InvariantCulture);
     }
 
-    // Calls the public handler as the button wired to it would: on the button's target when the scene
-    // wires one (refused while that button is hidden or not interactable), else on the first active
-    // component of that class. "Object/Class.Method" picks the component on the object of that name.
+    // Calls the public handler as the button wired to it would: the scene's button that calls it (with
+    // the button's other handlers), refused while that button is hidden, not interactable or blocked;
+    // with no such button, the first active component of that class. "Name/Class.Method" picks the
+    // button, or the object holding the component, of that name.
     static void Press(string handler, string argument)
     {
         string objectName = null;
@@ -99,13 +100,9 @@ public static class Program
             handler = handler.Substring(slash + 1);
         }
         int dot = handler.LastIndexOf('.');
-        if (dot <= 0)
-        {
-            Console.WriteLine("! press needs Class.Method");
-            return;
-        }
-        string className = handler.Substring(0, dot), methodName = handler.Substring(dot + 1);
-        Type type = typeof(Data).Assembly.GetTypes().FirstOrDefault(t => t.Name == className || t.FullName == className);
+        string className = dot > 0 ? handler.Substring(0, dot) : handler, methodName = handler.Substring(dot + 1);
+        Type type = typeof(Data).Assembly.GetTypes().Concat(typeof(GameObject).Assembly.GetTypes())
+            .FirstOrDefault(t => t.Name == className || t.FullName == className);
         MethodInfo method = type?.GetMethods(BindingFlags.Public | BindingFlags.Instance)
             .FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length <= 1);
         if (method == null)
@@ -115,36 +112,59 @@ public static class Program
         }
 
         var wired = Scenes.ButtonsFor(type.Name + "." + methodName)
-            .Where(b => objectName == null || b.target.name == objectName || b.button.name == objectName).ToList();
-        Component target;
+            .Where(w => objectName == null || w.target.name == objectName || w.button.name == objectName).ToList();
         if (wired.Count > 0)
         {
-            var shown = wired.Where(b => b.button.gameObject.activeInHierarchy).ToList();
-            var usable = shown.FirstOrDefault(b => b.button.interactable && b.target.gameObject.activeInHierarchy);
-            if (usable.button == null)
+            var shown = wired.Where(w => w.button.gameObject.activeInHierarchy).ToList();
+            var pressed = shown.FirstOrDefault(w => w.button.interactable && !Blocked(w.button.transform));
+            if (pressed.button == null)
             {
-                Console.WriteLine(shown.Count == 0 ? "! the button for " + handler + " is not on screen"
-                    : "! the button " + shown[0].button.name + " is not interactable");
+                Console.WriteLine(shown.Count == 0 ? "! no button for " + handler + " on screen"
+                    : "! button " + shown[0].button.name + (shown[0].button.interactable ? " is blocked" : " is not interactable"));
                 return;
             }
-            target = usable.target;
+            Console.WriteLine("> " + pressed.button.name);
+            foreach (var w in Scenes.OnButton(pressed.button).ToList())
+            {
+                if (w.handler == pressed.handler && w.target == pressed.target && argument != null) Call(method, w.target, argument);
+                else if (w.call != null) w.call();
+                else Call(w.target.GetType().GetMethod(w.handler.Substring(w.handler.LastIndexOf('.') + 1)), w.target, null);
+            }
+            return;
         }
+
+        UnityEngine.Object target;
+        if (type == typeof(GameObject)) target = objectName == null ? null : Scenes.FindAny(objectName);
         else
         {
             var found = (Array)typeof(UnityEngine.Object).GetMethods()
                 .First(m => m.Name == "FindObjectsOfType" && m.IsGenericMethod && m.GetParameters().Length == 0)
                 .MakeGenericMethod(type).Invoke(null, null);
             target = found.Cast<Component>().FirstOrDefault(c => objectName == null || c.name == objectName);
-            if (target == null)
-            {
-                Console.WriteLine("! no active " + className + (objectName != null ? " on " + objectName : "") + " in scene " + SceneManager.GetActiveScene().name);
-                return;
-            }
         }
+        if (target == null)
+        {
+            Console.WriteLine("! no active " + className + (objectName != null ? " on " + objectName : "") + " in scene " + SceneManager.GetActiveScene().name);
+            return;
+        }
+        Console.WriteLine("> " + target.name + ": " + type.Name + "." + methodName + (argument != null ? " " + argument : ""));
+        Call(method, target, argument);
+    }
 
-        object[] arguments = method.GetParameters().Select(p => Convert(argument, p.ParameterType)).ToArray();
-        Console.WriteLine("> " + target.name + ": " + type.Name + "." + methodName + "(" + argument + ")");
-        method.Invoke(target, arguments);
+    static void Call(MethodInfo method, object target, string argument)
+    {
+        method.Invoke(target, method.GetParameters().Select(p => Convert(argument, p.ParameterType)).ToArray());
+    }
+
+    // A touch does not reach a button under a canvas whose raycaster is off.
+    static bool Blocked(Transform t)
+    {
+        for (; t != null; t = t.parent)
+        {
+            var raycaster = t.GetComponent<GraphicRaycaster>();
+            if (raycaster != null && !raycaster.enabled) return true;
+        }
+        return false;
     }
 
     static object Convert(string argument, Type type)

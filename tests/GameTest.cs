@@ -19,6 +19,16 @@ public abstract class GameTest : IDisposable
         Environment.SetEnvironmentVariable("GAME_DATA_PATH", SaveDir);
         EngineHost.Reset();
         Scenes.Register();
+        // The saves are read once a process: a new save folder is read again, as a new start would.
+        PlayerProgress.LoadPlayerProgress();
+        PlayerProgress.LoadAchievements();
+        PlayerProgress.LoadGameProgress();
+        PlayerProgress.LoadMusicians();
+        PlayerProgress.LoadCosts();
+        PlayerProgress.LoadFactors();
+        PlayerProgress.LoadContracts();
+        PlayerProgress.LoadWheelOfFortune();
+        Unlock.cachedWaves = null;
     }
 
     protected static void Load(string scene, float seconds = 0.1f)
