@@ -655,59 +655,6 @@ public static partial class Scenes
         return padlocks;
     }
 
-    // A level's waves, kept small: a few of the first enemy kinds, one more each area.
-    static List<EnemyInformation> LevelWaves(int level)
-    {
-        var waves = new List<EnemyInformation>();
-        foreach (var (prefab, count) in new[] { (Bunny(), 2 + level / 15), (Clown(), 1 + level / 15) })
-        {
-            var wave = new EnemyInformation();
-            Set(wave, "Type", EnemyInformation.WaveType.Mobs);
-            Set(wave, "Count", count);
-            Set(wave, "Interval", 6f);
-            wave.Prefab = prefab;
-            waves.Add(wave);
-        }
-        return waves;
-    }
-
-    // Enemy kinds as the game's prefabs hold them: templates that the pool copies, kept inactive across scene loads.
-    static readonly Dictionary<string, GameObject> enemyPrefabs = new Dictionary<string, GameObject>();
-
-    static GameObject Bunny()
-    {
-        return EnemyPrefab("Bunny", 5, 2f, 1f, typeof(EnemyBunnyMovement), typeof(EnemyBunnyController));
-    }
-
-    static GameObject Clown()
-    {
-        return EnemyPrefab("Clown", 10, 4f, 0.8f, typeof(LandEnemyMovement), typeof(EnemyClownController));
-    }
-
-    static GameObject EnemyPrefab(string name, int money, float health, float speed, params Type[] kind)
-    {
-        if (enemyPrefabs.TryGetValue(name, out var kept) && kept != null) return kept;
-        var enemy = Obj(name);
-        enemy.SetActive(false);
-        UnityEngine.Object.DontDestroyOnLoad(enemy);
-        enemy.AddComponent<SpriteRenderer>();
-        Add<SpriteRenderer>("shadow", enemy.transform);
-        enemy.AddComponent<Animator>();
-        enemy.AddComponent<BoxCollider2D>();
-        enemy.AddComponent<Rigidbody2D>();
-        Set(enemy.AddComponent<EnemyCore>(), "money", money);
-        Set(enemy.AddComponent<EnemyHealth>(), "maxHealthPoints", health);
-        enemy.AddComponent<LandEnemyAI>();
-        enemy.AddComponent<EnemyRendererManager>();
-        var attack = enemy.AddComponent<EnemyMeleeAttack>();
-        Set(attack, "attackStrength", 1f);
-        Set(attack, "attackSpeed", 1f);
-        foreach (var type in kind) enemy.AddComponent(type);
-        Set(enemy.GetComponent<EnemyMovementBase>(), "startMoveSpeed", speed);
-        EngineHost.FillPlaceholders(enemy);
-        return enemyPrefabs[name] = enemy;
-    }
-
     static GameObject UpgradesPanel(Transform canvas, UpgradeCooldown cooldown, GuideScreenManager guide)
     {
         var panel = Panel("UpgradesPanel", canvas);
