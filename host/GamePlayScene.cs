@@ -64,21 +64,13 @@ public static partial class Scenes
         // Enemies come from the right, along these lanes, and stay within the constraints.
         var enemiesManager = Add<EnemiesManager>("EnemiesManager", t);
         var lanes = new List<Transform>();
-        for (int i = 0; i < 4; i++)
-        {
-            lanes.Add(Obj("SpawnPoint" + i, enemiesManager.transform).transform);
-            lanes[i].position = new Vector3(9.5f, -1.5f - i);
-        }
+        for (int i = 0; i < 4; i++) lanes.Add(Point("SpawnPoint" + i, enemiesManager.transform, 9.5f, -1.5f - i));
         Set(enemiesManager, "spawnPoints", lanes);
         var bounds = Add<SceneConstraints>("SceneConstraints", t);
-        bounds.upperConstraint = Obj("Upper", bounds.transform).transform;
-        bounds.upperConstraint.position = new Vector3(0, -1);
-        bounds.lowerConstraint = Obj("Lower", bounds.transform).transform;
-        bounds.lowerConstraint.position = new Vector3(0, -4.8f);
-        bounds.leftConstraint = Obj("Left", bounds.transform).transform;
-        bounds.leftConstraint.position = new Vector3(-9, 0);
-        bounds.rightConstraint = Obj("Right", bounds.transform).transform;
-        bounds.rightConstraint.position = new Vector3(10, 0);
+        bounds.upperConstraint = Point("Upper", bounds.transform, 0, -1);
+        bounds.lowerConstraint = Point("Lower", bounds.transform, 0, -4.8f);
+        bounds.leftConstraint = Point("Left", bounds.transform, -9, 0);
+        bounds.rightConstraint = Point("Right", bounds.transform, 10, 0);
 
         // The band: each musician's controller with the projectiles it pools.
         var note = Projectile<Projectile>("Note", prefabs);
@@ -124,8 +116,7 @@ public static partial class Scenes
         butterfly.AddComponent<BoxCollider2D>();
         var flyingArea = Obj(GameSetting.NAME_BUTTERFLY_FLYING_AREA, t).AddComponent<BoxCollider2D>();
         flyingArea.size = new Vector2(6, 2);
-        var butterflySpawn = Obj(GameSetting.NAME_BUTTERFLY_SPAWN_POINT, t).transform;
-        butterflySpawn.position = new Vector3(-9, 3);
+        var butterflySpawn = Point(GameSetting.NAME_BUTTERFLY_SPAWN_POINT, t, -9, 3);
         butterflySpawn.gameObject.AddComponent<BoxCollider2D>();
         Set(butterfly.AddComponent<Butterfly>(), "flyingArea", flyingArea);
         Set(butterfly.GetComponent<Butterfly>(), "spawnPoint", butterflySpawn);
@@ -149,7 +140,24 @@ public static partial class Scenes
         winTable.gameObject.AddComponent<LevelClearedFillLabels>();
         Set(uiController, "tablePause", Fader("PauseTable", canvas));
         Set(uiController, "draculaSmog", Art("DraculaSmog", t));
-        Set(uiController, "tramp", Obj("Tramp", t));
+        // The tramp of the day and city stages sleeps on his bench until his event wakes him.
+        var trampEvent = Obj("Tramp", t);
+        trampEvent.AddComponent<GameEventTrampController>();
+        Set(uiController, "tramp", trampEvent);
+        Art("TrampCloud", trampEvent.transform).AddComponent<TrampCloudController>();
+        var tramp = Enemy<EnemyTrampController, EnemyTrampAI, EnemyTrampMovement>("TrampEnemy", 10, 1, 20, trampEvent.transform);
+        tramp.transform.position = new Vector3(7, -1.2f);
+        tramp.GetComponent<Animator>().GetBehaviour<EnemyDie>().incrementGameManagerEnemiesKilled = false;
+        foreach (var state in new[] { SMBTramp.Type.WakeUp, SMBTramp.Type.Walking, SMBTramp.Type.GoingToBench, SMBTramp.Type.SetSleeping })
+            tramp.GetComponent<Animator>().AddBehaviour<SMBTramp>().type = state;
+        Set(tramp.AddComponent<TrampRendererManager>(), "renderers", new[] { Art("Body", tramp.transform) });
+        var trampMovement = tramp.GetComponent<EnemyTrampMovement>();
+        var walkArea = Obj("TrampWalkArea", trampEvent.transform).AddComponent<BoxCollider2D>();
+        walkArea.transform.position = new Vector3(2, -3);
+        walkArea.size = new Vector2(8, 3);
+        Set(trampMovement, "extents", walkArea);
+        Set(trampMovement, "upperCoordinate", Point("TrampUpper", trampEvent.transform, 2, -1.2f));
+        Set(trampMovement, "benchCoordinate", Point("TrampBench", trampEvent.transform, 7, -1.2f));
         var countdown = UI<Image>("CountToStart", canvas);
         countdown.gameObject.SetActive(false);
         Set(uiController, "countToStartPanel", countdown);
@@ -192,11 +200,7 @@ public static partial class Scenes
         nachosPrefab.AddComponent<Nachos>();
         Set(nachos, "nachosPrefab", nachosPrefab);
         var drops = new List<Transform>();
-        for (int i = 0; i < 3; i++)
-        {
-            drops.Add(Obj("NachosSpawn" + i, nachos.transform).transform);
-            drops[i].position = new Vector3(-2 + 4 * i, 6);
-        }
+        for (int i = 0; i < 3; i++) drops.Add(Point("NachosSpawn" + i, nachos.transform, -2 + 4 * i, 6));
         Set(nachos, "spawnPoints", drops);
         var yamatoSkill = Skill<YamatoSkill>("YAMATO", canvas);
         var yamato = Obj("Yamato", t);
@@ -204,9 +208,7 @@ public static partial class Scenes
         yamato.transform.position = new Vector3(2, 8);
         yamato.AddComponent<Animator>();
         yamato.AddComponent<AudioSource>();
-        var yamatoStop = Obj("YamatoStop", t).transform;
-        yamatoStop.position = new Vector3(2, -2.5f);
-        Set(yamato.AddComponent<Yamato>(), "stopPoint", yamatoStop);
+        Set(yamato.AddComponent<Yamato>(), "stopPoint", Point("YamatoStop", t, 2, -2.5f));
         Set(yamatoSkill, "yamato", yamato);
         var sonic = Skill<SonicWaveSkill>("SONIC_WAVE", canvas);
         var orb = Art("SonicOrb", prefabs);
@@ -273,30 +275,27 @@ public static partial class Scenes
     }
 
     // The waves a level hands to GamePlay: bunnies, then clowns; the first level opens with the tutorial's lady.
-    internal static List<EnemyInformation> LevelWaves(int level)
+    public static List<EnemyInformation> LevelWaves(int level)
     {
-        if (enemyPrefabs == null)
+        if (bunny == null)
         {
-            enemyPrefabs = Obj("EnemyPrefabs");
-            enemyPrefabs.SetActive(false);
-            Object.DontDestroyOnLoad(enemyPrefabs);
             bunny = Enemy<EnemyBunnyController, LandEnemyAI, EnemyBunnyMovement>("Bunny", 3, 0.8f, 5);
             bunny.GetComponent<Animator>().AddBehaviour<SMBBunnyWalking>();
             var heart = Art("HeartEffect", bunny.transform);
             heart.SetActive(false);
             Set(bunny.AddComponent<EnemyHeartEffect>(), "heartEffectSprite", heart);
             clown = Enemy<EnemyClownController, LandEnemyAI, LandEnemyMovement>("Clown", 5, 0.6f, 10);
+            clown.GetComponent<LandEnemyAI>().canBeCaughtInBubble = true;
             tutorialLady = Object.Instantiate(bunny, enemyPrefabs.transform);
             tutorialLady.name = "TutorialLady";
             tutorialLady.AddComponent<TutorialEnemy>();
-            EngineHost.FillPlaceholders(enemyPrefabs);
         }
         var waves = new List<EnemyInformation> { Wave(bunny, 3, 15), Wave(clown, 2, 20) };
         if (level == 0) waves.Insert(0, Wave(tutorialLady, 1, 30));
         return waves;
     }
 
-    static EnemyInformation Wave(GameObject prefab, int count, float interval)
+    public static EnemyInformation Wave(GameObject prefab, int count, float interval)
     {
         var wave = new EnemyInformation { Prefab = prefab };
         Set(wave, "Count", count);
@@ -305,10 +304,17 @@ public static partial class Scenes
     }
 
     // An enemy of one kind, put together from the game's enemy components; EnemyDie sits on its death state.
-    static GameObject Enemy<TController, TAI, TMovement>(string name, float health, float speed, int money)
+    // Without a parent it is a prefab, kept across scenes.
+    public static GameObject Enemy<TController, TAI, TMovement>(string name, float health, float speed, int money, Transform parent = null)
         where TController : Component where TAI : Component where TMovement : Component
     {
-        var enemy = Art(name, enemyPrefabs.transform, "enemy");
+        if (parent == null && enemyPrefabs == null)
+        {
+            enemyPrefabs = Obj("EnemyPrefabs");
+            enemyPrefabs.SetActive(false);
+            Object.DontDestroyOnLoad(enemyPrefabs);
+        }
+        var enemy = Art(name, parent != null ? parent : enemyPrefabs.transform, "enemy");
         enemy.AddComponent<BoxCollider2D>();
         enemy.AddComponent<Rigidbody2D>();
         enemy.AddComponent<Animator>().AddBehaviour<EnemyDie>();
@@ -325,6 +331,7 @@ public static partial class Scenes
         var bar = Art(GameSetting.NAME_HEALTH_BAR, enemy.transform);
         bar.AddComponent<EnemyHealthGUI>();
         bar.AddComponent<HealthBarSmoothAnimation>();
+        if (parent == null) EngineHost.FillPlaceholders(enemy);
         return enemy;
     }
 
@@ -338,9 +345,7 @@ public static partial class Scenes
         musician.AddComponent<PlayerCharmEffect>();
         var controller = musician.AddComponent<T>();
         musician.AddComponent<PlayerScare>();
-        var point = Obj("PointShoot", musician.transform).transform;
-        point.localPosition = new Vector3(0, 1);
-        Set(controller, "pointShoot", point);
+        Set(controller, "pointShoot", Point("PointShoot", musician.transform, x, -0.5f));
         Set(controller, "keyMusician", key);
         Set(controller, "attacksList", new List<GameObject>(attacks));
         return controller;
@@ -384,6 +389,13 @@ public static partial class Scenes
         item.AddComponent<AudioSource>();
         item.AddComponent<T>();
         return item;
+    }
+
+    static Transform Point(string name, Transform parent, float x, float y)
+    {
+        var point = Obj(name, parent).transform;
+        point.position = new Vector3(x, y);
+        return point;
     }
 
     static GameObject Art(string name, Transform parent, string tag = null)
