@@ -39,22 +39,22 @@ public static partial class Scenes
         Obj("Background", t, "Background").AddComponent<BoxCollider2D>();
 
         // Stage and barriers, with the parts whose sprites show the damage.
-        var stage = Art("Stage", t, "Stage").AddComponent<Stage>();
+        var stage = Drawn("Stage", t, "Stage").AddComponent<Stage>();
         stage.transform.position = new Vector3(-7, -2.5f);
         stage.gameObject.AddComponent<BoxCollider2D>();
-        Art("StageBack", stage.transform).AddComponent<Animator>();
-        Art("LED", stage.transform.Find("StageBack"));
-        Art("SpeakerRight", stage.transform);
-        Art("SpeakerLeft", stage.transform);
+        Drawn("StageBack", stage.transform).AddComponent<Animator>();
+        Drawn("LED", stage.transform.Find("StageBack"));
+        Drawn("SpeakerRight", stage.transform);
+        Drawn("SpeakerLeft", stage.transform);
         var lights = Obj("StageLights", stage.transform).transform;
         foreach (var lamp in new[] { "FirstLamp", "SecondLamp", "ThirdLamp", "LampsHolderFirst", "LampsHolderSecond" })
-            Set(stage, char.ToLower(lamp[0]) + lamp.Substring(1) + (lamp.StartsWith("Lamps") ? "" : "OnStage"), Art(lamp, lights));
+            Set(stage, char.ToLower(lamp[0]) + lamp.Substring(1) + (lamp.StartsWith("Lamps") ? "" : "OnStage"), Drawn(lamp, lights));
         foreach (var list in new[] { "spriteHometownStageDestructionLevels", "spriteHometownStageElementsDestruction", "spriteDestroyedLamps",
             "spriteCemeteryStageDestructionLevels", "spriteCemeteryStageElementsDestruction", "spriteCircusStageDestructionLevels",
             "spriteCircusStageElementsDestruction", "spritesCircusDestroyedLamps", "spriteCircusLamps", "spriteCityStageDestructionLevels",
             "spriteCityStageElementsDestruction", "spritesCityLamps", "spritesCityDestroyedLamps" })
             Set(stage, list, Sprites(5));
-        var barriers = Art("Barriers", t, "Barriers");
+        var barriers = Drawn("Barriers", t, "Barriers");
         barriers.SetActive(false);
         barriers.transform.position = new Vector3(-5, -2.5f);
         barriers.AddComponent<BoxCollider2D>();
@@ -78,12 +78,12 @@ public static partial class Scenes
         var critical = Obj("CriticalHit", prefabs);
         critical.AddComponent<CriticalHit>();
         Set(note, "criticalHitAnimation", critical.transform);
-        var heart = Art("Heart", prefabs);
+        var heart = Drawn("Heart", prefabs);
         heart.AddComponent<BoxCollider2D>();
         heart.AddComponent<HeartProjectile>();
         var drum = Projectile<DrummerProjectile>("DrumShot", prefabs);
         Set(drum, "damage", 3f);
-        var bubble = Art("Bubble", prefabs);
+        var bubble = Drawn("Bubble", prefabs);
         bubble.AddComponent<BoxCollider2D>();
         bubble.AddComponent<Animator>().AddBehaviour<BubbleProjectileAppearsSMB>();
         bubble.AddComponent<BubbleProjectile>();
@@ -96,7 +96,7 @@ public static partial class Scenes
         guitarist.gameObject.AddComponent<AudioSource>();
         Set(guitarist.gameObject.AddComponent<QuadraticMovement>(), "point1", guitarist.transform);
         var crowdDive = guitarist.gameObject.AddComponent<CrowdDive>();
-        crowdDive.guitar = Art("Guitar", guitarist.transform).GetComponent<SpriteRenderer>();
+        crowdDive.guitar = Drawn("Guitar", guitarist.transform).GetComponent<SpriteRenderer>();
         crowdDive.backCoordinate = Obj("BackCoordinate", guitarist.transform).transform;
         foreach (var action in new[] { SMBCrowdDiver.CrowdDiverAction.StartFlying, SMBCrowdDiver.CrowdDiverAction.ComingBack })
             Set(guitarist.GetComponent<Animator>().AddBehaviour<SMBCrowdDiver>(), "crowdDiverAction", action);
@@ -111,7 +111,7 @@ public static partial class Scenes
         managers.AddComponent<AchievementsManager>();
         managers.AddComponent<AchievementsNotification>();
         var butterflies = managers.AddComponent<ButterflyManager>();
-        var butterfly = Art("Butterfly", prefabs);
+        var butterfly = Drawn("Butterfly", prefabs);
         butterfly.AddComponent<Animator>();
         butterfly.AddComponent<BoxCollider2D>();
         var flyingArea = Obj(GameSetting.NAME_BUTTERFLY_FLYING_AREA, t).AddComponent<BoxCollider2D>();
@@ -139,18 +139,18 @@ public static partial class Scenes
         Set(ui, "tableWinFader", winTable);
         winTable.gameObject.AddComponent<LevelClearedFillLabels>();
         Set(uiController, "tablePause", Fader("PauseTable", canvas));
-        Set(uiController, "draculaSmog", Art("DraculaSmog", t));
+        Set(uiController, "draculaSmog", Drawn("DraculaSmog", t));
         // The tramp of the day and city stages sleeps on his bench until his event wakes him.
         var trampEvent = Obj("Tramp", t);
         trampEvent.AddComponent<GameEventTrampController>();
         Set(uiController, "tramp", trampEvent);
-        Art("TrampCloud", trampEvent.transform).AddComponent<TrampCloudController>();
+        Drawn("TrampCloud", trampEvent.transform).AddComponent<TrampCloudController>();
         var tramp = Enemy<EnemyTrampController, EnemyTrampAI, EnemyTrampMovement>("TrampEnemy", 10, 1, 20, trampEvent.transform);
         tramp.transform.position = new Vector3(7, -1.2f);
         tramp.GetComponent<Animator>().GetBehaviour<EnemyDie>().incrementGameManagerEnemiesKilled = false;
         foreach (var state in new[] { SMBTramp.Type.WakeUp, SMBTramp.Type.Walking, SMBTramp.Type.GoingToBench, SMBTramp.Type.SetSleeping })
             tramp.GetComponent<Animator>().AddBehaviour<SMBTramp>().type = state;
-        Set(tramp.AddComponent<TrampRendererManager>(), "renderers", new[] { Art("Body", tramp.transform) });
+        Set(tramp.AddComponent<TrampRendererManager>(), "renderers", new[] { Drawn("Body", tramp.transform) });
         var trampMovement = tramp.GetComponent<EnemyTrampMovement>();
         var walkArea = Obj("TrampWalkArea", trampEvent.transform).AddComponent<BoxCollider2D>();
         walkArea.transform.position = new Vector3(2, -3);
@@ -194,7 +194,7 @@ public static partial class Scenes
         for (int i = 0; i < SkillsContainer.SKILL_SLOTS_NUMBER; i++) slots.Add(UI<Button>("SkillSlot" + i, canvas));
         Set(ui, "SkillsInventorySlots", slots);
         var nachos = Skill<NachosSkill>("NACHOS", canvas);
-        var nachosPrefab = Art("Nachos", prefabs);
+        var nachosPrefab = Drawn("Nachos", prefabs);
         nachosPrefab.AddComponent<AudioSource>();
         nachosPrefab.AddComponent<BoxCollider2D>();
         nachosPrefab.AddComponent<Nachos>();
@@ -211,11 +211,11 @@ public static partial class Scenes
         Set(yamato.AddComponent<Yamato>(), "stopPoint", Point("YamatoStop", t, 2, -2.5f));
         Set(yamatoSkill, "yamato", yamato);
         var sonic = Skill<SonicWaveSkill>("SONIC_WAVE", canvas);
-        var orb = Art("SonicOrb", prefabs);
+        var orb = Drawn("SonicOrb", prefabs);
         orb.AddComponent<Rigidbody2D>();
         orb.AddComponent<BoxCollider2D>();
         orb.AddComponent<SonicWaveProjectile>();
-        var arrow = Art("SonicArrow", prefabs);
+        var arrow = Drawn("SonicArrow", prefabs);
         Set(arrow.AddComponent<SonicWave>(), "orbWaveProjectile", orb);
         Set(sonic, "sonicWaveAttackPrefab", arrow);
         Set(sonic, "startArrowPosition", guitarist.transform);
@@ -234,7 +234,7 @@ public static partial class Scenes
         Set(crowdDiveSkill, "spot", Dropped<DragAndDropCrowdDiver>("CrowdDiveSpot", prefabs));
         var pentagramSkill = Skill<PentagramSkill>("PENTAGRAM", canvas);
         var pentagram = Dropped<DragAndDropPentagram>("Pentagram", prefabs);
-        var flame = Art("PentagramFlame", prefabs);
+        var flame = Drawn("PentagramFlame", prefabs);
         flame.AddComponent<Animator>().AddBehaviour<OnPentagramFlameExitSMB>();
         flame.AddComponent<PentagramFlame>();
         Set(pentagram.AddComponent<Pentagram>(), "fireEffectPrefab", flame);
@@ -281,7 +281,7 @@ public static partial class Scenes
         {
             bunny = Enemy<EnemyBunnyController, LandEnemyAI, EnemyBunnyMovement>("Bunny", 3, 0.8f, 5);
             bunny.GetComponent<Animator>().AddBehaviour<SMBBunnyWalking>();
-            var heart = Art("HeartEffect", bunny.transform);
+            var heart = Drawn("HeartEffect", bunny.transform);
             heart.SetActive(false);
             Set(bunny.AddComponent<EnemyHeartEffect>(), "heartEffectSprite", heart);
             clown = Enemy<EnemyClownController, LandEnemyAI, LandEnemyMovement>("Clown", 5, 0.6f, 10);
@@ -314,7 +314,7 @@ public static partial class Scenes
             enemyPrefabs.SetActive(false);
             Object.DontDestroyOnLoad(enemyPrefabs);
         }
-        var enemy = Art(name, parent != null ? parent : enemyPrefabs.transform, "enemy");
+        var enemy = Drawn(name, parent != null ? parent : enemyPrefabs.transform, "enemy");
         enemy.AddComponent<BoxCollider2D>();
         enemy.AddComponent<Rigidbody2D>();
         enemy.AddComponent<Animator>().AddBehaviour<EnemyDie>();
@@ -327,8 +327,8 @@ public static partial class Scenes
         Set(enemy.GetComponent<EnemyMeleeAttack>(), "attackSpeed", 1f);
         enemy.AddComponent<EnemyRendererManager>();
         enemy.AddComponent<EnemyConstraintsAndRepelling>();
-        Art(GameSetting.NAME_SHADOW_PREFAB, enemy.transform);
-        var bar = Art(GameSetting.NAME_HEALTH_BAR, enemy.transform);
+        Drawn(GameSetting.NAME_SHADOW_PREFAB, enemy.transform);
+        var bar = Drawn(GameSetting.NAME_HEALTH_BAR, enemy.transform);
         bar.AddComponent<EnemyHealthGUI>();
         bar.AddComponent<HealthBarSmoothAnimation>();
         if (parent == null) EngineHost.FillPlaceholders(enemy);
@@ -338,7 +338,7 @@ public static partial class Scenes
     // A musician on the stage, shooting its attacks from a point above it.
     static T Musician<T>(string name, string key, Transform parent, float x, params GameObject[] attacks) where T : PlayerController
     {
-        var musician = Art(name, parent);
+        var musician = Drawn(name, parent);
         musician.transform.position = new Vector3(x, -1.5f);
         musician.AddComponent<BoxCollider2D>();
         musician.AddComponent<Animator>().AddBehaviour<SMBGotBrave>();
@@ -357,7 +357,7 @@ public static partial class Scenes
         var shot = Obj(name, parent);
         shot.AddComponent<Rigidbody2D>();
         shot.AddComponent<BoxCollider2D>();
-        var look = Art("Look", shot.transform);
+        var look = Drawn("Look", shot.transform);
         look.AddComponent<ParticleSystem>();
         look.AddComponent<Animator>();
         return shot.AddComponent<T>();
@@ -384,7 +384,7 @@ public static partial class Scenes
     // What a drag skill drops on the field; its DragAndDrop part checks where.
     static GameObject Dropped<T>(string name, Transform parent) where T : DragAndDropBase
     {
-        var item = Art(name, parent);
+        var item = Drawn(name, parent);
         item.AddComponent<BoxCollider2D>();
         item.AddComponent<AudioSource>();
         item.AddComponent<T>();
@@ -398,7 +398,7 @@ public static partial class Scenes
         return point;
     }
 
-    static GameObject Art(string name, Transform parent, string tag = null)
+    static GameObject Drawn(string name, Transform parent, string tag = null)
     {
         var go = Obj(name, parent, tag);
         go.AddComponent<SpriteRenderer>();
