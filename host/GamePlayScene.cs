@@ -30,7 +30,6 @@ public static partial class Scenes
         prefabs.gameObject.SetActive(false);
 
         var camera = Obj("Main Camera", t, "MainCamera").AddComponent<Camera>();
-        camera.orthographic = true;
         camera.orthographicSize = 5;
         camera.transform.position = new Vector3(0, 0, -10);
         camera.gameObject.AddComponent<AudioListener>();
