@@ -1,6 +1,7 @@
-// The GamePlay scene: camera, stage and barriers, the band, the managers, the UI and the prefabs
-// they spawn, built under one inactive root and woken together as a loaded scene is.
+// The GamePlay scene: camera, stage and barriers, the band, the managers, the screen with its buttons,
+// the skills, the tutorial and the prefabs they spawn; the waves come from Data.
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -12,28 +13,22 @@ public static partial class Scenes
 
     static void GamePlay()
     {
-        if (Data.instance == null)
+        KeptObjects();
+        var data = Kept<Data>();
+        if (data.Waves == null)
         {
-            // Loaded directly, with no map before it: level 1 and the same small waves for every level.
-            Add<Data>("Data").CurrentPlayedLevel = 1;
-            Data.instance.Waves = LevelWaves(1);
-            Unlock.cachedWaves = new List<EnemyInformation>[GameSetting.NUMBER_OF_LEVELS];
-            for (int i = 0; i < Unlock.cachedWaves.Length; i++) Unlock.cachedWaves[i] = LevelWaves(i);
+            // Loaded directly, with no map before it: level 1, and the same small waves for every level.
+            data.CurrentPlayedLevel = 1;
+            data.Waves = LevelWaves(1);
+            Unlock.cachedWaves = Enumerable.Range(0, GameSetting.NUMBER_OF_LEVELS).Select(LevelWaves).ToArray();
         }
-        if (SoundManager.instance == null) { var sound = Obj("SoundManager"); sound.AddComponent<AudioSource>(); sound.AddComponent<SoundManager>(); }
-        var ads = AddsController.instance != null ? AddsController.instance : Add<AddsController>("AddsController");
-
-        var root = Obj("GamePlay");
-        root.SetActive(false);
-        var t = root.transform;
-        var prefabs = Obj("Prefabs", t).transform;
-        prefabs.gameObject.SetActive(false);
-
-        var camera = Obj("Main Camera", t, "MainCamera").AddComponent<Camera>();
-        camera.orthographicSize = 5;
+        var camera = MainCamera();
         camera.transform.position = new Vector3(0, 0, -10);
         camera.gameObject.AddComponent<AudioListener>();
         camera.gameObject.AddComponent<CameraShakeEffect>();
+        var t = Root("GamePlay");
+        var prefabs = Obj("Prefabs", t).transform;
+        prefabs.gameObject.SetActive(false);
         Add<EventSystem>("EventSystem", t);
         Obj("Background", t, "Background").AddComponent<BoxCollider2D>();
 
@@ -62,53 +57,44 @@ public static partial class Scenes
 
         // Enemies come from the right, along these lanes, and stay within the constraints.
         var enemiesManager = Add<EnemiesManager>("EnemiesManager", t);
-        var lanes = new List<Transform>();
-        for (int i = 0; i < 4; i++) lanes.Add(Point("SpawnPoint" + i, enemiesManager.transform, 9.5f, -1.5f - i));
-        Set(enemiesManager, "spawnPoints", lanes);
+        Set(enemiesManager, "spawnPoints", Enumerable.Range(0, 4).Select(i => Point("SpawnPoint" + i, enemiesManager.transform, 9.5f, -1.5f - i)).ToList());
         var bounds = Add<SceneConstraints>("SceneConstraints", t);
         bounds.upperConstraint = Point("Upper", bounds.transform, 0, -1);
         bounds.lowerConstraint = Point("Lower", bounds.transform, 0, -4.8f);
         bounds.leftConstraint = Point("Left", bounds.transform, -9, 0);
         bounds.rightConstraint = Point("Right", bounds.transform, 10, 0);
 
-        // The band: each musician's controller with the projectiles it pools.
-        var note = Projectile<Projectile>("Note", prefabs);
-        Set(note, "damage", 1f);
+        // The band: each musician's controller with the projectiles it pools, one for each upgrade level.
+        var note = Projectile<Projectile>("Note", prefabs, 1);
         var critical = Obj("CriticalHit", prefabs);
         critical.AddComponent<CriticalHit>();
-        Set(note, "criticalHitAnimation", critical.transform);
+        Set(note.GetComponent<Projectile>(), "criticalHitAnimation", critical.transform);
         var heart = Drawn("Heart", prefabs);
         heart.AddComponent<BoxCollider2D>();
         heart.AddComponent<HeartProjectile>();
-        var drum = Projectile<DrummerProjectile>("DrumShot", prefabs);
-        Set(drum, "damage", 3f);
         var bubble = Drawn("Bubble", prefabs);
         bubble.AddComponent<BoxCollider2D>();
         bubble.AddComponent<Animator>().AddBehaviour<BubbleProjectileAppearsSMB>();
         bubble.AddComponent<BubbleProjectile>();
-        var n = note.gameObject;
-        var guitarist = Musician<PlayerController>("Guitarist", GameSetting.GUITARIST, t, -7, n, n, n, n, heart);
-        var bassist = Musician<PlayerController>("Bassist", GameSetting.BASSIST, t, -8, n, n, n, n, n);
-        var drummer = Musician<DrummerController>("Drummer", GameSetting.DRUMMER, t, -6, drum.gameObject, bubble);
-        var vocalist = Musician<VocalistController>("Vocalist", GameSetting.VOCALIST, t, -5, n, n);
-        vocalist.gameObject.tag = "vocalist";
-        guitarist.gameObject.AddComponent<AudioSource>();
-        Set(guitarist.gameObject.AddComponent<QuadraticMovement>(), "point1", guitarist.transform);
-        var crowdDive = guitarist.gameObject.AddComponent<CrowdDive>();
+        var guitarist = Musician<PlayerController>("Guitarist", GameSetting.GUITARIST, t, -7, note, note, note, note, heart);
+        var bassist = Musician<PlayerController>("Bassist", GameSetting.BASSIST, t, -8, note, note, note, note, note);
+        var drummer = Musician<DrummerController>("Drummer", GameSetting.DRUMMER, t, -6, Projectile<DrummerProjectile>("DrumShot", prefabs, 3), bubble);
+        var vocalist = Musician<VocalistController>("Vocalist", GameSetting.VOCALIST, t, -5, note, note);
+        vocalist.tag = GameSetting.TAG_VOCALIST;
+        guitarist.AddComponent<AudioSource>();
+        Set(guitarist.AddComponent<QuadraticMovement>(), "point1", guitarist.transform);
+        var crowdDive = guitarist.AddComponent<CrowdDive>();
         crowdDive.guitar = Drawn("Guitar", guitarist.transform).GetComponent<SpriteRenderer>();
-        crowdDive.backCoordinate = Obj("BackCoordinate", guitarist.transform).transform;
+        crowdDive.backCoordinate = Point("BackCoordinate", guitarist.transform, -9, -1.5f);
         foreach (var action in new[] { SMBCrowdDiver.CrowdDiverAction.StartFlying, SMBCrowdDiver.CrowdDiverAction.ComingBack })
             Set(guitarist.GetComponent<Animator>().AddBehaviour<SMBCrowdDiver>(), "crowdDiverAction", action);
-        var settings = Add<GameSetting>("GameSetting", t);
-        Set(settings, "musiciansList", new List<GameObject> { guitarist.gameObject, bassist.gameObject, drummer.gameObject, vocalist.gameObject });
+        Set(Add<GameSetting>("GameSetting", t), "musiciansList", new List<GameObject> { guitarist, bassist, drummer, vocalist });
 
-        // Managers.
+        // Managers; the butterfly flies about while few enemies are on the field.
         var managers = Obj("Managers", t);
         var gameManager = managers.AddComponent<GameManager>();
-        managers.AddComponent<BandExperienceAgent>();
-        managers.AddComponent<Cheats>();
-        managers.AddComponent<AchievementsManager>();
-        managers.AddComponent<AchievementsNotification>();
+        var agent = managers.AddComponent<BandExperienceAgent>();
+        var cheats = managers.AddComponent<Cheats>();
         var butterflies = managers.AddComponent<ButterflyManager>();
         var butterfly = Drawn("Butterfly", prefabs);
         butterfly.AddComponent<Animator>();
@@ -123,22 +109,65 @@ public static partial class Scenes
         Set(butterflies, "zombieButterflyPrefab", butterfly);
         Set(butterflies, "butterflySpawnPosition", butterflySpawn);
 
-        // The screen: bars, texts, result tables and the pause menu.
+        // The screen: bars, texts, the countdown, the pause menu and the result tables with their buttons.
         var canvas = Obj("Canvas", t).transform;
+        canvas.gameObject.AddComponent<Canvas>();
         var ui = canvas.gameObject.AddComponent<GameUIManager>();
         var uiController = canvas.gameObject.AddComponent<GameUIController>();
-        var moneyText = UI<Text>("MoneyText", canvas);
-        moneyText.gameObject.AddComponent<Animator>();
+        AchievementsObjects(canvas);
+        var moneyText = Label("MoneyText", canvas, "0");
+        With<Animator>(moneyText);
         Set(ui, "moneyText", moneyText);
         Set(ui, "starsSpriteList", Sprites(3));
         Set(ui, "bonusDiamondsSpritesList", Sprites(1));
-        Set(ui, "adsController", ads);
-        Set(ui, "tableGameOverFader", Fader("GameOverTable", canvas));
-        var winTable = Fader("WinTable", canvas);
-        Set(ui, "tableWinFader", winTable);
-        winTable.gameObject.AddComponent<LevelClearedFillLabels>();
-        Set(uiController, "tablePause", Fader("PauseTable", canvas));
+        Set(ui, "adsController", Kept<AddsController>());
+        Set(uiController, "lvlNumber", Label("LevelNumber", canvas));
+        Set(uiController, "levelWaveText", Label("LevelWaveText", canvas));
+        var countdown = Panel("CountToStart", canvas);
+        Set(uiController, "countToStartPanel", countdown.GetComponent<Image>());
+        Set(cheats, "countDownPanel", countdown);
         Set(uiController, "draculaSmog", Drawn("DraculaSmog", t));
+        Set(gameManager, "pauseButton", Btn("PauseButton", canvas, uiController, "Pause"));
+        Set(gameManager, "stageObject", stage.gameObject);
+        Set(gameManager, "vocalistObject", vocalist);
+        Set(gameManager, "starsInfo", Animated("StarsInfo", canvas));
+        foreach (var info in new[] { "bandLevelIncrementInfoLevelCleared", "bandLevelIncrementInfoGameOver" })
+            Set(agent, info, Panel(info, canvas).AddComponent<Animator>().GetComponent<Image>());
+        foreach (var hidden in new[] { "blockingPanel", "replayMovingArrow", "nextLevelMovingArrow", "goToMapMovingArrow" })
+            Set(gameManager, hidden, Panel(hidden, canvas));
+
+        var pause = Table("PauseTable", canvas);
+        Set(uiController, "tablePause", pause);
+        Btn("ResumeButton", pause.transform, uiController, "Resume");
+        Btn("RestartButton", pause.transform, uiController, "RestartGame");
+        Btn("MapButton", pause.transform, uiController, "LoadMapScene");
+        Set(uiController, "nextLevelButton", Btn("NextLevelButton", pause.transform, uiController, "LoadNextLevel"));
+        Set(uiController, "soundSwitchImage", Btn("SoundButton", pause.transform, uiController, "SwitchSound").GetComponent<Image>());
+        Set(uiController, "sound", Add<Slider>("SoundSlider", pause.transform));
+
+        var win = Table("WinTable", canvas);
+        Set(ui, "tableWinFader", win);
+        var labels = win.gameObject.AddComponent<LevelClearedFillLabels>();
+        foreach (var text in new[] { "textEnemyKilled", "textAccuracy", "textMoneyAmount", "textExpAmount" })
+            Set(labels, text, Label(text, win.transform));
+        Set(ui, "levelClearedNumber", Label("LevelClearedNumber", win.transform));
+        Btn("ShareButton", win.transform, ui, "FacebookShare");
+        var lost = Table("GameOverTable", canvas);
+        Set(ui, "tableGameOverFader", lost);
+        foreach (var text in new[] { "enemiesLeftText", "enemiesKilledText", "moneyGainedText" })
+            Set(ui, text, Label(text, lost.transform));
+        Set(ui, "continueGameButton", Btn("ContinueButton", lost.transform, gameManager, "GameResumed"));
+        foreach (var (field, table, handler) in new[] { ("winReplayButton", win, "RestartGame"), ("winNextLevelButton", win, "LoadNextLevel"),
+            ("winMenuButton", win, "LoadMapScene"), ("overReplayButton", lost, "RestartGame"), ("overNextLevelButton", lost, "LoadNextLevel"),
+            ("overMenuButton", lost, "LoadMapScene") })
+        {
+            var button = Btn(field, table.transform, uiController, handler);
+            With<Canvas>(button);
+            With<GraphicRaycaster>(button);
+            Set(gameManager, field, button.gameObject);
+            if (field == "winNextLevelButton") Set(gameManager, "goToNextLevelButton", button);
+        }
+
         // The tramp of the day and city stages sleeps on his bench until his event wakes him.
         var trampEvent = Obj("Tramp", t);
         trampEvent.AddComponent<GameEventTrampController>();
@@ -157,40 +186,9 @@ public static partial class Scenes
         Set(trampMovement, "extents", walkArea);
         Set(trampMovement, "upperCoordinate", Point("TrampUpper", trampEvent.transform, 2, -1.2f));
         Set(trampMovement, "benchCoordinate", Point("TrampBench", trampEvent.transform, 7, -1.2f));
-        var countdown = UI<Image>("CountToStart", canvas);
-        countdown.gameObject.SetActive(false);
-        Set(uiController, "countToStartPanel", countdown);
-        Set(managers.GetComponent<Cheats>(), "countDownPanel", countdown.gameObject);
-        var agent = managers.GetComponent<BandExperienceAgent>();
-        foreach (var info in new[] { "bandLevelIncrementInfoLevelCleared", "bandLevelIncrementInfoGameOver" })
-        {
-            var image = UI<Image>(info, canvas);
-            image.gameObject.AddComponent<Animator>();
-            image.gameObject.SetActive(false);
-            Set(agent, info, image);
-        }
-        var starsInfo = Obj("StarsInfo", canvas);
-        starsInfo.AddComponent<Animator>();
-        Set(gameManager, "starsInfo", starsInfo);
-        Set(gameManager, "stageObject", stage.gameObject);
-        Set(gameManager, "vocalistObject", vocalist.gameObject);
-        foreach (var button in new[] { "winReplayButton", "winNextLevelButton", "winMenuButton", "overReplayButton", "overNextLevelButton", "overMenuButton" })
-        {
-            var go = UI<Button>(button, canvas).gameObject;
-            go.AddComponent<Canvas>();
-            go.AddComponent<GraphicRaycaster>();
-            Set(gameManager, button, go);
-        }
-        foreach (var hidden in new[] { "blockingPanel", "replayMovingArrow", "nextLevelMovingArrow", "goToMapMovingArrow" })
-        {
-            var go = Obj(hidden, canvas);
-            go.SetActive(false);
-            Set(gameManager, hidden, go);
-        }
 
         // Skills: hidden until GameUIManager puts the equipped ones into the three slots.
-        var slots = new List<Button>();
-        for (int i = 0; i < SkillsContainer.SKILL_SLOTS_NUMBER; i++) slots.Add(UI<Button>("SkillSlot" + i, canvas));
+        var slots = Enumerable.Range(0, SkillsContainer.SKILL_SLOTS_NUMBER).Select(i => Btn("SkillSlot" + i, canvas)).ToList();
         Set(ui, "SkillsInventorySlots", slots);
         var nachos = Skill<NachosSkill>("NACHOS", canvas);
         var nachosPrefab = Drawn("Nachos", prefabs);
@@ -198,21 +196,17 @@ public static partial class Scenes
         nachosPrefab.AddComponent<BoxCollider2D>();
         nachosPrefab.AddComponent<Nachos>();
         Set(nachos, "nachosPrefab", nachosPrefab);
-        var drops = new List<Transform>();
-        for (int i = 0; i < 3; i++) drops.Add(Point("NachosSpawn" + i, nachos.transform, -2 + 4 * i, 6));
-        Set(nachos, "spawnPoints", drops);
+        Set(nachos, "spawnPoints", Enumerable.Range(0, 3).Select(i => Point("NachosSpawn" + i, nachos.transform, -2 + 4 * i, 6)).ToList());
         var yamatoSkill = Skill<YamatoSkill>("YAMATO", canvas);
-        var yamato = Obj("Yamato", t);
-        yamato.SetActive(false);
+        var yamato = Animated("Yamato", t, false);
         yamato.transform.position = new Vector3(2, 8);
-        yamato.AddComponent<Animator>();
         yamato.AddComponent<AudioSource>();
         Set(yamato.AddComponent<Yamato>(), "stopPoint", Point("YamatoStop", t, 2, -2.5f));
         Set(yamatoSkill, "yamato", yamato);
         var sonic = Skill<SonicWaveSkill>("SONIC_WAVE", canvas);
         var orb = Drawn("SonicOrb", prefabs);
-        orb.AddComponent<Rigidbody2D>();
         orb.AddComponent<BoxCollider2D>();
+        orb.AddComponent<Rigidbody2D>();
         orb.AddComponent<SonicWaveProjectile>();
         var arrow = Drawn("SonicArrow", prefabs);
         Set(arrow.AddComponent<SonicWave>(), "orbWaveProjectile", orb);
@@ -220,7 +214,7 @@ public static partial class Scenes
         Set(sonic, "startArrowPosition", guitarist.transform);
         var autographer = Skill<AutographerSkill>("AUTOGRAPHER", canvas);
         var autograph = Dropped<DragAndDropAutograph>("Autograph", prefabs);
-        Set(autograph.AddComponent<QuadraticMovement>(), "point1", autograph.transform);
+        Set(autograph.AddComponent<QuadraticMovement>(), "point1", guitarist.transform);
         autograph.AddComponent<Autograph>();
         Set(autographer, "autographPrefab", autograph);
         var thunder = Skill<ThunderCloudSkill>("THUNDER_CLOUD", canvas);
@@ -240,17 +234,16 @@ public static partial class Scenes
         Set(pentagramSkill, "pentagramPrefab", pentagram);
         var gateSkill = Skill<GateSkill>("THE_GATES", canvas);
         var gate = Dropped<DragAndDropBarriers>("Gate", prefabs);
-        gate.tag = "Barriers";
+        gate.tag = GameSetting.TAG_BARRIERS;
         var gateBarriers = gate.AddComponent<Barriers>();
         Set(gateBarriers, "isSpecialSkill", true);
         Set(gateBarriers, "levelOfDestroySprites", Sprites(3));
         Set(gateSkill, "newGate", gate);
         Set(ui, "skills", new List<Skill> { nachos, yamatoSkill, sonic, autographer, thunder, crowdDiveSkill, pentagramSkill, gateSkill });
 
-        // The first level's tutorial, driven by its animator's state behaviours.
-        var tutorial = Obj("Tutorial", canvas);
-        var tutorialManager = Add<TutorialManager>("TutorialManager", tutorial.transform);
-        var tutorialAnimator = tutorialManager.gameObject.AddComponent<Animator>();
+        // The first level's tutorial; its animator's states call these behaviours in turn.
+        var tutorialManager = Add<TutorialManager>("TutorialManager", Obj("Tutorial", canvas).transform);
+        var tutorialAnimator = With<Animator>(tutorialManager);
         tutorialAnimator.AddBehaviour<TutorialStartSMB>();
         tutorialAnimator.AddBehaviour<TutorialAttackTipSMB>();
         tutorialAnimator.AddBehaviour<TutorialShootSMB>();
@@ -263,14 +256,11 @@ public static partial class Scenes
         tutorialAnimator.AddBehaviour<SkillUSageStartSMB>();
         tutorialAnimator.AddBehaviour<TutorialGoodJobSMB>();
         tutorialAnimator.AddBehaviour<TutorialFinishSMB>();
-        var cloudText = Fader("TutorialText", tutorial.transform).gameObject.AddComponent<Text>();
-        Set(tutorialManager, "textField", cloudText);
+        Set(tutorialManager, "textField", Faded(Label("TutorialText", tutorialManager.transform)));
         Set(tutorialManager, "nachosSkill", nachos);
         Set(tutorialManager, "nachosCooldown", nachos.transform.Find("Cooldown").GetComponent<SkillCooldownAnimation>());
         Set(tutorialManager, "skillSlotToLock", slots[0]);
-
-        EngineHost.FillPlaceholders(root);
-        root.SetActive(true);
+        WakeRoots();
     }
 
     // The waves a level hands to GamePlay: bunnies, then clowns; the first level opens with the tutorial's lady.
@@ -313,7 +303,7 @@ public static partial class Scenes
             enemyPrefabs.SetActive(false);
             Object.DontDestroyOnLoad(enemyPrefabs);
         }
-        var enemy = Drawn(name, parent != null ? parent : enemyPrefabs.transform, "enemy");
+        var enemy = Drawn(name, parent != null ? parent : enemyPrefabs.transform, GameSetting.TAG_ENEMY);
         enemy.AddComponent<BoxCollider2D>();
         enemy.AddComponent<Rigidbody2D>();
         enemy.AddComponent<Animator>().AddBehaviour<EnemyDie>();
@@ -335,7 +325,7 @@ public static partial class Scenes
     }
 
     // A musician on the stage, shooting its attacks from a point above it.
-    static T Musician<T>(string name, string key, Transform parent, float x, params GameObject[] attacks) where T : PlayerController
+    static GameObject Musician<T>(string name, string key, Transform parent, float x, params GameObject[] attacks) where T : PlayerController
     {
         var musician = Drawn(name, parent);
         musician.transform.position = new Vector3(x, -1.5f);
@@ -346,38 +336,37 @@ public static partial class Scenes
         musician.AddComponent<PlayerScare>();
         Set(controller, "pointShoot", Point("PointShoot", musician.transform, x, -0.5f));
         Set(controller, "keyMusician", key);
-        Set(controller, "attacksList", new List<GameObject>(attacks));
-        return controller;
+        Set(controller, "attacksList", attacks.ToList());
+        return musician;
     }
 
-    // A musician's note: a body that flies up, with the renderer, particles and animator it reaches in its children.
-    static T Projectile<T>(string name, Transform parent) where T : Projectile
+    // A musician's shot: a body that flies up, with the renderer, particles and animator it reaches in its children.
+    static GameObject Projectile<T>(string name, Transform parent, float damage) where T : Projectile
     {
         var shot = Obj(name, parent);
-        shot.AddComponent<Rigidbody2D>();
         shot.AddComponent<BoxCollider2D>();
         var look = Drawn("Look", shot.transform);
         look.AddComponent<ParticleSystem>();
         look.AddComponent<Animator>();
-        return shot.AddComponent<T>();
+        Set(shot.AddComponent<T>(), "damage", damage);
+        return shot;
     }
 
-    // A skill's icon with its cooldown overlay, which runs first when the level starts.
+    // A skill's icon with its cooldown overlay, which runs first when the level starts; a tap skill acts on a press.
     static T Skill<T>(string name, Transform parent) where T : Skill
     {
-        var skill = UI<Button>(name, parent).gameObject;
-        skill.SetActive(false);
-        var component = skill.AddComponent<T>();
-        component.skillButton = skill.GetComponent<Button>();
-        Set(component, "skillName", name);
-        var cooldown = UI<Image>("Cooldown", skill.transform).gameObject;
-        var circle = Obj("SkillCircle", skill.transform);
-        circle.AddComponent<Animator>();
-        var animation = cooldown.AddComponent<SkillCooldownAnimation>();
-        Set(animation, "skillCircle", circle);
+        var button = Btn(name, parent);
+        button.gameObject.SetActive(false);
+        var skill = With<T>(button);
+        skill.skillButton = button;
+        if (!(skill is IBeginDragHandler)) On(button, skill, "ActivateSkill");
+        Set(skill, "skillName", name);
+        var cooldown = Img("Cooldown", button.transform);
+        var animation = With<SkillCooldownAnimation>(cooldown);
+        Set(animation, "skillCircle", Animated("SkillCircle", button.transform));
         Set(animation, "fullTimeOfCooldown", 10f);
-        Set(component, "cooldownObject", cooldown);
-        return component;
+        Set(skill, "cooldownObject", cooldown.gameObject);
+        return skill;
     }
 
     // What a drag skill drops on the field; its DragAndDrop part checks where.
@@ -388,6 +377,13 @@ public static partial class Scenes
         item.AddComponent<AudioSource>();
         item.AddComponent<T>();
         return item;
+    }
+
+    static CanvasFader Table(string name, Transform parent)
+    {
+        var table = Faded(Img(name, parent));
+        table.GetComponent<CanvasGroup>().alpha = 0;
+        return table.GetComponent<CanvasFader>();
     }
 
     static Transform Point(string name, Transform parent, float x, float y)
@@ -402,20 +398,6 @@ public static partial class Scenes
         var go = Obj(name, parent, tag);
         go.AddComponent<SpriteRenderer>();
         return go;
-    }
-
-    static T UI<T>(string name, Transform parent) where T : Component
-    {
-        var go = Obj(name, parent);
-        go.AddComponent<RectTransform>();
-        return go.AddComponent<T>();
-    }
-
-    static CanvasFader Fader(string name, Transform parent)
-    {
-        var go = Obj(name, parent);
-        go.AddComponent<CanvasGroup>().alpha = 0;
-        return go.AddComponent<CanvasFader>();
     }
 
     static List<Sprite> Sprites(int count)
