@@ -220,7 +220,7 @@ public class PlayerController : MonoBehaviour
 
     protected void CheckPlatform()
     {
-        checkUI = EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId);
+        checkUI = Input.touches.Length > 0 && EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId);
     }
 
     protected void SetAttack()
