@@ -241,25 +241,48 @@ public static partial class Scenes
         Set(gateSkill, "newGate", gate);
         Set(ui, "skills", new List<Skill> { nachos, yamatoSkill, sonic, autographer, thunder, crowdDiveSkill, pentagramSkill, gateSkill });
 
-        // The first level's tutorial; its animator's states call these behaviours in turn.
+        // The first level's tutorial. Its animator's states follow each other once "isReady" is set (a few
+        // after a while); entering and leaving them calls the tutorial's behaviours.
         var tutorialManager = Add<TutorialManager>("TutorialManager", Obj("Tutorial", canvas).transform);
-        var tutorialAnimator = With<Animator>(tutorialManager);
-        tutorialAnimator.AddBehaviour<TutorialStartSMB>();
-        tutorialAnimator.AddBehaviour<TutorialAttackTipSMB>();
-        tutorialAnimator.AddBehaviour<TutorialShootSMB>();
-        tutorialAnimator.AddBehaviour<TutorialFinishShootingSMB>();
-        tutorialAnimator.AddBehaviour<TutorialSkillsStart>();
-        tutorialAnimator.AddBehaviour<TutorialHowToSkillsSMB>();
-        tutorialAnimator.AddBehaviour<SMBCanUseSkill>();
-        tutorialAnimator.AddBehaviour<TutorialSkillAction>();
-        tutorialAnimator.AddBehaviour<TutorialSkillReadyToUseSMB>();
-        tutorialAnimator.AddBehaviour<SkillUSageStartSMB>();
-        tutorialAnimator.AddBehaviour<TutorialGoodJobSMB>();
-        tutorialAnimator.AddBehaviour<TutorialFinishSMB>();
+        var steps = With<Animator>(tutorialManager);
         Set(tutorialManager, "textField", Faded(Label("TutorialText", tutorialManager.transform)));
         Set(tutorialManager, "nachosSkill", nachos);
         Set(tutorialManager, "nachosCooldown", nachos.transform.Find("Cooldown").GetComponent<SkillCooldownAnimation>());
         Set(tutorialManager, "skillSlotToLock", slots[0]);
+        var chain = new (bool ready, System.Action act)[]
+        {
+            (false, () => steps.ExitState<TutorialStartSMB>()),
+            (true, () => steps.EnterState<TutorialAttackTipSMB>()),
+            (true, () => steps.ExitState<TutorialAttackTipSMB>()),
+            (true, () => steps.EnterState<TutorialShootSMB>()),
+            (true, () => steps.ExitState<TutorialFinishShootingSMB>()),
+            (true, () => steps.EnterState<TutorialSkillsStart>()),
+            (true, () => steps.ExitState<TutorialSkillsStart>()),
+            (true, () => steps.EnterState<TutorialHowToSkillsSMB>()),
+            (true, () => { steps.EnterState<SMBCanUseSkill>(); steps.EnterState<TutorialSkillAction>(); }),
+            (true, () => steps.EnterState<TutorialSkillReadyToUseSMB>()),
+            (true, () => { }),
+            (true, () => steps.EnterState<SkillUSageStartSMB>()),
+            (false, () => steps.EnterState<TutorialGoodJobSMB>()),
+            (true, () => steps.ExitState<TutorialGoodJobSMB>()),
+            (true, () => steps.EnterState<TutorialFinishSMB>()),
+        };
+        foreach (var behaviour in new StateMachineBehaviour[] { new TutorialStartSMB(), new TutorialAttackTipSMB(), new TutorialShootSMB(),
+            new TutorialFinishShootingSMB(), new TutorialSkillsStart(), new TutorialHowToSkillsSMB(), new SMBCanUseSkill(), new TutorialSkillAction(),
+            new TutorialSkillReadyToUseSMB(), new SkillUSageStartSMB(), new TutorialGoodJobSMB(), new TutorialFinishSMB() })
+            steps.AddBehaviour(behaviour);
+        var states = With<AnimatorStates>(tutorialManager);
+        int step = 0;
+        for (int i = 0; i < chain.Length; i++)
+        {
+            int at = i;
+            states.Add(() => step == at && (!chain[at].ready || steps.IsTriggerSet("isReady")), chain[at].ready ? 0.1f : 2f, () =>
+            {
+                steps.ResetTrigger("isReady");
+                step++;
+                chain[at].act();
+            });
+        }
         WakeRoots();
     }
 
