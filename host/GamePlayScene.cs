@@ -121,6 +121,12 @@ public static partial class Scenes
         Set(ui, "starsSpriteList", Sprites(3));
         Set(ui, "bonusDiamondsSpritesList", Sprites(1));
         Set(ui, "adsController", Kept<AddsController>());
+        foreach (var bar in new[] { "maxWaveProgressBarImage", "vocalistBarImage" })
+        {
+            var image = Img(bar, canvas);
+            image.fillAmount = 0;
+            Set(ui, bar, image);
+        }
         Set(uiController, "lvlNumber", Label("LevelNumber", canvas));
         Set(uiController, "levelWaveText", Label("LevelWaveText", canvas));
         var countdown = Panel("CountToStart", canvas);
