@@ -110,9 +110,7 @@ public static partial class Scenes
 
     static Sprite Art(string name)
     {
-        var sprite = ScriptableObject.CreateInstance<Sprite>();
-        sprite.name = name;
-        return sprite;
+        return (Sprite)Resources.Load("Sprites/" + name);
     }
 
     // What a button calls when pressed, as the onClick list of the scene file holds it.
@@ -625,7 +623,7 @@ public static partial class Scenes
             var star = Img("Stars", unlock.transform);
             With<Animator>(star);
             star.gameObject.SetActive(false);
-            Set(unlock.gameObject.AddComponent<StarLevel>(), "starChild", star.GetComponent<RectTransform>() ?? With<RectTransform>(star));
+            Set(unlock.gameObject.AddComponent<StarLevel>(), "starChild", star.rectTransform);
             Set(unlock.gameObject.AddComponent<Wave>(), "waves", LevelWaves(i));
             if (i < guideLevels.Length)
             {
