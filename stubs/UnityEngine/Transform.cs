@@ -60,6 +60,14 @@ namespace UnityEngine
 
         public Transform GetChild(int index) => children[index];
 
+        // Moves this transform to that place among its parent's children.
+        public void SetSiblingIndex(int index)
+        {
+            if (parentTransform == null) return;
+            parentTransform.children.Remove(this);
+            parentTransform.children.Insert(System.Math.Clamp(index, 0, parentTransform.children.Count), this);
+        }
+
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
         // Finds a direct child by name, or a descendant by a path "a/b/c"; inactive children too.
