@@ -173,7 +173,7 @@ public static class Program
         if (type == typeof(string)) return argument;
         if (type.IsEnum) return Enum.Parse(type, argument, true);
         if (type == typeof(GameObject)) return Scenes.FindAny(argument) ?? throw new ArgumentException("no object named " + argument);
-        if (typeof(Component).IsAssignableFrom(type)) return Scenes.FindAny(argument)?.GetComponent(type) ?? throw new ArgumentException("no " + type.Name + " on " + argument);
+        if (typeof(Component).IsAssignableFrom(type)) return Scenes.FindAny(argument)?.GetComponents<Component>().FirstOrDefault(type.IsInstanceOfType) ?? throw new ArgumentException("no " + type.Name + " on " + argument);
         return System.Convert.ChangeType(argument, type, CultureInfo.InvariantCulture);
     }
 

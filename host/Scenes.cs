@@ -183,7 +183,6 @@ public static partial class Scenes
     {
         var camera = Add<Camera>("Main Camera", Root("Main Camera"));
         camera.gameObject.tag = "MainCamera";
-        camera.orthographic = true;
         camera.orthographicSize = 5;
         return camera;
     }
@@ -555,7 +554,6 @@ public static partial class Scenes
         Set(cheats, "testingCheatsPanel", cheatsPanel);
         Set(cheats, "bandLevelText", Label("CheatsBandLevel", cheatsPanel.transform));
         var slider = Add<Slider>("LevelUnlockSlider", cheatsPanel.transform);
-        slider.maxValue = 59;
         Set(cheats, "levelUnlockSlider", slider);
         Set(cheats, "worldPadlocks", padlocks);
         Btn("CheatsButton", canvas, cheats, "ShowTestingCheats");
