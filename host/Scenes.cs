@@ -136,7 +136,9 @@ public static partial class Scenes
 
     static Button Btn(string name, Transform parent, UnityEngine.Object target = null, string method = null, Action call = null)
     {
-        var button = With<Button>(Img(name, parent));
+        var image = Img(name, parent);
+        var button = With<Button>(image);
+        button.image = image;
         if (target != null) On(button, target, method, call);
         return button;
     }
@@ -229,7 +231,7 @@ public static partial class Scenes
         go.AddComponent<AchievementsManager>();
         var notification = go.AddComponent<AchievementsNotification>();
         var rewards = go.AddComponent<AchievementsRewards>();
-        go.AddComponent<AmountTextProvider>();
+        Amounts(go);
         var names = AchievementNames();
         Set(notification, "iconsAchievements", names.Select(Art).ToList());
         var popUp = Panel("AchievementPopUp", canvas);
@@ -367,7 +369,7 @@ public static partial class Scenes
     {
         var panel = Panel("DailyRewardPanel", canvas);
         var rewards = panel.AddComponent<DailyRewards>();
-        panel.AddComponent<AmountTextProvider>();
+        Amounts(panel);
         var prizes = new[] { "SmallMoney", "SmallGoldenRecords", "SmallDiamonds", "BigMoney", "BigGoldenRecords", "BigDiamonds", "SupriseAward" };
         var days = Enumerable.Range(0, 28).Select(i => Img("Day" + (i + 1), panel.transform, Art(prizes[i % 7]))).ToArray();
         Set(rewards, "daysImages", days);
@@ -382,6 +384,13 @@ public static partial class Scenes
         Set(rewards, "background", Img("Background", panel.transform).gameObject);
         Opens("DailyRewardCloseButton", panel.transform, panel, false);
         return panel;
+    }
+
+    // The number sprites that show amounts (AmountTextProvider).
+    static void Amounts(GameObject go)
+    {
+        Set(go.AddComponent<AmountTextProvider>(), "textSprites", new[] { 1, 2, 3, 4, 5, 6, 10, 15, 20, 25, 50, 100, 200, 250, 300, 400, 500, 1000 }
+            .Select(n => new TextSprite { amount = n, sprite = Art(n.ToString()) }).ToArray());
     }
 
     static T Shimmering<T>(T c) where T : Component
@@ -432,7 +441,7 @@ public static partial class Scenes
         Set(wheel, "wheelGraphics", graphics);
         var prize = Add<WheelOfFortunePrizeInformation>("PrizeInformation", panel.transform);
         prize.gameObject.AddComponent<CanvasGroup>();
-        prize.gameObject.AddComponent<AmountTextProvider>();
+        Amounts(prize.gameObject);
         Set(wheel, "prizeInformation", prize);
         var timer = Add<WheelOfFortuneCooldownTimer>("CooldownTimer", panel.transform);
         timer.gameObject.AddComponent<CanvasGroup>();
@@ -554,6 +563,7 @@ public static partial class Scenes
         Set(cheats, "testingCheatsPanel", cheatsPanel);
         Set(cheats, "bandLevelText", Label("CheatsBandLevel", cheatsPanel.transform));
         var slider = Add<Slider>("LevelUnlockSlider", cheatsPanel.transform);
+        Set(slider, "m_MaxValue", 59f);
         Set(cheats, "levelUnlockSlider", slider);
         Set(cheats, "worldPadlocks", padlocks);
         Btn("CheatsButton", canvas, cheats, "ShowTestingCheats");

@@ -73,7 +73,7 @@ public class MainMenuUIManager : MonoBehaviour {
         DailyRewardPanel.SetActive(false);
         AchievementPanel.SetActive(false);
         ContractsPanel.SetActive(false);
-        if (!fortuneWheelPanel.GetComponentInChildren<WheelOfFortune.WheelOfFortuneGraphics>().IsSpinning) {
+        if (!fortuneWheelPanel.activeSelf || !fortuneWheelPanel.GetComponentInChildren<WheelOfFortune.WheelOfFortuneGraphics>().IsSpinning) {
             fortuneWheelPanel.SetActive(false);
         }
         CheckAchievementArrowActive();
