@@ -2,6 +2,7 @@
 // stands in for a player's touch (see README): press Class.Method [argument], key NAME, touch X Y,
 // release, wait SECONDS, show, quit.
 using System;
+using System.Diagnostics;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -12,6 +13,7 @@ using UnityEngine.UI;
 public static class Program
 {
     const float StepSeconds = 0.1f; // frames run after each command, so the game reacts
+    const float FrameSeconds = 0.02f;
 
     static Vector2 touchPosition;
     static bool touching;
@@ -21,7 +23,7 @@ public static class Program
         EngineHost.Reset();
         Scenes.Register();
         SceneManager.LoadScene("MainMenu");
-        EngineHost.Run(StepSeconds);
+        Run(StepSeconds);
 
         string line;
         while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null)
@@ -37,7 +39,7 @@ public static class Program
             {
                 Console.WriteLine("! " + (e is TargetInvocationException ? e.InnerException : e));
             }
-            EngineHost.Run(StepSeconds);
+            Run(StepSeconds);
         }
         if (EngineHost.QuitRequested) Console.WriteLine("> application quit");
     }
@@ -70,7 +72,7 @@ public static class Program
                 Input.SetTouches();
                 break;
             case "wait" when words.Length == 2:
-                EngineHost.Run(Number(words[1]));
+                Run(Number(words[1]));
                 break;
             case "show":
                 Show();
@@ -78,6 +80,20 @@ public static class Program
             default:
                 Console.WriteLine("? commands: press Class.Method [argument] | key NAME | touch X Y | release | wait SECONDS | show | quit");
                 break;
+        }
+    }
+
+    // Frames at the device's pace: what runs on the clock (purchase cooldowns, requests to the
+    // leaderboard) sees the time pass too.
+    static void Run(float seconds)
+    {
+        var clock = Stopwatch.StartNew();
+        int frames = (int)Math.Ceiling(seconds / FrameSeconds - 1e-4);
+        for (int i = 1; i <= frames && !EngineHost.QuitRequested; i++)
+        {
+            EngineHost.Frame(FrameSeconds);
+            int ahead = (int)(i * FrameSeconds * 1000 - clock.ElapsedMilliseconds);
+            if (ahead > 0) System.Threading.Thread.Sleep(ahead);
         }
     }
 
