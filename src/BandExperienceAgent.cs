@@ -92,6 +92,7 @@ public class BandExperienceAgent : MonoBehaviour
     public void IncrementBandLevel()
     {
         bandCurrentLevel = SavedPlayerVariables.instance.bandLevel;
+        currentBandExperience = SavedPlayerVariables.instance.bandExperience;
         bandCurrentLevel++;
         SavedPlayerVariables.instance.bandLevel = bandCurrentLevel;
         currentBandExperience -= EXPERIENCE_MAX_AMOUNT;
