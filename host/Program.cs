@@ -7,6 +7,7 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -188,6 +189,11 @@ public static class Program
         if (argument == null) return type.IsValueType ? Activator.CreateInstance(type) : null;
         if (type == typeof(string)) return argument;
         if (type.IsEnum) return Enum.Parse(type, argument, true);
+        if (type == typeof(PointerEventData))
+        {
+            var xy = argument.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            return new PointerEventData(EventSystem.current) { position = new Vector2(Number(xy[0]), Number(xy[1])) };
+        }
         if (type == typeof(GameObject)) return Scenes.FindAny(argument) ?? throw new ArgumentException("no object named " + argument);
         if (typeof(Component).IsAssignableFrom(type)) return Scenes.FindAny(argument)?.GetComponents<Component>().FirstOrDefault(type.IsInstanceOfType) ?? throw new ArgumentException("no " + type.Name + " on " + argument);
         return System.Convert.ChangeType(argument, type, CultureInfo.InvariantCulture);
