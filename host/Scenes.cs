@@ -110,9 +110,7 @@ public static partial class Scenes
 
     static Sprite Art(string name)
     {
-        var sprite = ScriptableObject.CreateInstance<Sprite>();
-        sprite.name = name;
-        return sprite;
+        return (Sprite)Resources.Load("Sprites/" + name);
     }
 
     // What a button calls when pressed, as the onClick list of the scene file holds it.
@@ -138,7 +136,9 @@ public static partial class Scenes
 
     static Button Btn(string name, Transform parent, UnityEngine.Object target = null, string method = null, Action call = null)
     {
-        var button = With<Button>(Img(name, parent));
+        var image = Img(name, parent);
+        var button = With<Button>(image);
+        button.image = image;
         if (target != null) On(button, target, method, call);
         return button;
     }
@@ -185,7 +185,6 @@ public static partial class Scenes
     {
         var camera = Add<Camera>("Main Camera", Root("Main Camera"));
         camera.gameObject.tag = "MainCamera";
-        camera.orthographic = true;
         camera.orthographicSize = 5;
         return camera;
     }
@@ -232,7 +231,7 @@ public static partial class Scenes
         go.AddComponent<AchievementsManager>();
         var notification = go.AddComponent<AchievementsNotification>();
         var rewards = go.AddComponent<AchievementsRewards>();
-        go.AddComponent<AmountTextProvider>();
+        Amounts(go);
         var names = AchievementNames();
         Set(notification, "iconsAchievements", names.Select(Art).ToList());
         var popUp = Panel("AchievementPopUp", canvas);
@@ -370,7 +369,7 @@ public static partial class Scenes
     {
         var panel = Panel("DailyRewardPanel", canvas);
         var rewards = panel.AddComponent<DailyRewards>();
-        panel.AddComponent<AmountTextProvider>();
+        Amounts(panel);
         var prizes = new[] { "SmallMoney", "SmallGoldenRecords", "SmallDiamonds", "BigMoney", "BigGoldenRecords", "BigDiamonds", "SupriseAward" };
         var days = Enumerable.Range(0, 28).Select(i => Img("Day" + (i + 1), panel.transform, Art(prizes[i % 7]))).ToArray();
         Set(rewards, "daysImages", days);
@@ -385,6 +384,13 @@ public static partial class Scenes
         Set(rewards, "background", Img("Background", panel.transform).gameObject);
         Opens("DailyRewardCloseButton", panel.transform, panel, false);
         return panel;
+    }
+
+    // The number sprites that show amounts (AmountTextProvider).
+    static void Amounts(GameObject go)
+    {
+        Set(go.AddComponent<AmountTextProvider>(), "textSprites", new[] { 1, 2, 3, 4, 5, 6, 10, 15, 20, 25, 50, 100, 200, 250, 300, 400, 500, 1000 }
+            .Select(n => new TextSprite { amount = n, sprite = Art(n.ToString()) }).ToArray());
     }
 
     static T Shimmering<T>(T c) where T : Component
@@ -435,7 +441,7 @@ public static partial class Scenes
         Set(wheel, "wheelGraphics", graphics);
         var prize = Add<WheelOfFortunePrizeInformation>("PrizeInformation", panel.transform);
         prize.gameObject.AddComponent<CanvasGroup>();
-        prize.gameObject.AddComponent<AmountTextProvider>();
+        Amounts(prize.gameObject);
         Set(wheel, "prizeInformation", prize);
         var timer = Add<WheelOfFortuneCooldownTimer>("CooldownTimer", panel.transform);
         timer.gameObject.AddComponent<CanvasGroup>();
@@ -557,7 +563,7 @@ public static partial class Scenes
         Set(cheats, "testingCheatsPanel", cheatsPanel);
         Set(cheats, "bandLevelText", Label("CheatsBandLevel", cheatsPanel.transform));
         var slider = Add<Slider>("LevelUnlockSlider", cheatsPanel.transform);
-        slider.maxValue = 59;
+        Set(slider, "m_MaxValue", 59f);
         Set(cheats, "levelUnlockSlider", slider);
         Set(cheats, "worldPadlocks", padlocks);
         Btn("CheatsButton", canvas, cheats, "ShowTestingCheats");
@@ -625,7 +631,7 @@ public static partial class Scenes
             var star = Img("Stars", unlock.transform);
             With<Animator>(star);
             star.gameObject.SetActive(false);
-            Set(unlock.gameObject.AddComponent<StarLevel>(), "starChild", star.GetComponent<RectTransform>() ?? With<RectTransform>(star));
+            Set(unlock.gameObject.AddComponent<StarLevel>(), "starChild", star.rectTransform);
             Set(unlock.gameObject.AddComponent<Wave>(), "waves", LevelWaves(i));
             if (i < guideLevels.Length)
             {
