@@ -43,16 +43,12 @@ public static partial class Scenes
         var lights = Obj("StageLights", stage.transform).transform;
         foreach (var lamp in new[] { "FirstLamp", "SecondLamp", "ThirdLamp", "LampsHolderFirst", "LampsHolderSecond" })
             Set(stage, char.ToLower(lamp[0]) + lamp.Substring(1) + (lamp.StartsWith("Lamps") ? "" : "OnStage"), Drawn(lamp, lights));
-        foreach (var list in new[] { "spriteHometownStageDestructionLevels", "spriteHometownStageElementsDestruction", "spriteDestroyedLamps",
-            "spriteCemeteryStageDestructionLevels", "spriteCemeteryStageElementsDestruction", "spriteCircusStageDestructionLevels",
-            "spriteCircusStageElementsDestruction", "spritesCircusDestroyedLamps", "spriteCircusLamps", "spriteCityStageDestructionLevels",
-            "spriteCityStageElementsDestruction", "spritesCityLamps", "spritesCityDestroyedLamps" })
-            Set(stage, list, Sprites(5));
+        SpriteLists(stage);
         var barriers = Drawn("Barriers", t, "Barriers");
         barriers.SetActive(false);
         barriers.transform.position = new Vector3(-5, -2.5f);
         barriers.AddComponent<BoxCollider2D>();
-        Set(barriers.AddComponent<Barriers>(), "levelOfDestroySprites", Sprites(3));
+        SpriteLists(barriers.AddComponent<Barriers>());
         Set(stage, "barriers", barriers);
 
         // Enemies come from the right, along these lanes, and stay within the constraints.
@@ -118,8 +114,7 @@ public static partial class Scenes
         var moneyText = Label("MoneyText", canvas, "0");
         With<Animator>(moneyText);
         Set(ui, "moneyText", moneyText);
-        Set(ui, "starsSpriteList", Sprites(3));
-        Set(ui, "bonusDiamondsSpritesList", Sprites(1));
+        SpriteLists(ui);
         Set(ui, "adsController", Kept<AddsController>());
         foreach (var bar in new[] { "maxWaveProgressBarImage", "vocalistBarImage" })
         {
@@ -243,7 +238,7 @@ public static partial class Scenes
         gate.tag = GameSetting.TAG_BARRIERS;
         var gateBarriers = gate.AddComponent<Barriers>();
         Set(gateBarriers, "isSpecialSkill", true);
-        Set(gateBarriers, "levelOfDestroySprites", Sprites(3));
+        SpriteLists(gateBarriers);
         Set(gateSkill, "newGate", gate);
         Set(ui, "skills", new List<Skill> { nachos, yamatoSkill, sonic, autographer, thunder, crowdDiveSkill, pentagramSkill, gateSkill });
 
@@ -429,8 +424,11 @@ public static partial class Scenes
         return go;
     }
 
-    static List<Sprite> Sprites(int count)
+    // Blank art, named by list and index, for every sprite list of a component, as long as the longest index read.
+    static void SpriteLists(Component c)
     {
-        return new List<Sprite>(new Sprite[count]);
+        foreach (var f in c.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+            .Where(f => f.FieldType == typeof(List<Sprite>)))
+            Set(c, f.Name, Enumerable.Range(0, 5).Select(i => Art(f.Name + i)).ToList());
     }
 }
