@@ -1,5 +1,6 @@
-// The GamePlay scene: camera, stage and barriers, the band, the managers, the screen with its buttons,
-// the skills, the tutorial and the prefabs they spawn; the waves come from Data.
+// The GamePlay scene: camera, stage and barriers, the field's lanes and trigger lines, the band, the managers,
+// the screen with its buttons, the tramp and police events, the skills, the tutorial, and the prefabs they
+// spawn; the waves come from Data.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -59,13 +60,19 @@ public static partial class Scenes
         bounds.lowerConstraint = Point("Lower", bounds.transform, 0, -4.8f);
         bounds.leftConstraint = Point("Left", bounds.transform, -9, 0);
         bounds.rightConstraint = Point("Right", bounds.transform, 10, 0);
+        // Lines on the field whose crossing some enemy kinds wait for, and the wall the graffiti men paint.
+        foreach (var (zone, x) in new[] { (GameSetting.NAME_THROWABLE_TRIGGER, 4f), (GameSetting.NAME_CHARGING_TRIGGER, 0f),
+            (GameSetting.NAME_CLOWN_GET_OFF_TRIGGER, 5f), (GameSetting.NAME_CANNON_IGNITE_TRIGGER, 6f), (GameSetting.NAME_MAGICIAN_STOP_TRIGGER, 3f) })
+            Point(zone, t, x, -3).gameObject.AddComponent<BoxCollider2D>().size = new Vector2(0.2f, 4);
+        var wall = Add<GraffitiController>("GraffitiWall", t);
+        Set(wall, "graffitiRenderers", Enumerable.Range(0, 3).Select(i => Drawn("Graffiti" + i, wall.transform).GetComponent<SpriteRenderer>()).ToArray());
 
         // The band: each musician's controller with the projectiles it pools, one for each upgrade level.
-        var note = Projectile<Projectile>("Note", prefabs, 1);
+        var note = Projectile<Projectile>("Note", prefabs, 1, GameSetting.TAG_NOTE);
         var critical = Obj("CriticalHit", prefabs);
         critical.AddComponent<CriticalHit>();
         Set(note.GetComponent<Projectile>(), "criticalHitAnimation", critical.transform);
-        var heart = Drawn("Heart", prefabs);
+        var heart = Drawn("Heart", prefabs, GameSetting.TAG_HEART_PROJECTILE);
         heart.AddComponent<BoxCollider2D>();
         heart.AddComponent<HeartProjectile>();
         var bubble = Drawn("Bubble", prefabs);
@@ -74,7 +81,7 @@ public static partial class Scenes
         bubble.AddComponent<BubbleProjectile>();
         var guitarist = Musician<PlayerController>("Guitarist", GameSetting.GUITARIST, t, -7, note, note, note, note, heart);
         var bassist = Musician<PlayerController>("Bassist", GameSetting.BASSIST, t, -8, note, note, note, note, note);
-        var drummer = Musician<DrummerController>("Drummer", GameSetting.DRUMMER, t, -6, Projectile<DrummerProjectile>("DrumShot", prefabs, 3), bubble);
+        var drummer = Musician<DrummerController>("Drummer", GameSetting.DRUMMER, t, -6, Projectile<DrummerProjectile>("DrumShot", prefabs, 3, GameSetting.TAG_DRUMMER_PROJECTILE), bubble);
         var vocalist = Musician<VocalistController>("Vocalist", GameSetting.VOCALIST, t, -5, note, note);
         vocalist.tag = GameSetting.TAG_VOCALIST;
         guitarist.AddComponent<AudioSource>();
@@ -188,6 +195,31 @@ public static partial class Scenes
         Set(trampMovement, "upperCoordinate", Point("TrampUpper", trampEvent.transform, 2, -1.2f));
         Set(trampMovement, "benchCoordinate", Point("TrampBench", trampEvent.transform, 7, -1.2f));
 
+        // The police event of the city stages: a car brings the policeman, who eats and throws donuts.
+        var police = Add<PoliceEventController>("PoliceEvent", t);
+        Set(police, "startPosition", Point("PoliceStart", police.transform, 11, -3));
+        var hooligan = Enemy<EnemyHooliganController, LandEnemyAI, LandEnemyMovement>("Hooligan", 6, 0.7f, 10, prefabs);
+        Set(police, "hooliganPrefab", hooligan);
+        Set(police, "hooliganWithDogPrefab", hooligan);
+        var donut = Drawn("Donut", prefabs);
+        donut.AddComponent<BoxCollider2D>();
+        donut.AddComponent<ThrowableProjectile>();
+        var policeman = Enemy<EnemyPolicemanController, EnemyPolicemanAI, EnemyPolicemanMovement>("Policeman", 20, 1.5f, 50, prefabs);
+        foreach (var action in new[] { SMBPoliceman.ActionType.Ate, SMBPoliceman.ActionType.FinishedAttack })
+            Set(policeman.GetComponent<Animator>().AddBehaviour<SMBPoliceman>(), "actionType", action);
+        var car = Drawn("PoliceCar", prefabs);
+        car.AddComponent<BoxCollider2D>();
+        var carAnimator = car.AddComponent<Animator>();
+        foreach (var action in new[] { SMBPoliceCar.ActionType.OnGetOff, SMBPoliceCar.ActionType.FinishedAttack, SMBPoliceCar.ActionType.GotIn })
+            Set(carAnimator.AddBehaviour<SMBPoliceCar>(), "actionType", action);
+        Set(car.AddComponent<PoliceCarMovement>(), "speed", 2f);
+        foreach (var thrower in new[] { car, policeman })
+            Set(thrower.AddComponent<EnemyDonutAttack>(), "donuts", new[] { donut });
+        var carController = car.AddComponent<PoliceCarController>();
+        Set(carController, "policemanPrefab", policeman);
+        Set(carController, "policemanSpawnPoint", Point("PolicemanSpawn", car.transform, -1, 0));
+        Set(police, "policeCarPrefab", car);
+
         // Skills: hidden until GameUIManager puts the equipped ones into the three slots.
         var slots = Enumerable.Range(0, SkillsContainer.SKILL_SLOTS_NUMBER).Select(i => Btn("SkillSlot" + i, canvas)).ToList();
         Set(ui, "SkillsInventorySlots", slots);
@@ -205,7 +237,7 @@ public static partial class Scenes
         Set(yamato.AddComponent<Yamato>(), "stopPoint", Point("YamatoStop", t, 2, -2.5f));
         Set(yamatoSkill, "yamato", yamato);
         var sonic = Skill<SonicWaveSkill>("SONIC_WAVE", canvas);
-        var orb = Drawn("SonicOrb", prefabs);
+        var orb = Drawn("SonicOrb", prefabs, GameSetting.TAG_SONIC_WAVE);
         orb.AddComponent<BoxCollider2D>();
         orb.AddComponent<Rigidbody2D>();
         orb.AddComponent<SonicWaveProjectile>();
@@ -365,9 +397,9 @@ public static partial class Scenes
     }
 
     // A musician's shot: a body that flies up, with the renderer, particles and animator it reaches in its children.
-    static GameObject Projectile<T>(string name, Transform parent, float damage) where T : Projectile
+    static GameObject Projectile<T>(string name, Transform parent, float damage, string tag) where T : Projectile
     {
-        var shot = Obj(name, parent);
+        var shot = Obj(name, parent, tag);
         shot.AddComponent<BoxCollider2D>();
         var look = Drawn("Look", shot.transform);
         look.AddComponent<ParticleSystem>();
