@@ -59,15 +59,15 @@ public static class Program
                 var point = new Vector2(Number(words[1]), Number(words[2]));
                 Input.SetMousePosition(point);
                 Input.SetMouseButton(0, true);
-                Input.SetTouches(new Touch { fingerId = 0, position = point, phase = touching ? TouchPhase.Moved : TouchPhase.Began });
+                Input.SetTouches(new Touch(0, touching ? TouchPhase.Moved : TouchPhase.Began, point));
                 touchPosition = point;
                 touching = true;
                 EngineHost.Frame();
-                Input.SetTouches(new Touch { fingerId = 0, position = point, phase = TouchPhase.Stationary });
+                Input.SetTouches(new Touch(0, TouchPhase.Stationary, point));
                 break;
             case "release":
                 Input.SetMouseButton(0, false);
-                Input.SetTouches(new Touch { fingerId = 0, position = touchPosition, phase = TouchPhase.Ended });
+                Input.SetTouches(new Touch(0, TouchPhase.Ended, touchPosition));
                 touching = false;
                 EngineHost.Frame();
                 Input.SetTouches();

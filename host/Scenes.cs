@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Contracts;
 using Leaderboards;
 using UnityEngine;
@@ -40,22 +41,19 @@ public static partial class Scenes
 
     #region Helpers of the menu and map builders
 
-    // A scene's root object: built inactive and woken when the whole scene stands (Awake and OnEnable
-    // then find every object, as after the engine's scene loading).
+    // The scene's root objects: once the scene stands, their unset references get blank placeholders.
     static readonly List<GameObject> roots = new List<GameObject>();
 
     static Transform Root(string name)
     {
         var go = Obj(name);
-        go.SetActive(false);
         roots.Add(go);
         return go.transform;
     }
 
-    static void WakeRoots()
+    static void FillRoots()
     {
         foreach (var root in roots) EngineHost.FillPlaceholders(root);
-        foreach (var root in roots) root.SetActive(true);
         roots.Clear();
     }
 
@@ -65,12 +63,9 @@ public static partial class Scenes
     {
         var kept = UnityEngine.Object.FindObjectOfType<T>();
         if (kept != null) return kept;
-        var go = Obj(typeof(T).Name);
-        go.SetActive(false);
-        kept = go.AddComponent<T>();
+        kept = Add<T>(typeof(T).Name);
         wire?.Invoke(kept);
-        EngineHost.FillPlaceholders(go);
-        go.SetActive(true);
+        EngineHost.FillPlaceholders(kept.gameObject);
         return kept;
     }
 
@@ -100,11 +95,10 @@ public static partial class Scenes
         return c.gameObject.AddComponent<T>();
     }
 
-    static GameObject Animated(string name, Transform parent, bool active = true)
+    static GameObject Animated(string name, Transform parent)
     {
         var go = Obj(name, parent);
         go.AddComponent<Animator>();
-        go.SetActive(active);
         return go;
     }
 
@@ -181,14 +175,6 @@ public static partial class Scenes
         return null;
     }
 
-    static Camera MainCamera()
-    {
-        var camera = Add<Camera>("Main Camera", Root("Main Camera"));
-        camera.gameObject.tag = "MainCamera";
-        camera.orthographicSize = 5;
-        return camera;
-    }
-
     // The manager who tells the player things (NotificationSystem), with the animation controller of
     // its manager and cloud: each state ends, calling its behaviour, once its parameter is set.
     static void Notifications(Transform canvas)
@@ -260,7 +246,7 @@ public static partial class Scenes
         if (leaderboard == null)
         {
             leaderboard = new LeaderboardServer(0);
-            var codes = typeof(HighscoreManager).GetFields(System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
+            var codes = typeof(HighscoreManager).GetFields(BindingFlags.NonPublic | BindingFlags.Static)
                 .Where(f => f.IsLiteral).ToDictionary(f => f.Name, f => (string)f.GetValue(null));
             foreach (var code in codes.Where(c => c.Key.EndsWith("PrivateCode")))
                 leaderboard.AddBoard(code.Value, codes[code.Key.Replace("Private", "Public")]);
@@ -283,7 +269,6 @@ public static partial class Scenes
     static void MainMenu()
     {
         KeptObjects();
-        MainCamera();
         var canvas = Root("Canvas");
         canvas.gameObject.AddComponent<Canvas>();
 
@@ -327,7 +312,7 @@ public static partial class Scenes
         note.AddComponent<FlyingNoteController>();
         var noteInBubble = Img("NoteInBubble", prefabs.transform).gameObject;
         noteInBubble.AddComponent<FlyingNoteController>();
-        noteInBubble.AddComponent<Animator>();
+        noteInBubble.AddComponent<Animator>().runtimeAnimatorController = (RuntimeAnimatorController)Resources.Load("Animations/Bubble");
         noteInBubble.AddComponent<BubblePopMinigame>();
         Set(notes, "note", note);
         Set(notes, "noteInBubble", noteInBubble);
@@ -362,7 +347,7 @@ public static partial class Scenes
 
         foreach (var panel in new[] { "DailyRewardPanel", "ContractsPanel", "WheelOfFortunePanel", "AchievementPanel", "LeaderboardPanel" })
             Opens(panel.Replace("Panel", "Button"), canvas, FindUnder(canvas, panel).gameObject);
-        WakeRoots();
+        FillRoots();
     }
 
     static GameObject DailyRewardsPanel(Transform canvas)
@@ -499,7 +484,6 @@ public static partial class Scenes
         {
             foreach (var pack in ShopPacks) Set(iap, pack.field, new IAPManager.PackContent { money = pack.money, goldenRecords = pack.records, diamonds = pack.diamonds });
         });
-        MainCamera();
         var canvas = Root("Canvas");
         canvas.gameObject.AddComponent<Canvas>();
         Notifications(canvas);
@@ -550,13 +534,14 @@ public static partial class Scenes
         Set(guide, "musiciansButton", musiciansButton.gameObject);
         Set(guide, "skillPanelButton", skillsButton.gameObject);
         Set(guide, "jumpingButtonsAnimator", canvas.gameObject.AddComponent<Animator>());
-        // The guide's arrows, manager and blocking panel: objects of their own, hidden until it shows them.
-        foreach (var field in typeof(GuideScreenManager).GetFields(System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+        // The guide's arrows, manager and blocking panel: objects of their own; arrows and panel hidden until it shows them.
+        foreach (var field in typeof(GuideScreenManager).GetFields(BindingFlags.NonPublic | BindingFlags.Instance)
             .Where(f => f.FieldType == typeof(GameObject) && f.GetValue(guide) == null))
-            Set(guide, field.Name, Guided(Img(field.Name, canvas)).gameObject);
-        foreach (var hidden in new[] { "blockingPanel" }.Concat(typeof(GuideScreenManager).GetFields(System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-            .Where(f => f.Name.EndsWith("MovingArrow")).Select(f => f.Name)))
-            ((GameObject)typeof(GuideScreenManager).GetField(hidden, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(guide)).SetActive(false);
+        {
+            var go = Guided(Img(field.Name, canvas)).gameObject;
+            go.SetActive(!field.Name.EndsWith("MovingArrow") && field.Name != "blockingPanel");
+            Set(guide, field.Name, go);
+        }
 
         var cheats = Add<TestingCheats>("TestingCheats", canvas);
         var cheatsPanel = Panel("TestingCheatsPanel", canvas);
@@ -569,7 +554,7 @@ public static partial class Scenes
         Btn("CheatsButton", canvas, cheats, "ShowTestingCheats");
         foreach (var cheat in new[] { "AddCoin", "ResetMoney", "AddGoldenRecords", "ResetGoldenRecords", "AddDiamonds", "ResetDiamonds", "ResetBandLevel", "IncrementBandLevel", "ResetPlayerPrefs", "UnlockAllLevels", "RemoveLockPanels" })
             Btn(cheat + "Button", cheatsPanel.transform, cheats, cheat);
-        WakeRoots();
+        FillRoots();
     }
 
     // An object the map guide raises above its blocking panel (a canvas of its own) and opens or blocks for touches.
@@ -608,7 +593,9 @@ public static partial class Scenes
         {
             var padlock = Add<WorldPadlock>("WorldPadlock" + world, views[world]);
             Set(padlock, "worldIndex", world);
-            Animated("Padlock", padlock.transform);
+            var animator = Animated("Padlock", padlock.transform).GetComponent<Animator>();
+            var unlocked = animator.AddBehaviour<SMBMapPadlock>();
+            padlock.gameObject.AddComponent<AnimatorStates>().Add(() => animator.IsTriggerSet("PadlockUnlock"), 1f, () => unlocked.OnStateExit(animator, default, 0));
             return padlock;
         }).ToArray();
 
