@@ -1,40 +1,35 @@
 /*
- * Runs the tramp event of the city stage. A while after the stage starts, or when the cheat key
- * sends StartEvent, the sleeping tramp is woken: his animator wakes him, and he comes up onto the
- * stage. The event goes on until he is killed or has walked back to his bench; both call
- * FinishEvent.
+ * The tramp event of the city stage, an event wave like PoliceEvent. When its wave comes, or when
+ * the cheat key sends StartEvent, the sleeping tramp is woken: his animator wakes him, and he comes
+ * up onto the stage. The event goes on until he is killed or has walked back to his bench; both
+ * call FinishEvent. The wave prefab's copy hands the event to the one in the scene, which Cheats
+ * and the tramp find.
  */
-using System.Collections;
 using UnityEngine;
 
-public class GameEventTrampController : MonoBehaviour
+public class GameEventTrampController : GameEvent
 {
-    [SerializeField] private float minTimeToEvent = 20f;
-    [SerializeField] private float maxTimeToEvent = 40f;
-
-    private EnemyTrampAI enemyTrampAI;
-
     public bool IsGoingOn { get; private set; }
 
-    private void Start()
+    public override bool CanBeTriggered()
     {
-        enemyTrampAI = FindObjectOfType<EnemyTrampAI>();
-        StartCoroutine(WaitForEvent());
+        return !FindObjectOfType<GameEventTrampController>().IsGoingOn;
     }
 
-    private IEnumerator WaitForEvent()
+    public override void TriggerEvent()
     {
-        yield return new WaitForSeconds(Random.Range(minTimeToEvent, maxTimeToEvent));
-        StartEvent();
+        FindObjectOfType<GameEventTrampController>().StartEvent();
+    }
+
+    public override int GetEnemiesCount()
+    {
+        return 1;
     }
 
     private void StartEvent()
     {
-        // An event started early, by the cheat key, replaces the one still waiting.
-        StopAllCoroutines();
-
         IsGoingOn = true;
-        enemyTrampAI.GetComponent<Animator>().SetTrigger("wakeup");
+        FindObjectOfType<EnemyTrampAI>().GetComponent<Animator>().SetTrigger("wakeup");
     }
 
     public void FinishEvent()
