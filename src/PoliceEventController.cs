@@ -32,6 +32,7 @@ public class PoliceEventController : MonoBehaviour {
     public bool IsStarted { get; set; } = false;
 
     public void StartEvent() {
+        IsStarted = true;
         enemiesManager = FindObjectOfType<EnemiesManager>();
         SetCarArriving();
         SpawnPoliceCar();
