@@ -41,19 +41,22 @@ public static partial class Scenes
 
     #region Helpers of the menu and map builders
 
-    // The scene's root objects: once the scene stands, their unset references get blank placeholders.
+    // A scene's root object: built inactive and woken when the whole scene stands (Awake and OnEnable
+    // then find every object, as after the engine's scene loading).
     static readonly List<GameObject> roots = new List<GameObject>();
 
     static Transform Root(string name)
     {
         var go = Obj(name);
+        go.SetActive(false);
         roots.Add(go);
         return go.transform;
     }
 
-    static void FillRoots()
+    static void WakeRoots()
     {
         foreach (var root in roots) EngineHost.FillPlaceholders(root);
+        foreach (var root in roots) root.SetActive(true);
         roots.Clear();
     }
 
@@ -63,9 +66,12 @@ public static partial class Scenes
     {
         var kept = UnityEngine.Object.FindObjectOfType<T>();
         if (kept != null) return kept;
-        kept = Add<T>(typeof(T).Name);
+        var go = Obj(typeof(T).Name);
+        go.SetActive(false);
+        kept = go.AddComponent<T>();
         wire?.Invoke(kept);
-        EngineHost.FillPlaceholders(kept.gameObject);
+        EngineHost.FillPlaceholders(go);
+        go.SetActive(true);
         return kept;
     }
 
@@ -95,10 +101,11 @@ public static partial class Scenes
         return c.gameObject.AddComponent<T>();
     }
 
-    static GameObject Animated(string name, Transform parent)
+    static GameObject Animated(string name, Transform parent, bool active = true)
     {
         var go = Obj(name, parent);
         go.AddComponent<Animator>();
+        go.SetActive(active);
         return go;
     }
 
@@ -173,6 +180,14 @@ public static partial class Scenes
             if (found != null) return found;
         }
         return null;
+    }
+
+    static Camera MainCamera()
+    {
+        var camera = Root("Main Camera").gameObject.AddComponent<Camera>();
+        camera.gameObject.tag = "MainCamera";
+        camera.orthographicSize = 5;
+        return camera;
     }
 
     // The manager who tells the player things (NotificationSystem), with the animation controller of
@@ -347,7 +362,7 @@ public static partial class Scenes
 
         foreach (var panel in new[] { "DailyRewardPanel", "ContractsPanel", "WheelOfFortunePanel", "AchievementPanel", "LeaderboardPanel" })
             Opens(panel.Replace("Panel", "Button"), canvas, FindUnder(canvas, panel).gameObject);
-        FillRoots();
+        WakeRoots();
     }
 
     static GameObject DailyRewardsPanel(Transform canvas)
@@ -554,7 +569,7 @@ public static partial class Scenes
         Btn("CheatsButton", canvas, cheats, "ShowTestingCheats");
         foreach (var cheat in new[] { "AddCoin", "ResetMoney", "AddGoldenRecords", "ResetGoldenRecords", "AddDiamonds", "ResetDiamonds", "ResetBandLevel", "IncrementBandLevel", "ResetPlayerPrefs", "UnlockAllLevels", "RemoveLockPanels" })
             Btn(cheat + "Button", cheatsPanel.transform, cheats, cheat);
-        FillRoots();
+        WakeRoots();
     }
 
     // An object the map guide raises above its blocking panel (a canvas of its own) and opens or blocks for touches.
