@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Contracts;
 using Leaderboards;
 using UnityEngine;
@@ -183,7 +184,7 @@ public static partial class Scenes
 
     static Camera MainCamera()
     {
-        var camera = Add<Camera>("Main Camera", Root("Main Camera"));
+        var camera = Root("Main Camera").gameObject.AddComponent<Camera>();
         camera.gameObject.tag = "MainCamera";
         camera.orthographicSize = 5;
         return camera;
@@ -260,7 +261,7 @@ public static partial class Scenes
         if (leaderboard == null)
         {
             leaderboard = new LeaderboardServer(0);
-            var codes = typeof(HighscoreManager).GetFields(System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
+            var codes = typeof(HighscoreManager).GetFields(BindingFlags.NonPublic | BindingFlags.Static)
                 .Where(f => f.IsLiteral).ToDictionary(f => f.Name, f => (string)f.GetValue(null));
             foreach (var code in codes.Where(c => c.Key.EndsWith("PrivateCode")))
                 leaderboard.AddBoard(code.Value, codes[code.Key.Replace("Private", "Public")]);
@@ -283,7 +284,6 @@ public static partial class Scenes
     static void MainMenu()
     {
         KeptObjects();
-        MainCamera();
         var canvas = Root("Canvas");
         canvas.gameObject.AddComponent<Canvas>();
 
@@ -327,7 +327,7 @@ public static partial class Scenes
         note.AddComponent<FlyingNoteController>();
         var noteInBubble = Img("NoteInBubble", prefabs.transform).gameObject;
         noteInBubble.AddComponent<FlyingNoteController>();
-        noteInBubble.AddComponent<Animator>();
+        noteInBubble.AddComponent<Animator>().runtimeAnimatorController = (RuntimeAnimatorController)Resources.Load("Animations/Bubble");
         noteInBubble.AddComponent<BubblePopMinigame>();
         Set(notes, "note", note);
         Set(notes, "noteInBubble", noteInBubble);
@@ -499,7 +499,6 @@ public static partial class Scenes
         {
             foreach (var pack in ShopPacks) Set(iap, pack.field, new IAPManager.PackContent { money = pack.money, goldenRecords = pack.records, diamonds = pack.diamonds });
         });
-        MainCamera();
         var canvas = Root("Canvas");
         canvas.gameObject.AddComponent<Canvas>();
         Notifications(canvas);
@@ -550,13 +549,14 @@ public static partial class Scenes
         Set(guide, "musiciansButton", musiciansButton.gameObject);
         Set(guide, "skillPanelButton", skillsButton.gameObject);
         Set(guide, "jumpingButtonsAnimator", canvas.gameObject.AddComponent<Animator>());
-        // The guide's arrows, manager and blocking panel: objects of their own, hidden until it shows them.
-        foreach (var field in typeof(GuideScreenManager).GetFields(System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+        // The guide's arrows, manager and blocking panel: objects of their own; arrows and panel hidden until it shows them.
+        foreach (var field in typeof(GuideScreenManager).GetFields(BindingFlags.NonPublic | BindingFlags.Instance)
             .Where(f => f.FieldType == typeof(GameObject) && f.GetValue(guide) == null))
-            Set(guide, field.Name, Guided(Img(field.Name, canvas)).gameObject);
-        foreach (var hidden in new[] { "blockingPanel" }.Concat(typeof(GuideScreenManager).GetFields(System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-            .Where(f => f.Name.EndsWith("MovingArrow")).Select(f => f.Name)))
-            ((GameObject)typeof(GuideScreenManager).GetField(hidden, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(guide)).SetActive(false);
+        {
+            var go = Guided(Img(field.Name, canvas)).gameObject;
+            go.SetActive(!field.Name.EndsWith("MovingArrow") && field.Name != "blockingPanel");
+            Set(guide, field.Name, go);
+        }
 
         var cheats = Add<TestingCheats>("TestingCheats", canvas);
         var cheatsPanel = Panel("TestingCheatsPanel", canvas);
@@ -608,7 +608,9 @@ public static partial class Scenes
         {
             var padlock = Add<WorldPadlock>("WorldPadlock" + world, views[world]);
             Set(padlock, "worldIndex", world);
-            Animated("Padlock", padlock.transform);
+            var animator = Animated("Padlock", padlock.transform).GetComponent<Animator>();
+            var unlocked = animator.AddBehaviour<SMBMapPadlock>();
+            padlock.gameObject.AddComponent<AnimatorStates>().Add(() => animator.IsTriggerSet("PadlockUnlock"), 1f, () => unlocked.OnStateExit(animator, default, 0));
             return padlock;
         }).ToArray();
 
