@@ -1,0 +1,430 @@
+// The GamePlay scene: camera, stage and barriers, the band, the managers, the screen with its buttons,
+// the skills, the tutorial and the prefabs they spawn; the waves come from Data.
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+    // Enemy prefabs outlive scenes, as assets do: the waves in Data point at them.
+    static GameObject enemyPrefabs, bunny, clown, tutorialLady;
+
+    static void GamePlay()
+    {
+        KeptObjects();
+        var data = Kept<Data>();
+        if (data.Waves == null)
+        {
+            // Loaded directly, with no map before it: level 1, and the same small waves for every level.
+            data.CurrentPlayedLevel = 1;
+            data.Waves = LevelWaves(1);
+            Unlock.cachedWaves = Enumerable.Range(0, GameSetting.NUMBER_OF_LEVELS).Select(LevelWaves).ToArray();
+        }
+        var camera = MainCamera();
+        camera.transform.position = new Vector3(0, 0, -10);
+        camera.gameObject.AddComponent<AudioListener>();
+        camera.gameObject.AddComponent<CameraShakeEffect>();
+        var t = Root("GamePlay");
+        var prefabs = Obj("Prefabs", t).transform;
+        prefabs.gameObject.SetActive(false);
+        Add<EventSystem>("EventSystem", t);
+        Obj("Background", t, "Background").AddComponent<BoxCollider2D>();
+
+        // Stage and barriers, with the parts whose sprites show the damage.
+        var stage = Drawn("Stage", t, "Stage").AddComponent<Stage>();
+        stage.transform.position = new Vector3(-7, -2.5f);
+        stage.gameObject.AddComponent<BoxCollider2D>();
+        Drawn("StageBack", stage.transform).AddComponent<Animator>();
+        Drawn("LED", stage.transform.Find("StageBack"));
+        Drawn("SpeakerRight", stage.transform);
+        Drawn("SpeakerLeft", stage.transform);
+        var lights = Obj("StageLights", stage.transform).transform;
+        foreach (var lamp in new[] { "FirstLamp", "SecondLamp", "ThirdLamp", "LampsHolderFirst", "LampsHolderSecond" })
+            Set(stage, char.ToLower(lamp[0]) + lamp.Substring(1) + (lamp.StartsWith("Lamps") ? "" : "OnStage"), Drawn(lamp, lights));
+        foreach (var list in new[] { "spriteHometownStageDestructionLevels", "spriteHometownStageElementsDestruction", "spriteDestroyedLamps",
+            "spriteCemeteryStageDestructionLevels", "spriteCemeteryStageElementsDestruction", "spriteCircusStageDestructionLevels",
+            "spriteCircusStageElementsDestruction", "spritesCircusDestroyedLamps", "spriteCircusLamps", "spriteCityStageDestructionLevels",
+            "spriteCityStageElementsDestruction", "spritesCityLamps", "spritesCityDestroyedLamps" })
+            Set(stage, list, Sprites(5));
+        var barriers = Drawn("Barriers", t, "Barriers");
+        barriers.SetActive(false);
+        barriers.transform.position = new Vector3(-5, -2.5f);
+        barriers.AddComponent<BoxCollider2D>();
+        Set(barriers.AddComponent<Barriers>(), "levelOfDestroySprites", Sprites(3));
+        Set(stage, "barriers", barriers);
+
+        // Enemies come from the right, along these lanes, and stay within the constraints.
+        var enemiesManager = Add<EnemiesManager>("EnemiesManager", t);
+        Set(enemiesManager, "spawnPoints", Enumerable.Range(0, 4).Select(i => Point("SpawnPoint" + i, enemiesManager.transform, 9.5f, -1.5f - i)).ToList());
+        var bounds = Add<SceneConstraints>("SceneConstraints", t);
+        bounds.upperConstraint = Point("Upper", bounds.transform, 0, -1);
+        bounds.lowerConstraint = Point("Lower", bounds.transform, 0, -4.8f);
+        bounds.leftConstraint = Point("Left", bounds.transform, -9, 0);
+        bounds.rightConstraint = Point("Right", bounds.transform, 10, 0);
+
+        // The band: each musician's controller with the projectiles it pools, one for each upgrade level.
+        var note = Projectile<Projectile>("Note", prefabs, 1);
+        var critical = Obj("CriticalHit", prefabs);
+        critical.AddComponent<CriticalHit>();
+        Set(note.GetComponent<Projectile>(), "criticalHitAnimation", critical.transform);
+        var heart = Drawn("Heart", prefabs);
+        heart.AddComponent<BoxCollider2D>();
+        heart.AddComponent<HeartProjectile>();
+        var bubble = Drawn("Bubble", prefabs);
+        bubble.AddComponent<BoxCollider2D>();
+        bubble.AddComponent<Animator>().AddBehaviour<BubbleProjectileAppearsSMB>();
+        bubble.AddComponent<BubbleProjectile>();
+        var guitarist = Musician<PlayerController>("Guitarist", GameSetting.GUITARIST, t, -7, note, note, note, note, heart);
+        var bassist = Musician<PlayerController>("Bassist", GameSetting.BASSIST, t, -8, note, note, note, note, note);
+        var drummer = Musician<DrummerController>("Drummer", GameSetting.DRUMMER, t, -6, Projectile<DrummerProjectile>("DrumShot", prefabs, 3), bubble);
+        var vocalist = Musician<VocalistController>("Vocalist", GameSetting.VOCALIST, t, -5, note, note);
+        vocalist.tag = GameSetting.TAG_VOCALIST;
+        guitarist.AddComponent<AudioSource>();
+        Set(guitarist.AddComponent<QuadraticMovement>(), "point1", guitarist.transform);
+        var crowdDive = guitarist.AddComponent<CrowdDive>();
+        crowdDive.guitar = Drawn("Guitar", guitarist.transform).GetComponent<SpriteRenderer>();
+        crowdDive.backCoordinate = Point("BackCoordinate", guitarist.transform, -9, -1.5f);
+        foreach (var action in new[] { SMBCrowdDiver.CrowdDiverAction.StartFlying, SMBCrowdDiver.CrowdDiverAction.ComingBack })
+            Set(guitarist.GetComponent<Animator>().AddBehaviour<SMBCrowdDiver>(), "crowdDiverAction", action);
+        Set(Add<GameSetting>("GameSetting", t), "musiciansList", new List<GameObject> { guitarist, bassist, drummer, vocalist });
+
+        // Managers; the butterfly flies about while few enemies are on the field.
+        var managers = Obj("Managers", t);
+        var gameManager = managers.AddComponent<GameManager>();
+        var agent = managers.AddComponent<BandExperienceAgent>();
+        var cheats = managers.AddComponent<Cheats>();
+        var butterflies = managers.AddComponent<ButterflyManager>();
+        var butterfly = Drawn("Butterfly", prefabs);
+        butterfly.AddComponent<Animator>();
+        butterfly.AddComponent<BoxCollider2D>();
+        var flyingArea = Obj(GameSetting.NAME_BUTTERFLY_FLYING_AREA, t).AddComponent<BoxCollider2D>();
+        flyingArea.size = new Vector2(6, 2);
+        var butterflySpawn = Point(GameSetting.NAME_BUTTERFLY_SPAWN_POINT, t, -9, 3);
+        butterflySpawn.gameObject.AddComponent<BoxCollider2D>();
+        Set(butterfly.AddComponent<Butterfly>(), "flyingArea", flyingArea);
+        Set(butterfly.GetComponent<Butterfly>(), "spawnPoint", butterflySpawn);
+        Set(butterflies, "butterflyPrefab", butterfly);
+        Set(butterflies, "zombieButterflyPrefab", butterfly);
+        Set(butterflies, "butterflySpawnPosition", butterflySpawn);
+
+        // The screen: bars, texts, the countdown, the pause menu and the result tables with their buttons.
+        var canvas = Obj("Canvas", t).transform;
+        canvas.gameObject.AddComponent<Canvas>();
+        var ui = canvas.gameObject.AddComponent<GameUIManager>();
+        var uiController = canvas.gameObject.AddComponent<GameUIController>();
+        AchievementsObjects(canvas);
+        var moneyText = Label("MoneyText", canvas, "0");
+        With<Animator>(moneyText);
+        Set(ui, "moneyText", moneyText);
+        Set(ui, "starsSpriteList", Sprites(3));
+        Set(ui, "bonusDiamondsSpritesList", Sprites(1));
+        Set(ui, "adsController", Kept<AddsController>());
+        Set(uiController, "lvlNumber", Label("LevelNumber", canvas));
+        Set(uiController, "levelWaveText", Label("LevelWaveText", canvas));
+        var countdown = Panel("CountToStart", canvas);
+        Set(uiController, "countToStartPanel", countdown.GetComponent<Image>());
+        Set(cheats, "countDownPanel", countdown);
+        Set(uiController, "draculaSmog", Drawn("DraculaSmog", t));
+        Set(gameManager, "pauseButton", Btn("PauseButton", canvas, uiController, "Pause"));
+        Set(gameManager, "stageObject", stage.gameObject);
+        Set(gameManager, "vocalistObject", vocalist);
+        Set(gameManager, "starsInfo", Animated("StarsInfo", canvas));
+        foreach (var info in new[] { "bandLevelIncrementInfoLevelCleared", "bandLevelIncrementInfoGameOver" })
+            Set(agent, info, Panel(info, canvas).AddComponent<Animator>().GetComponent<Image>());
+        foreach (var hidden in new[] { "blockingPanel", "replayMovingArrow", "nextLevelMovingArrow", "goToMapMovingArrow" })
+            Set(gameManager, hidden, Panel(hidden, canvas));
+
+        var pause = Table("PauseTable", canvas);
+        Set(uiController, "tablePause", pause);
+        Btn("ResumeButton", pause.transform, uiController, "Resume");
+        Btn("RestartButton", pause.transform, uiController, "RestartGame");
+        Btn("MapButton", pause.transform, uiController, "LoadMapScene");
+        Set(uiController, "nextLevelButton", Btn("NextLevelButton", pause.transform, uiController, "LoadNextLevel"));
+        Set(uiController, "soundSwitchImage", Btn("SoundButton", pause.transform, uiController, "SwitchSound").GetComponent<Image>());
+        Set(uiController, "sound", Add<Slider>("SoundSlider", pause.transform));
+
+        var win = Table("WinTable", canvas);
+        Set(ui, "tableWinFader", win);
+        var labels = win.gameObject.AddComponent<LevelClearedFillLabels>();
+        foreach (var text in new[] { "textEnemyKilled", "textAccuracy", "textMoneyAmount", "textExpAmount" })
+            Set(labels, text, Label(text, win.transform));
+        Set(ui, "levelClearedNumber", Label("LevelClearedNumber", win.transform));
+        Btn("ShareButton", win.transform, ui, "FacebookShare");
+        var lost = Table("GameOverTable", canvas);
+        Set(ui, "tableGameOverFader", lost);
+        foreach (var text in new[] { "enemiesLeftText", "enemiesKilledText", "moneyGainedText" })
+            Set(ui, text, Label(text, lost.transform));
+        Set(ui, "continueGameButton", Btn("ContinueButton", lost.transform, gameManager, "GameResumed"));
+        foreach (var (field, table, handler) in new[] { ("winReplayButton", win, "RestartGame"), ("winNextLevelButton", win, "LoadNextLevel"),
+            ("winMenuButton", win, "LoadMapScene"), ("overReplayButton", lost, "RestartGame"), ("overNextLevelButton", lost, "LoadNextLevel"),
+            ("overMenuButton", lost, "LoadMapScene") })
+        {
+            var button = Btn(field, table.transform, uiController, handler);
+            With<Canvas>(button);
+            With<GraphicRaycaster>(button);
+            Set(gameManager, field, button.gameObject);
+            if (field == "winNextLevelButton") Set(gameManager, "goToNextLevelButton", button);
+        }
+
+        // The tramp of the day and city stages sleeps on his bench until his event wakes him.
+        var trampEvent = Obj("Tramp", t);
+        trampEvent.AddComponent<GameEventTrampController>();
+        Set(uiController, "tramp", trampEvent);
+        Drawn("TrampCloud", trampEvent.transform).AddComponent<TrampCloudController>();
+        var tramp = Enemy<EnemyTrampController, EnemyTrampAI, EnemyTrampMovement>("TrampEnemy", 10, 1, 20, trampEvent.transform);
+        tramp.transform.position = new Vector3(7, -1.2f);
+        tramp.GetComponent<Animator>().GetBehaviour<EnemyDie>().incrementGameManagerEnemiesKilled = false;
+        foreach (var state in new[] { SMBTramp.Type.WakeUp, SMBTramp.Type.Walking, SMBTramp.Type.GoingToBench, SMBTramp.Type.SetSleeping })
+            tramp.GetComponent<Animator>().AddBehaviour<SMBTramp>().type = state;
+        Set(tramp.AddComponent<TrampRendererManager>(), "renderers", new[] { Drawn("Body", tramp.transform) });
+        var trampMovement = tramp.GetComponent<EnemyTrampMovement>();
+        var walkArea = Obj("TrampWalkArea", trampEvent.transform).AddComponent<BoxCollider2D>();
+        walkArea.transform.position = new Vector3(2, -3);
+        walkArea.size = new Vector2(8, 3);
+        Set(trampMovement, "extents", walkArea);
+        Set(trampMovement, "upperCoordinate", Point("TrampUpper", trampEvent.transform, 2, -1.2f));
+        Set(trampMovement, "benchCoordinate", Point("TrampBench", trampEvent.transform, 7, -1.2f));
+
+        // Skills: hidden until GameUIManager puts the equipped ones into the three slots.
+        var slots = Enumerable.Range(0, SkillsContainer.SKILL_SLOTS_NUMBER).Select(i => Btn("SkillSlot" + i, canvas)).ToList();
+        Set(ui, "SkillsInventorySlots", slots);
+        var nachos = Skill<NachosSkill>("NACHOS", canvas);
+        var nachosPrefab = Drawn("Nachos", prefabs);
+        nachosPrefab.AddComponent<AudioSource>();
+        nachosPrefab.AddComponent<BoxCollider2D>();
+        nachosPrefab.AddComponent<Nachos>();
+        Set(nachos, "nachosPrefab", nachosPrefab);
+        Set(nachos, "spawnPoints", Enumerable.Range(0, 3).Select(i => Point("NachosSpawn" + i, nachos.transform, -2 + 4 * i, 6)).ToList());
+        var yamatoSkill = Skill<YamatoSkill>("YAMATO", canvas);
+        var yamato = Animated("Yamato", t, false);
+        yamato.transform.position = new Vector3(2, 8);
+        yamato.AddComponent<AudioSource>();
+        Set(yamato.AddComponent<Yamato>(), "stopPoint", Point("YamatoStop", t, 2, -2.5f));
+        Set(yamatoSkill, "yamato", yamato);
+        var sonic = Skill<SonicWaveSkill>("SONIC_WAVE", canvas);
+        var orb = Drawn("SonicOrb", prefabs);
+        orb.AddComponent<BoxCollider2D>();
+        orb.AddComponent<Rigidbody2D>();
+        orb.AddComponent<SonicWaveProjectile>();
+        var arrow = Drawn("SonicArrow", prefabs);
+        Set(arrow.AddComponent<SonicWave>(), "orbWaveProjectile", orb);
+        Set(sonic, "sonicWaveAttackPrefab", arrow);
+        Set(sonic, "startArrowPosition", guitarist.transform);
+        var autographer = Skill<AutographerSkill>("AUTOGRAPHER", canvas);
+        var autograph = Dropped<DragAndDropAutograph>("Autograph", prefabs);
+        Set(autograph.AddComponent<QuadraticMovement>(), "point1", guitarist.transform);
+        autograph.AddComponent<Autograph>();
+        Set(autographer, "autographPrefab", autograph);
+        var thunder = Skill<ThunderCloudSkill>("THUNDER_CLOUD", canvas);
+        Set(thunder, "thunderCloudPrefab", Dropped<DragAndDropThunderCloud>("ThunderCloud", prefabs));
+        var bolt = Obj("ThunderBolt", prefabs);
+        bolt.AddComponent<BoxCollider2D>();
+        bolt.AddComponent<ThunderBolt>();
+        Set(thunder, "thunderCloudAnimationPrefab", bolt);
+        var crowdDiveSkill = Skill<CrowdDiveSkill>("CROWD_DIVER", canvas);
+        Set(crowdDiveSkill, "spot", Dropped<DragAndDropCrowdDiver>("CrowdDiveSpot", prefabs));
+        var pentagramSkill = Skill<PentagramSkill>("PENTAGRAM", canvas);
+        var pentagram = Dropped<DragAndDropPentagram>("Pentagram", prefabs);
+        var flame = Drawn("PentagramFlame", prefabs);
+        flame.AddComponent<Animator>().AddBehaviour<OnPentagramFlameExitSMB>();
+        flame.AddComponent<PentagramFlame>();
+        Set(pentagram.AddComponent<Pentagram>(), "fireEffectPrefab", flame);
+        Set(pentagramSkill, "pentagramPrefab", pentagram);
+        var gateSkill = Skill<GateSkill>("THE_GATES", canvas);
+        var gate = Dropped<DragAndDropBarriers>("Gate", prefabs);
+        gate.tag = GameSetting.TAG_BARRIERS;
+        var gateBarriers = gate.AddComponent<Barriers>();
+        Set(gateBarriers, "isSpecialSkill", true);
+        Set(gateBarriers, "levelOfDestroySprites", Sprites(3));
+        Set(gateSkill, "newGate", gate);
+        Set(ui, "skills", new List<Skill> { nachos, yamatoSkill, sonic, autographer, thunder, crowdDiveSkill, pentagramSkill, gateSkill });
+
+        // The first level's tutorial. Its animator's states follow each other once "isReady" is set (a few
+        // after a while); entering and leaving them calls the tutorial's behaviours.
+        var tutorialManager = Add<TutorialManager>("TutorialManager", Obj("Tutorial", canvas).transform);
+        var steps = With<Animator>(tutorialManager);
+        Set(tutorialManager, "textField", Faded(Label("TutorialText", tutorialManager.transform)));
+        Set(tutorialManager, "nachosSkill", nachos);
+        Set(tutorialManager, "nachosCooldown", nachos.transform.Find("Cooldown").GetComponent<SkillCooldownAnimation>());
+        Set(tutorialManager, "skillSlotToLock", slots[0]);
+        var chain = new (bool ready, System.Action act)[]
+        {
+            (false, () => steps.ExitState<TutorialStartSMB>()),
+            (true, () => steps.EnterState<TutorialAttackTipSMB>()),
+            (true, () => steps.ExitState<TutorialAttackTipSMB>()),
+            (true, () => steps.EnterState<TutorialShootSMB>()),
+            (true, () => steps.ExitState<TutorialFinishShootingSMB>()),
+            (true, () => steps.EnterState<TutorialSkillsStart>()),
+            (true, () => steps.ExitState<TutorialSkillsStart>()),
+            (true, () => steps.EnterState<TutorialHowToSkillsSMB>()),
+            (true, () => { steps.EnterState<SMBCanUseSkill>(); steps.EnterState<TutorialSkillAction>(); }),
+            (true, () => steps.EnterState<TutorialSkillReadyToUseSMB>()),
+            (true, () => { }),
+            (true, () => steps.EnterState<SkillUSageStartSMB>()),
+            (false, () => steps.EnterState<TutorialGoodJobSMB>()),
+            (true, () => steps.ExitState<TutorialGoodJobSMB>()),
+            (true, () => steps.EnterState<TutorialFinishSMB>()),
+        };
+        foreach (var behaviour in new StateMachineBehaviour[] { new TutorialStartSMB(), new TutorialAttackTipSMB(), new TutorialShootSMB(),
+            new TutorialFinishShootingSMB(), new TutorialSkillsStart(), new TutorialHowToSkillsSMB(), new SMBCanUseSkill(), new TutorialSkillAction(),
+            new TutorialSkillReadyToUseSMB(), new SkillUSageStartSMB(), new TutorialGoodJobSMB(), new TutorialFinishSMB() })
+            steps.AddBehaviour(behaviour);
+        var states = With<AnimatorStates>(tutorialManager);
+        int step = 0;
+        for (int i = 0; i < chain.Length; i++)
+        {
+            int at = i;
+            states.Add(() => step == at && (!chain[at].ready || steps.IsTriggerSet("isReady")), chain[at].ready ? 0.1f : 2f, () =>
+            {
+                steps.ResetTrigger("isReady");
+                step++;
+                chain[at].act();
+            });
+        }
+        WakeRoots();
+    }
+
+    // The waves a level hands to GamePlay: bunnies, then clowns; the first level opens with the tutorial's lady.
+    public static List<EnemyInformation> LevelWaves(int level)
+    {
+        if (bunny == null)
+        {
+            bunny = Enemy<EnemyBunnyController, LandEnemyAI, EnemyBunnyMovement>("Bunny", 3, 0.8f, 5);
+            bunny.GetComponent<Animator>().AddBehaviour<SMBBunnyWalking>();
+            var heart = Drawn("HeartEffect", bunny.transform);
+            heart.SetActive(false);
+            Set(bunny.AddComponent<EnemyHeartEffect>(), "heartEffectSprite", heart);
+            clown = Enemy<EnemyClownController, LandEnemyAI, LandEnemyMovement>("Clown", 5, 0.6f, 10);
+            clown.GetComponent<LandEnemyAI>().canBeCaughtInBubble = true;
+            tutorialLady = Object.Instantiate(bunny, enemyPrefabs.transform);
+            tutorialLady.name = "TutorialLady";
+            tutorialLady.AddComponent<TutorialEnemy>();
+        }
+        var waves = new List<EnemyInformation> { Wave(bunny, 3, 15), Wave(clown, 2, 20) };
+        if (level == 0) waves.Insert(0, Wave(tutorialLady, 1, 30));
+        return waves;
+    }
+
+    public static EnemyInformation Wave(GameObject prefab, int count, float interval)
+    {
+        var wave = new EnemyInformation { Prefab = prefab };
+        Set(wave, "Count", count);
+        Set(wave, "Interval", interval);
+        return wave;
+    }
+
+    // An enemy of one kind, put together from the game's enemy components; EnemyDie sits on its death state.
+    // Without a parent it is a prefab, kept across scenes.
+    public static GameObject Enemy<TController, TAI, TMovement>(string name, float health, float speed, int money, Transform parent = null)
+        where TController : Component where TAI : Component where TMovement : Component
+    {
+        if (parent == null && enemyPrefabs == null)
+        {
+            enemyPrefabs = Obj("EnemyPrefabs");
+            enemyPrefabs.SetActive(false);
+            Object.DontDestroyOnLoad(enemyPrefabs);
+        }
+        var enemy = Drawn(name, parent != null ? parent : enemyPrefabs.transform, GameSetting.TAG_ENEMY);
+        enemy.AddComponent<BoxCollider2D>();
+        enemy.AddComponent<Rigidbody2D>();
+        enemy.AddComponent<Animator>().AddBehaviour<EnemyDie>();
+        enemy.AddComponent<EnemyCore>().money = money;
+        Set(enemy.AddComponent<EnemyHealth>(), "maxHealthPoints", health);
+        enemy.AddComponent<TController>();
+        enemy.AddComponent<TAI>();
+        Set(enemy.AddComponent<TMovement>(), "startMoveSpeed", speed);
+        Set(enemy.AddComponent<EnemyMeleeAttack>(), "attackStrength", 1f);
+        Set(enemy.GetComponent<EnemyMeleeAttack>(), "attackSpeed", 1f);
+        enemy.AddComponent<EnemyRendererManager>();
+        enemy.AddComponent<EnemyConstraintsAndRepelling>();
+        Drawn(GameSetting.NAME_SHADOW_PREFAB, enemy.transform);
+        var bar = Drawn(GameSetting.NAME_HEALTH_BAR, enemy.transform);
+        bar.AddComponent<EnemyHealthGUI>();
+        bar.AddComponent<HealthBarSmoothAnimation>();
+        if (parent == null) EngineHost.FillPlaceholders(enemy);
+        return enemy;
+    }
+
+    // A musician on the stage, shooting its attacks from a point above it.
+    static GameObject Musician<T>(string name, string key, Transform parent, float x, params GameObject[] attacks) where T : PlayerController
+    {
+        var musician = Drawn(name, parent);
+        musician.transform.position = new Vector3(x, -1.5f);
+        musician.AddComponent<BoxCollider2D>();
+        musician.AddComponent<Animator>().AddBehaviour<SMBGotBrave>();
+        musician.AddComponent<PlayerCharmEffect>();
+        var controller = musician.AddComponent<T>();
+        musician.AddComponent<PlayerScare>();
+        Set(controller, "pointShoot", Point("PointShoot", musician.transform, x, -0.5f));
+        Set(controller, "keyMusician", key);
+        Set(controller, "attacksList", attacks.ToList());
+        return musician;
+    }
+
+    // A musician's shot: a body that flies up, with the renderer, particles and animator it reaches in its children.
+    static GameObject Projectile<T>(string name, Transform parent, float damage) where T : Projectile
+    {
+        var shot = Obj(name, parent);
+        shot.AddComponent<BoxCollider2D>();
+        var look = Drawn("Look", shot.transform);
+        look.AddComponent<ParticleSystem>();
+        look.AddComponent<Animator>();
+        Set(shot.AddComponent<T>(), "damage", damage);
+        return shot;
+    }
+
+    // A skill's icon with its cooldown overlay, which runs first when the level starts; a tap skill acts on a press.
+    static T Skill<T>(string name, Transform parent) where T : Skill
+    {
+        var button = Btn(name, parent);
+        button.gameObject.SetActive(false);
+        var skill = With<T>(button);
+        skill.skillButton = button;
+        if (!(skill is IBeginDragHandler)) On(button, skill, "ActivateSkill");
+        Set(skill, "skillName", name);
+        var cooldown = Img("Cooldown", button.transform);
+        var animation = With<SkillCooldownAnimation>(cooldown);
+        Set(animation, "skillCircle", Animated("SkillCircle", button.transform));
+        Set(animation, "fullTimeOfCooldown", 10f);
+        Set(skill, "cooldownObject", cooldown.gameObject);
+        return skill;
+    }
+
+    // What a drag skill drops on the field; its DragAndDrop part checks where.
+    static GameObject Dropped<T>(string name, Transform parent) where T : DragAndDropBase
+    {
+        var item = Drawn(name, parent);
+        item.AddComponent<BoxCollider2D>();
+        item.AddComponent<AudioSource>();
+        item.AddComponent<T>();
+        return item;
+    }
+
+    static CanvasFader Table(string name, Transform parent)
+    {
+        var table = Faded(Img(name, parent));
+        table.GetComponent<CanvasGroup>().alpha = 0;
+        return table.GetComponent<CanvasFader>();
+    }
+
+    static Transform Point(string name, Transform parent, float x, float y)
+    {
+        var point = Obj(name, parent).transform;
+        point.position = new Vector3(x, y);
+        return point;
+    }
+
+    static GameObject Drawn(string name, Transform parent, string tag = null)
+    {
+        var go = Obj(name, parent, tag);
+        go.AddComponent<SpriteRenderer>();
+        return go;
+    }
+
+    static List<Sprite> Sprites(int count)
+    {
+        return new List<Sprite>(new Sprite[count]);
+    }
+}

@@ -1,0 +1,212 @@
+// The start: loads the main menu and runs the engine's frame loop. Each line typed on standard input
+// stands in for a player's touch (see README): press Class.Method [argument], key NAME, touch X Y,
+// release, wait SECONDS, show, quit.
+using System;
+using System.Diagnostics;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public static class Program
+{
+    const float StepSeconds = 0.1f; // frames run after each command, so the game reacts
+    const float FrameSeconds = 0.02f;
+
+    static Vector2 touchPosition;
+    static bool touching;
+
+    public static void Main()
+    {
+        EngineHost.Reset();
+        Scenes.Register();
+        SceneManager.LoadScene("MainMenu");
+        Run(StepSeconds);
+
+        string line;
+        while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null)
+        {
+            string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0) continue;
+            if (words[0] == "quit") break;
+            try
+            {
+                Command(words, line);
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("! " + (e is TargetInvocationException ? e.InnerException : e));
+            }
+            Run(StepSeconds);
+        }
+        if (EngineHost.QuitRequested) Console.WriteLine("> application quit");
+    }
+
+    static void Command(string[] words, string line)
+    {
+        switch (words[0])
+        {
+            case "press" when words.Length >= 2:
+                Press(words[1], words.Length > 2 ? line.Substring(line.IndexOf(words[1]) + words[1].Length).Trim() : null);
+                break;
+            case "key" when words.Length == 2:
+                Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
+                break;
+            case "touch" when words.Length == 3:
+                var point = new Vector2(Number(words[1]), Number(words[2]));
+                Input.SetMousePosition(point);
+                Input.SetMouseButton(0, true);
+                Input.SetTouches(new Touch { fingerId = 0, position = point, phase = touching ? TouchPhase.Moved : TouchPhase.Began });
+                touchPosition = point;
+                touching = true;
+                EngineHost.Frame();
+                Input.SetTouches(new Touch { fingerId = 0, position = point, phase = TouchPhase.Stationary });
+                break;
+            case "release":
+                Input.SetMouseButton(0, false);
+                Input.SetTouches(new Touch { fingerId = 0, position = touchPosition, phase = TouchPhase.Ended });
+                touching = false;
+                EngineHost.Frame();
+                Input.SetTouches();
+                break;
+            case "wait" when words.Length == 2:
+                Run(Number(words[1]));
+                break;
+            case "show":
+                Show();
+                break;
+            default:
+                Console.WriteLine("? commands: press Class.Method [argument] | key NAME | touch X Y | release | wait SECONDS | show | quit");
+                break;
+        }
+    }
+
+    // Frames at the device's pace: what runs on the clock (purchase cooldowns, requests to the
+    // leaderboard) sees the time pass too.
+    static void Run(float seconds)
+    {
+        var clock = Stopwatch.StartNew();
+        int frames = (int)Math.Ceiling(seconds / FrameSeconds - 1e-4);
+        for (int i = 1; i <= frames && !EngineHost.QuitRequested; i++)
+        {
+            EngineHost.Frame(FrameSeconds);
+            int ahead = (int)(i * FrameSeconds * 1000 - clock.ElapsedMilliseconds);
+            if (ahead > 0) System.Threading.Thread.Sleep(ahead);
+        }
+    }
+
+    static float Number(string word)
+    {
+        return float.Parse(word, CultureInfo.InvariantCulture);
+    }
+
+    // Calls the public handler as the button wired to it would: the scene's button that calls it (with
+    // the button's other handlers), refused while that button is hidden, not interactable or blocked;
+    // with no such button, the first active component of that class. "Name/Class.Method" picks the
+    // button, or the object holding the component, of that name.
+    static void Press(string handler, string argument)
+    {
+        string objectName = null;
+        int slash = handler.IndexOf('/');
+        if (slash >= 0)
+        {
+            objectName = handler.Substring(0, slash);
+            handler = handler.Substring(slash + 1);
+        }
+        int dot = handler.LastIndexOf('.');
+        string className = dot > 0 ? handler.Substring(0, dot) : handler, methodName = handler.Substring(dot + 1);
+        Type type = typeof(Data).Assembly.GetTypes().Concat(typeof(GameObject).Assembly.GetTypes())
+            .FirstOrDefault(t => t.Name == className || t.FullName == className);
+        MethodInfo method = type?.GetMethods(BindingFlags.Public | BindingFlags.Instance)
+            .FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length <= 1);
+        if (method == null)
+        {
+            Console.WriteLine("! no public handler " + handler);
+            return;
+        }
+
+        var wired = Scenes.ButtonsFor(type.Name + "." + methodName)
+            .Where(w => objectName == null || w.target.name == objectName || w.button.name == objectName).ToList();
+        if (wired.Count > 0)
+        {
+            var shown = wired.Where(w => w.button.gameObject.activeInHierarchy).ToList();
+            var pressed = shown.FirstOrDefault(w => w.button.interactable && !Blocked(w.button.transform));
+            if (pressed.button == null)
+            {
+                Console.WriteLine(shown.Count == 0 ? "! no button for " + handler + " on screen"
+                    : "! button " + shown[0].button.name + (shown[0].button.interactable ? " is blocked" : " is not interactable"));
+                return;
+            }
+            Console.WriteLine("> " + pressed.button.name);
+            foreach (var w in Scenes.OnButton(pressed.button).ToList())
+            {
+                if (w.handler == pressed.handler && w.target == pressed.target && argument != null) Call(method, w.target, argument);
+                else if (w.call != null) w.call();
+                else Call(w.target.GetType().GetMethod(w.handler.Substring(w.handler.LastIndexOf('.') + 1)), w.target, null);
+            }
+            return;
+        }
+
+        UnityEngine.Object target;
+        if (type == typeof(GameObject)) target = objectName == null ? null : Scenes.FindAny(objectName);
+        else
+        {
+            var found = (Array)typeof(UnityEngine.Object).GetMethods()
+                .First(m => m.Name == "FindObjectsOfType" && m.IsGenericMethod && m.GetParameters().Length == 0)
+                .MakeGenericMethod(type).Invoke(null, null);
+            target = found.Cast<Component>().FirstOrDefault(c => objectName == null || c.name == objectName);
+        }
+        if (target == null)
+        {
+            Console.WriteLine("! no active " + className + (objectName != null ? " on " + objectName : "") + " in scene " + SceneManager.GetActiveScene().name);
+            return;
+        }
+        Console.WriteLine("> " + target.name + ": " + type.Name + "." + methodName + (argument != null ? " " + argument : ""));
+        Call(method, target, argument);
+    }
+
+    static void Call(MethodInfo method, object target, string argument)
+    {
+        method.Invoke(target, method.GetParameters().Select(p => Convert(argument, p.ParameterType)).ToArray());
+    }
+
+    // A touch does not reach a button under a canvas whose raycaster is off.
+    static bool Blocked(Transform t)
+    {
+        for (; t != null; t = t.parent)
+        {
+            var raycaster = t.GetComponent<GraphicRaycaster>();
+            if (raycaster != null && !raycaster.enabled) return true;
+        }
+        return false;
+    }
+
+    static object Convert(string argument, Type type)
+    {
+        if (argument == null) return type.IsValueType ? Activator.CreateInstance(type) : null;
+        if (type == typeof(string)) return argument;
+        if (type.IsEnum) return Enum.Parse(type, argument, true);
+        if (type == typeof(PointerEventData))
+        {
+            var xy = argument.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            return new PointerEventData(EventSystem.current) { position = new Vector2(Number(xy[0]), Number(xy[1])) };
+        }
+        if (type == typeof(GameObject)) return Scenes.FindAny(argument) ?? throw new ArgumentException("no object named " + argument);
+        if (typeof(Component).IsAssignableFrom(type)) return Scenes.FindAny(argument)?.GetComponents<Component>().FirstOrDefault(type.IsInstanceOfType) ?? throw new ArgumentException("no " + type.Name + " on " + argument);
+        return System.Convert.ChangeType(argument, type, CultureInfo.InvariantCulture);
+    }
+
+    // The active scene and the texts that are on screen.
+    static void Show()
+    {
+        Console.WriteLine("scene " + SceneManager.GetActiveScene().name);
+        foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>())
+        {
+            if (text.enabled && !string.IsNullOrEmpty(text.text))
+                Console.WriteLine("  " + text.name + ": " + text.text.Replace("\n", " / "));
+        }
+    }
+}
