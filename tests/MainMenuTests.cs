@@ -1,0 +1,413 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
+using Contracts;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using WheelOfFortune;
+using Xunit;
+
+// The MainMenu jobs (J1-J11), each run from its start in the scene the host builds.
+public class MainMenuTests : GameTest, IDisposable
+{
+    readonly TextWriter console = Console.Out;
+    readonly StringWriter log = new StringWriter();
+    readonly IWebProxy proxy = WebRequest.DefaultWebProxy;
+    TcpListener internet;
+
+    public MainMenuTests()
+    {
+        Console.SetOut(log);
+        UnityEngine.Random.InitState(7);
+    }
+
+    void IDisposable.Dispose()
+    {
+        Console.SetOut(console);
+        WebRequest.DefaultWebProxy = proxy;
+        internet?.Stop();
+        Dispose();
+    }
+
+    #region How a player and the device act
+
+    // A touch on the button wired to that handler, as the host presses it: refused while the button
+    // is hidden or not interactable; otherwise every handler of the button runs.
+    static bool Press(string handler, string buttonName = null)
+    {
+        var wired = Scenes.ButtonsFor(handler)
+            .Where(w => buttonName == null || w.button.name == buttonName || w.target.name == buttonName)
+            .FirstOrDefault(w => w.button.gameObject.activeInHierarchy && w.button.interactable);
+        if (wired.button == null) return false;
+        foreach (var w in Scenes.OnButton(wired.button).ToList())
+        {
+            if (w.call != null) w.call();
+            else w.target.GetType().GetMethod(w.handler.Substring(w.handler.LastIndexOf('.') + 1), Type.EmptyTypes).Invoke(w.target, null);
+        }
+        EngineHost.Frame();
+        return true;
+    }
+
+    static bool Open(string panel)
+    {
+        return Press("GameObject.SetActive", panel.Replace("Panel", "Button"));
+    }
+
+    static GameObject Find(string name)
+    {
+        return Scenes.FindAny(name);
+    }
+
+    static void Key(KeyCode key)
+    {
+        Input.PressKey(key);
+        EngineHost.Frame();
+    }
+
+    static void TypeBandName(string name)
+    {
+        Find("BandNameInput").GetComponent<Text>().text = name;
+    }
+
+    // The game started again, as a new process: the saves and PlayerPrefs are read from the files.
+    void Restart()
+    {
+        EngineHost.Reset();
+        Scenes.Register();
+        PlayerProgress.LoadPlayerProgress();
+        PlayerProgress.LoadAchievements();
+        PlayerProgress.LoadGameProgress();
+        PlayerProgress.LoadMusicians();
+        PlayerProgress.LoadCosts();
+        PlayerProgress.LoadFactors();
+        PlayerProgress.LoadContracts();
+        PlayerProgress.LoadWheelOfFortune();
+        Load("MainMenu");
+    }
+
+    static T Saved<T>(string file)
+    {
+        return SaveLoadManager.LoadFromFile<T>(file);
+    }
+
+    // The device's network, through its proxy setting on this machine: online when a loopback server
+    // answers every page, offline when nothing listens there.
+    void Network(bool online)
+    {
+        internet = new TcpListener(IPAddress.Loopback, 0);
+        internet.Start();
+        int port = ((IPEndPoint)internet.LocalEndpoint).Port;
+        if (online) Task.Run(() => AnswerPages(internet));
+        else internet.Stop();
+        WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + port);
+    }
+
+    static async Task AnswerPages(TcpListener listener)
+    {
+        while (true)
+        {
+            using (var client = await listener.AcceptTcpClientAsync())
+            {
+                var stream = client.GetStream();
+                await stream.ReadAsync(new byte[8192].AsMemory());
+                const string body = "<html>online</html>";
+                var answer = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n" + body);
+                await stream.WriteAsync(answer, 0, answer.Length);
+            }
+        }
+    }
+
+    void NoExceptions()
+    {
+        Assert.DoesNotContain("Exception:", log.ToString());
+    }
+
+    #endregion
+
+    #region One test a job
+
+    [Fact]
+    public void J1_FirstStartWritesDefaultsAndOpensBandNamePanel_SecondStartLoadsThem()
+    {
+        Load("MainMenu");
+
+        Assert.True(Find("BandNamePanel").activeSelf);
+        var player = Saved<SavedPlayerVariables>(PlayerProgress.PLAYER_FILE_NAME);
+        Assert.Equal(2500f, player.earnedMoney);
+        Assert.Equal(25, player.earnedGoldenRecords);
+        Assert.True(Saved<SavedUnlockedMusicians>(PlayerProgress.MUSICIANS_FILE_NAME).guitarisIsUnlocked);
+        var costs = Saved<SavedCosts>(PlayerProgress.COSTS_FILE_NAME);
+        Assert.Equal(1000, costs.attackDamageCurrentcost);
+        Assert.Equal(500, costs.stageHelathCurrentCost);
+        var factors = Saved<SavedFactors>(PlayerProgress.FACTORS_FILE_NAME);
+        Assert.Equal(1.5f, factors.criticalChance);
+        Assert.Equal(30f, factors.sceneHealth);
+        Assert.Equal(60, Saved<SavedGameProgress>(PlayerProgress.GAME_PROGRESS_FILE_NAME).starsUnlockedOnLevels.Count);
+        Assert.True(Saved<SavedContracts>(PlayerProgress.CONTRACTS_FILE_NAME).AreInitialized());
+
+        TypeBandName("The Rockers");
+        Press("MainMenuUIManager.SaveBandName");
+        MoneyManager.AddMoney(300);
+        Restart();
+
+        Assert.Equal(2800f, SavedPlayerVariables.instance.earnedMoney);
+        Assert.False(Find("BandNamePanel").activeSelf);
+        Assert.Single(log.ToString().Split('\n'), line => line.Trim() == "FIRST SAVE");
+        NoExceptions();
+    }
+
+    [Fact]
+    public void J2_BandNameIsKeptAndClosesThePanel_EmptyNameIsNotTaken()
+    {
+        Load("MainMenu");
+
+        Press("MainMenuUIManager.SaveBandName");
+        Assert.Equal("", PlayerPrefs.GetString("BAND_NAME"));
+        Assert.True(Find("BandNamePanel").activeSelf);
+
+        TypeBandName("The Rockers");
+        Assert.True(Press("MainMenuUIManager.SaveBandName"));
+        Assert.Equal("The Rockers", PlayerPrefs.GetString("BAND_NAME"));
+        Assert.False(Find("BandNamePanel").activeSelf);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void J3_SoundToggleFlipsVolumeSettingAndSprite_AndIsKeptAtTheNextStart()
+    {
+        Load("MainMenu");
+        var button = Find("SoundButton").GetComponent<Image>();
+        Assert.Equal(1f, AudioListener.volume);
+        Assert.Equal("SoundOn", button.sprite.name);
+
+        Press("MenuController.ToggleMasterVolume");
+        Assert.Equal(0f, AudioListener.volume);
+        Assert.Equal(1, PlayerPrefs.GetInt("sound"));
+        Assert.Equal("SoundOff", button.sprite.name);
+
+        Restart();
+        button = Find("SoundButton").GetComponent<Image>();
+        Assert.Equal(0f, AudioListener.volume);
+        Assert.Equal("SoundOff", button.sprite.name);
+
+        Press("MenuController.ToggleMasterVolume");
+        Assert.Equal(1f, AudioListener.volume);
+        Assert.Equal(0, PlayerPrefs.GetInt("sound"));
+        Assert.Equal("SoundOn", button.sprite.name);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void J4_PlayFadesToBlackRequestsBannerAndLoadsMap()
+    {
+        Load("MainMenu");
+        var black = Find("TransitionBlackBackground").GetComponent<Image>();
+
+        Press("MenuController.LoadMapScene");
+        EngineHost.Run(0.1f);
+        Assert.True(black.color.a > 0);
+        Assert.True(black.GetComponent<CanvasGroup>().blocksRaycasts);
+        Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+
+        EngineHost.Run(1f);
+        Assert.Equal("Map", SceneManager.GetActiveScene().name);
+        Assert.Contains("banner YOUR_BANNER_AD_UNIT_ID (320x50, Bottom) requested", log.ToString());
+        NoExceptions();
+    }
+
+    [Fact]
+    public void J5_EscapeClosesPanelsThenTwiceQuits_QuitButtonQuits()
+    {
+        Load("MainMenu");
+        Press("MenuController.QuitGame");
+        Assert.True(EngineHost.QuitRequested);
+
+        Restart();
+        Open("DailyRewardPanel");
+        Open("ContractsPanel");
+        Key(KeyCode.Escape);
+        Assert.False(Find("DailyRewardPanel").activeSelf);
+        Assert.False(Find("ContractsPanel").activeSelf);
+        Assert.False(EngineHost.QuitRequested);
+
+        Key(KeyCode.Escape);
+        EngineHost.Run(0.3f);
+        Assert.False(EngineHost.QuitRequested);
+        Key(KeyCode.Escape);
+        Assert.True(EngineHost.QuitRequested);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void J6_DailyRewardPaysTodaysPrizeStoresNextDay_SecondClaimRefused_NoBonusOffline()
+    {
+        Network(online: false);
+        Load("MainMenu");
+        Open("DailyRewardPanel");
+
+        Assert.True(Press("DailyRewards.AdIsWatched"));
+        Assert.True(Find("AdBonusButton").GetComponent<Button>().interactable);
+        Assert.True(Press("DailyRewards.ReceiveReward"));
+        Press("DailyRewards.SpeedUpRewardShowing");
+        EngineHost.Run(10f);
+
+        Assert.Equal(2600f, Saved<SavedPlayerVariables>(PlayerProgress.PLAYER_FILE_NAME).earnedMoney);
+        var achievements = Saved<SavedAchievements>(PlayerProgress.ACHIEVEMENTS_FILE_NAME);
+        Assert.Equal(1, achievements.dailyRewardsCurrentDay);
+        Assert.Equal(DateTime.Today, achievements.lastDailyRewardReceivedDate);
+        Assert.False(Find("ReceiveRewardPanel").activeSelf);
+        Assert.False(Press("DailyRewards.ReceiveReward"));
+
+        Restart();
+        Open("DailyRewardPanel");
+        Assert.False(Press("DailyRewards.ReceiveReward"));
+        Assert.Equal(2600f, SavedPlayerVariables.instance.earnedMoney);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void J7_WheelSpinStopsOnASidePaysItAndSaysWhenToTryAgain()
+    {
+        Load("MainMenu");
+        Open("WheelOfFortunePanel");
+        var wheel = Find("Wheel").GetComponent<WheelOfFortuneGraphics>();
+
+        Assert.True(Press("WheelOfFortunePanel.RandomSpin"));
+        Assert.True(wheel.IsSpinning);
+        EngineHost.Run(10f);
+
+        Assert.False(wheel.IsSpinning);
+        var save = Saved<SavedWheelOfFortune>(PlayerProgress.WHEEL_OF_FORTUNE_FILE_NAME);
+        Assert.True(save.isClaimed);
+        var prize = wheel.GetRewardStruct(save.lastRewardIndex);
+        var player = Saved<SavedPlayerVariables>(PlayerProgress.PLAYER_FILE_NAME);
+        if (prize.type == ImageRewardType.Type.Money) Assert.Equal(2500f + prize.amount, player.earnedMoney);
+        else Assert.Equal(25 + prize.amount, player.earnedGoldenRecords);
+        Assert.Equal("Try again today at " + save.dueHour + ":00", Find("CooldownText").GetComponent<Text>().text);
+        Assert.False(Press("WheelOfFortunePanel.RandomSpin"));
+        NoExceptions();
+    }
+
+    [Fact]
+    public void J8_ContractGoalsGeneratedAndSaved_PlayFulfilsThem_RewardPaidOnce()
+    {
+        Load("MainMenu");
+        var goals = ContractsManager.instance.currentGoals;
+        Assert.NotEmpty(goals);
+        Assert.Equal(goals.Select(g => g.type), Saved<SavedContracts>(PlayerProgress.CONTRACTS_FILE_NAME).savedGoals.Select(g => g.type));
+        ContractsManager.instance.currentRewards = new[] { new Reward(RewardType.Money, 500), new Reward(RewardType.GoldenRecords, 5), new Reward(RewardType.Experience, 250) };
+
+        foreach (var goal in goals)
+            for (int i = 0; i < goal.amount; i++) ContractsManager.instance.IncrementGoal(goal.type);
+        EngineHost.Run(0.5f);
+        Assert.True(Saved<SavedContracts>(PlayerProgress.CONTRACTS_FILE_NAME).areFullfilled);
+        Assert.All(Saved<SavedContracts>(PlayerProgress.CONTRACTS_FILE_NAME).savedGoals, g => Assert.True(g.IsFullfilled()));
+        Assert.True(Find("ContractsPopUp").GetComponent<CanvasGroup>().alpha > 0);
+
+        Open("ContractsPanel");
+        Assert.True(Press("ContractsPanel.GetContractReward"));
+        Assert.False(Press("ContractsPanel.GetContractReward"));
+
+        var player = Saved<SavedPlayerVariables>(PlayerProgress.PLAYER_FILE_NAME);
+        Assert.Equal(3000f, player.earnedMoney);
+        Assert.Equal(30, player.earnedGoldenRecords);
+        Assert.Equal(85f, player.bandExperience);
+        Assert.True(Saved<SavedContracts>(PlayerProgress.CONTRACTS_FILE_NAME).areRewardsClaimed);
+        Assert.True(Find("ContractCompletedPanel").activeSelf);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void J9_AchievementCounterSavesShowsPopUp_ClaimPaysPrizeAndRaisesTier()
+    {
+        Load("MainMenu");
+        for (int i = 0; i < 10; i++)
+        {
+            Achievements.IncreaseKilledEnemiesCount();
+            AchievementsManager.CheckKilledEnemiesAchievement();
+        }
+        Assert.Equal(10, Saved<SavedAchievements>(PlayerProgress.ACHIEVEMENTS_FILE_NAME).killedEnemies);
+        Assert.True(Find("AchievementPopUp").activeSelf);
+        Assert.Equal("Killed enemies", Find("AchievementTitle").GetComponent<Text>().text);
+        EngineHost.Run(4.1f);
+        Assert.False(Find("AchievementPopUp").activeSelf);
+
+        Open("AchievementPanel");
+        var before = SavedPlayerVariables.instance;
+        float money = before.earnedMoney;
+        int records = before.earnedGoldenRecords, diamonds = before.earnedDiamonds;
+        Assert.True(Press("AchievementsManager.ClaimKilledEnemiesAchievement"));
+
+        var player = Saved<SavedPlayerVariables>(PlayerProgress.PLAYER_FILE_NAME);
+        Assert.True(player.earnedMoney == money + 100 || player.earnedGoldenRecords == records + 5 || player.earnedDiamonds == diamonds + 1);
+        Assert.Equal(1, Saved<SavedAchievements>(PlayerProgress.ACHIEVEMENTS_FILE_NAME).killedEnemiesLevel);
+        EngineHost.Run(5f);
+        Assert.Equal("10/100", Find(Achievement.KILLED_ENEMIES_ACHIEVEMENT_NAME).transform.Find("ProgressText").GetComponent<Text>().text);
+        Assert.False(Press("AchievementsManager.ClaimKilledEnemiesAchievement"));
+        NoExceptions();
+    }
+
+    [Fact]
+    public void J10_PoppedBubbleCountsInPrefsCounterTextAndContractGoal()
+    {
+        Load("MainMenu");
+        var goal = ContractsManager.instance.currentGoals[0];
+        goal.type = GoalType.PopBubbles;
+        goal.amount = 5;
+        goal.fullfilled = 0;
+
+        var bubble = NextBubble();
+        var start = bubble.transform.position;
+        EngineHost.Run(0.2f);
+        Assert.NotEqual(start, bubble.transform.position);
+
+        bubble.GetComponent<BubblePopMinigame>().BubblePop();
+        bubble.GetComponent<FlyingNoteController>().PopBubble();
+        EngineHost.Run(5f);
+
+        Assert.Equal(1, PlayerPrefs.GetInt("PoppedBubbles"));
+        Assert.Equal("X1", Find("PoppedBubblesCounter").GetComponent<Text>().text);
+        Assert.Equal(1, goal.fullfilled);
+        NoExceptions();
+    }
+
+    // The first note in a bubble to set off from the spawn point.
+    static GameObject NextBubble()
+    {
+        for (int i = 0; i < 300; i++)
+        {
+            EngineHost.Frame();
+            var bubble = UnityEngine.Object.FindObjectOfType<BubblePopMinigame>();
+            if (bubble != null) return bubble.gameObject;
+        }
+        throw new Exception("no bubble flew");
+    }
+
+    [Fact]
+    public void J11_AdsReachTheAdStandInAndTheGameGoesOn()
+    {
+        Load("MainMenu");
+        Press("MenuController.MoreGames");
+        Assert.Contains("interstitial YOUR_INTERSTITIAL_AD_UNIT_ID shown", log.ToString());
+
+        Press("MenuController.LoadMapScene");
+        EngineHost.Run(1f);
+        Assert.Equal("Map", SceneManager.GetActiveScene().name);
+        Press("MapUIManager.ShowAds");
+        Assert.Contains("reward video YOUR_REWARD_VIDEO_AD_UNIT_ID shown", log.ToString());
+
+        AddsController.instance.RequestInterstitial();
+        AddsController.instance.ShowInterstitialLevelAd();
+        EngineHost.Run(0.5f);
+        Assert.Equal(2, log.ToString().Split('\n').Count(l => l.Contains("interstitial YOUR_INTERSTITIAL_AD_UNIT_ID shown")));
+        NoExceptions();
+    }
+
+    #endregion
+}
