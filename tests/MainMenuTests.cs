@@ -115,7 +115,7 @@ public class MainMenuTests : GameTest, IDisposable
             using (var client = await listener.AcceptTcpClientAsync())
             {
                 var stream = client.GetStream();
-                await stream.ReadAsync(new byte[8192].AsMemory());
+                await stream.ReadAtLeastAsync(new byte[8192], 1, false);
                 const string body = "<html>online</html>";
                 var answer = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n" + body);
                 await stream.WriteAsync(answer, 0, answer.Length);
@@ -406,6 +406,175 @@ public class MainMenuTests : GameTest, IDisposable
         AddsController.instance.ShowInterstitialLevelAd();
         EngineHost.Run(0.5f);
         Assert.Equal(2, log.ToString().Split('\n').Count(l => l.Contains("interstitial YOUR_INTERSTITIAL_AD_UNIT_ID shown")));
+        NoExceptions();
+    }
+
+    #endregion
+
+    #region Rules, branches and error paths of these jobs
+
+    // Issue 6 part 5: a wheel dragged counter-clockwise gets a negative speed.
+    [Fact]
+    public void WheelSpunCounterClockwiseStopsAndPays()
+    {
+        Load("MainMenu");
+        Open("WheelOfFortunePanel");
+        var wheel = Find("Wheel").GetComponent<WheelOfFortuneGraphics>();
+
+        Drag(wheel, 0, 45, 90);
+        Assert.True(wheel.IsSpinning);
+        EngineHost.Run(10f);
+
+        Assert.False(wheel.IsSpinning);
+        var save = Saved<SavedWheelOfFortune>(PlayerProgress.WHEEL_OF_FORTUNE_FILE_NAME);
+        Assert.True(save.isClaimed);
+        var prize = wheel.GetRewardStruct(save.lastRewardIndex);
+        var player = Saved<SavedPlayerVariables>(PlayerProgress.PLAYER_FILE_NAME);
+        Assert.Equal(prize.type == ImageRewardType.Type.Money ? 2500f + prize.amount : 2500f, player.earnedMoney);
+        Assert.Equal(prize.type == ImageRewardType.Type.GoldenRecords ? 25 + prize.amount : 25, player.earnedGoldenRecords);
+        Assert.True(Find("WheelExitButton").GetComponent<Button>().interactable);
+        NoExceptions();
+    }
+
+    // A drag on the wheel through the given angles (degrees around its centre).
+    static void Drag(WheelOfFortuneGraphics wheel, params float[] angles)
+    {
+        var input = wheel.GetComponent<WheelOfFortuneInput>();
+        PointerEventData At(float angle) => new PointerEventData(EventSystem.current)
+        {
+            position = (Vector2)wheel.transform.position + new Vector2(100 * (float)Math.Cos(angle * Math.PI / 180), 100 * (float)Math.Sin(angle * Math.PI / 180))
+        };
+        input.OnBeginDrag(At(angles[0]));
+        for (int i = 1; i < angles.Length - 1; i++) input.OnDrag(At(angles[i]));
+        input.OnEndDrag(At(angles[angles.Length - 1]));
+        EngineHost.Frame();
+    }
+
+    [Fact]
+    public void ClaimedWheelRefusesAnotherSpinUntilTheNextPeriod()
+    {
+        Load("MainMenu");
+        Open("WheelOfFortunePanel");
+        var wheel = Find("Wheel").GetComponent<WheelOfFortuneGraphics>();
+        Press("WheelOfFortunePanel.RandomSpin");
+        EngineHost.Run(10f);
+        Press("GameObject.SetActive", "WheelExitButton");
+        float money = SavedPlayerVariables.instance.earnedMoney;
+        int records = SavedPlayerVariables.instance.earnedGoldenRecords;
+
+        Open("WheelOfFortunePanel");
+        Drag(wheel, 180, 135, 90);
+        Assert.False(wheel.IsSpinning);
+        Assert.False(Press("WheelOfFortunePanel.RandomSpin"));
+        EngineHost.Run(10f);
+        Assert.Equal(money, SavedPlayerVariables.instance.earnedMoney);
+        Assert.Equal(records, SavedPlayerVariables.instance.earnedGoldenRecords);
+
+        Press("GameObject.SetActive", "WheelExitButton");
+        SavedWheelOfFortune.instance.lastDay = DateTime.Today.AddDays(-1).DayOfYear;
+        PlayerProgress.SaveWheelOfFortune();
+        Open("WheelOfFortunePanel");
+        Drag(wheel, 180, 135, 90);
+        Assert.True(wheel.IsSpinning);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void AdBonusDoublesTheDailyRewardWhenOnline()
+    {
+        Network(online: true);
+        Load("MainMenu");
+        Open("DailyRewardPanel");
+
+        Assert.True(Press("DailyRewards.AdIsWatched"));
+        Assert.False(Find("AdBonusButton").GetComponent<Button>().interactable);
+        Press("DailyRewards.ReceiveReward");
+
+        Assert.Equal(2700f, Saved<SavedPlayerVariables>(PlayerProgress.PLAYER_FILE_NAME).earnedMoney);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void DailyRewardOnALaterDayPaysThatDaysPrize()
+    {
+        Load("MainMenu");
+        SavedAchievements.instance.dailyRewardsCurrentDay = 2;
+        SavedAchievements.instance.lastDailyRewardReceivedDate = DateTime.Today.AddDays(-1);
+        PlayerProgress.SaveAchievements();
+        Restart();
+        Open("DailyRewardPanel");
+
+        Assert.True(Find("Day2").transform.Find("Tick").gameObject.activeSelf);
+        Assert.True(Press("DailyRewards.ReceiveReward"));
+
+        var player = Saved<SavedPlayerVariables>(PlayerProgress.PLAYER_FILE_NAME);
+        Assert.Equal(1, player.earnedDiamonds);
+        Assert.Equal(2500f, player.earnedMoney);
+        Assert.Equal(3, Saved<SavedAchievements>(PlayerProgress.ACHIEVEMENTS_FILE_NAME).dailyRewardsCurrentDay);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void EscapeTwiceTooSlowlyDoesNotQuit()
+    {
+        Load("MainMenu");
+        Key(KeyCode.Escape);
+        EngineHost.Run(0.6f);
+        Key(KeyCode.Escape);
+        EngineHost.Run(0.1f);
+        Assert.False(EngineHost.QuitRequested);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void EscapeLeavesASpinningWheelOpenAndClosesItOnceStopped()
+    {
+        Load("MainMenu");
+        Open("WheelOfFortunePanel");
+        Press("WheelOfFortunePanel.RandomSpin");
+
+        Key(KeyCode.Escape);
+        Assert.True(Find("WheelOfFortunePanel").activeSelf);
+        EngineHost.Run(10f);
+        Key(KeyCode.Escape);
+        Assert.False(Find("WheelOfFortunePanel").activeSelf);
+        Assert.False(EngineHost.QuitRequested);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void ContractOfAnotherDayIsDroppedAndANewOneComesAtTheNextStart()
+    {
+        Load("MainMenu");
+        int otherDay = DateTime.Now.Day % 28 + 1;
+        SavedContracts.instance.savedDay = ContractsManager.instance.savedDay = otherDay;
+        PlayerProgress.SaveContracts();
+
+        Open("ContractsPanel");
+        Assert.False(Saved<SavedContracts>(PlayerProgress.CONTRACTS_FILE_NAME).AreInitialized());
+
+        Restart();
+        Open("ContractsPanel");
+        Assert.True(SavedContracts.instance.AreInitialized());
+        Assert.Equal(DateTime.Now.Day, ContractsManager.instance.savedDay);
+        Assert.StartsWith("- ", Find("text_goals").GetComponent<Text>().text);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void ABubbleTappedTwiceCountsOnceForTheContract()
+    {
+        Load("MainMenu");
+        var goal = ContractsManager.instance.currentGoals[0];
+        goal.type = GoalType.PopBubbles;
+        goal.amount = 5;
+        goal.fullfilled = 0;
+
+        var bubble = NextBubble().GetComponent<BubblePopMinigame>();
+        bubble.BubblePop();
+        bubble.BubblePop();
+
+        Assert.Equal(1, goal.fullfilled);
         NoExceptions();
     }
 
