@@ -66,6 +66,7 @@ namespace Contracts
                     text_goldenRecordsReward.enabled = true;
                     goldenRecordsIcon.enabled = true;
                     text_goldenRecordsReward.text = "x " + reward.Award.ToString();
+                    break;
                 }
 
                 else
