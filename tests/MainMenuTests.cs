@@ -311,6 +311,10 @@ public class MainMenuTests : GameTest, IDisposable
         Assert.True(Find("ContractsPopUp").GetComponent<CanvasGroup>().alpha > 0);
 
         Open("ContractsPanel");
+        Assert.Equal("500 $", Find("text_moneyReward").GetComponent<Text>().text);
+        Assert.True(Find("text_goldenRecordsReward").GetComponent<Text>().enabled);
+        Assert.Equal("x 5", Find("text_goldenRecordsReward").GetComponent<Text>().text);
+        Assert.Equal("250", Find("text_experienceReward").GetComponent<Text>().text);
         Assert.True(Press("ContractsPanel.GetContractReward"));
         Assert.False(Press("ContractsPanel.GetContractReward"));
 
