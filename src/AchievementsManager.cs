@@ -6,6 +6,7 @@ public class AchievementsManager : MonoBehaviour
     private static AchievementsNotification achievementNotification;
 
     public const int maxAchievementLevel = 5;
+    private static readonly int[] poppedBubblesLevelValues = new int[5] { 10, 50, 100, 200, 500 };
 
     private void Start()
     {
@@ -238,7 +239,7 @@ public class AchievementsManager : MonoBehaviour
 
     public static void CheckPoppedBubblesAchievement()
     {
-        if(PoppedBubblesAchievementToReceive() && IsNotNotificationShown(SavedAchievements.instance.poppedBubblesLevel, PlayerPrefs.GetInt("PoppedBubbles")))
+        if(PoppedBubblesAchievementToReceive() && PlayerPrefs.GetInt("PoppedBubbles") == poppedBubblesLevelValues[SavedAchievements.instance.poppedBubblesLevel])
         {
             achievementNotification.EnqueueAchievement(Achievement.AchievementType.PopBubbles);
             FindObjectOfType<MainMenuUIManager>().CheckAchievementArrowActive();
@@ -261,7 +262,7 @@ public class AchievementsManager : MonoBehaviour
         int actualAchievementLevel = SavedAchievements.instance.poppedBubblesLevel;
         int actualAchievementProgress = PlayerPrefs.GetInt("PoppedBubbles");
        
-        int[] levelDivs = new int[5] { 10, 50, 100, 200, 500 };
+        int[] levelDivs = poppedBubblesLevelValues;
         int achievementLevelValue = actualAchievementLevel >= 0 && actualAchievementLevel < levelDivs.Length ? levelDivs[actualAchievementLevel] : 500;
 
         return IsReached(actualAchievementProgress, achievementLevelValue) && !IsMaxLevel(actualAchievementLevel, maxAchievementLevel);
