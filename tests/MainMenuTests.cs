@@ -582,5 +582,22 @@ public class MainMenuTests : GameTest, IDisposable
         NoExceptions();
     }
 
+    [Fact]
+    public void PoppedBubblesPopUpShowsWhenTheNextTierIsReached()
+    {
+        Load("MainMenu");
+        SavedAchievements.instance.poppedBubblesLevel = 1;
+        PlayerPrefs.SetInt(Achievement.POPPED_BUBBLES_PLAYER_PREFS, 49);
+
+        var bubble = NextBubble();
+        bubble.GetComponent<BubblePopMinigame>().BubblePop();
+        bubble.GetComponent<FlyingNoteController>().PopBubble();
+        for (int i = 0; i < 250 && PlayerPrefs.GetInt(Achievement.POPPED_BUBBLES_PLAYER_PREFS) < 50; i++) EngineHost.Frame();
+
+        Assert.True(Find("AchievementPopUp").activeSelf);
+        Assert.Equal("You popped 50 bubbles. Take the prize.", Find("AchievementDescription").GetComponent<Text>().text);
+        NoExceptions();
+    }
+
     #endregion
 }
