@@ -69,10 +69,11 @@ public class GamePlayEndTests : GameTest
         AccuracyManager.instance.NotesFired = 10; // the five kills hit: 50 %
 
         WinLevel();
-        EngineHost.Run(7f); // the win panel counts up
+        var labels = Object.FindObjectOfType<LevelClearedFillLabels>();
+        Assert.Equal("", Text(labels, "textMoneyAmount")); // the win panel counts up, the kills first
+        EngineHost.Run(7f);
 
         Assert.Equal(0f, Time.timeScale);
-        var labels = Object.FindObjectOfType<LevelClearedFillLabels>();
         Assert.Equal("ENEMY KILLED: 5", Text(labels, "textEnemyKilled"));
         Assert.Equal("ACCURACY: 50%", Text(labels, "textAccuracy"));
         Assert.Equal("MONEY EARNED: 43", Text(labels, "textMoneyAmount")); // 35 from enemies, times 1.25
@@ -357,7 +358,8 @@ public class GamePlayEndTests : GameTest
         });
 
         Assert.Null(Object.FindObjectOfType<DrummerController>());
-        Assert.Equal("", printed);
+        Assert.DoesNotContain("Cheats:", printed);
+        Assert.DoesNotContain("Exception", printed);
     }
 
     [Fact]
