@@ -153,6 +153,8 @@ public class GamePlayEndTests : GameTest
 
         ui.SwitchSound();
         Assert.Equal(0f, EngineHost.Get<Slider>(ui, "sound").value);
+        Assert.Same(EngineHost.Get<Sprite>(ui, "soundOffSprite"), EngineHost.Get<Image>(ui, "soundSwitchImage").sprite);
+        Assert.NotSame(EngineHost.Get<Sprite>(ui, "soundOnSprite"), EngineHost.Get<Sprite>(ui, "soundOffSprite"));
         ui.Resume();
         EngineHost.Run(1f);
         Assert.Equal(1f, Time.timeScale);
