@@ -108,8 +108,8 @@ public class SceneUpgrade : MonoBehaviour
             float bonus = SavedFactors.instance.sceneHealth;
             bonus = bonus + sceneHealthBonus;
 
-            AchievementsManager.CheckStageDefenseAchievement();
             SavedFactors.instance.sceneHealth = bonus;
+            AchievementsManager.CheckStageDefenseAchievement();
 
             actualBonusText.text = bonus.ToString();
             actualBonusText.GetComponent<Animator>().SetTrigger("TextBuy");
@@ -119,8 +119,8 @@ public class SceneUpgrade : MonoBehaviour
             float bonus = SavedFactors.instance.barriersArmor;
             bonus = bonus + barriersArmorBonus;
 
-            AchievementsManager.BarriersDefenseAchievement();
             SavedFactors.instance.barriersArmor = bonus;
+            AchievementsManager.BarriersDefenseAchievement();
 
             actualBonusText.text = bonus.ToString();
             actualBonusText.GetComponent<Animator>().SetTrigger("TextBuy");
