@@ -82,7 +82,7 @@ public class MapUIController : MonoBehaviour
     public void ActivateBeforePlayingBlackBackground(bool active)
     {
         beforePlayingBlackBackground.gameObject.SetActive(active);
-        SwipeManager.SwipeEnabled = false;
+        SwipeManager.SwipeEnabled = !active;
     }
 
     public void ActivateTable(GameObject table)
