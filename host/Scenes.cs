@@ -537,6 +537,10 @@ public static partial class Scenes
         var musicians = MusiciansPanel(canvas, cooldown, guide, start.gameObject);
         var skills = SkillsPanel(canvas, guide);
         var shop = ShopPanel(canvas);
+        // Closing a panel lets the map swipe again.
+        var swipe = FindUnder(canvas, "SwipeManager").GetComponent<SwipeManager>();
+        foreach (var close in new[] { "UpgradesCloseButton", "MusiciansBackButton", "SkillsCloseButton" })
+            On(FindUnder(canvas, close).GetComponent<Button>(), swipe, "SetSwypeEnabled", () => swipe.SetSwypeEnabled(true));
         Set(ui, "shopValuesPanel", shop);
         var upgradesButton = Guided(Btn("UpgradesButton", canvas, map, "ActivateTable", () => map.ActivateTable(upgrades)));
         On(upgradesButton, guide, "ActivateGuitaristUpgradeButton");
