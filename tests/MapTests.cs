@@ -227,6 +227,13 @@ public class MapTests : GameTest
         Assert.True(Press("MapUIManager.CloseBeforeLevelPanel"));
         Swipe(600, 300, 100, 300);
         Assert.Equal(1, Area());
+
+        Assert.True(Press("MapUIController.ActivateTable", "UpgradesButton"));
+        Swipe(600, 300, 100, 300);
+        Assert.Equal(1, Area());
+        Assert.True(Press("GameObject.SetActive", "UpgradesCloseButton"));
+        Swipe(600, 300, 100, 300);
+        Assert.Equal(2, Area());
     }
 
     #endregion
