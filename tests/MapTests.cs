@@ -18,8 +18,9 @@ public class MapTests : GameTest
         SavedPlayerVariables.instance.earnedMoney = money;
         SavedPlayerVariables.instance.earnedGoldenRecords = goldenRecords;
         SavedPlayerVariables.instance.bandLevel = bandLevel;
-        PlayerProgress.SaveAll();
+        // The skill slots' container lives as long as the process, as in the game: a new game starts it empty.
         for (int i = 0; i < SkillsContainer.SKILL_SLOTS_NUMBER; i++) SkillsContainer.instance.ClearSlot(i);
+        PlayerProgress.SaveAll();
         Load("Map", 1.5f);
     }
 
