@@ -61,6 +61,10 @@ public class EnemyWhoScares : MonoBehaviour
 
 	void OnDisable()
 	{
+		// One that found no member to scare removed itself uncounted.
+		if 	(playerToScare == null)
+			return;
+
 		if 	(type == Type.Bat)
 		{
 			batsCounter--;
