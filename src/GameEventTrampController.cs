@@ -21,9 +21,11 @@ public class GameEventTrampController : GameEvent
         FindObjectOfType<GameEventTrampController>().StartEvent();
     }
 
+    // The tramp is no enemy the level waits for: he may walk back to his bench, and his death is not
+    // counted as a kill.
     public override int GetEnemiesCount()
     {
-        return 1;
+        return 0;
     }
 
     private void StartEvent()
