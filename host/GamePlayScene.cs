@@ -134,7 +134,11 @@ public static partial class Scenes
         var countdown = Panel("CountToStart", canvas);
         Set(uiController, "countToStartPanel", countdown.GetComponent<Image>());
         Set(cheats, "countDownPanel", countdown);
-        Set(uiController, "draculaSmog", Drawn("DraculaSmog", t));
+        // Dracula's smog shows only with him (his Awake shows it), and fades when his bats are beaten.
+        var smog = Drawn("DraculaSmog", t);
+        smog.AddComponent<ObjectFader>();
+        smog.SetActive(false);
+        Set(uiController, "draculaSmog", smog);
         Set(gameManager, "pauseButton", Btn("PauseButton", canvas, uiController, "Pause"));
         Set(gameManager, "stageObject", stage.gameObject);
         Set(gameManager, "vocalistObject", vocalist);
@@ -199,6 +203,8 @@ public static partial class Scenes
         var police = Add<PoliceEventController>("PoliceEvent", t);
         Set(police, "startPosition", Point("PoliceStart", police.transform, 11, -3));
         var hooligan = Enemy<EnemyHooliganController, LandEnemyAI, LandEnemyMovement>("Hooligan", 6, 0.7f, 10, prefabs);
+        // The hooligans the police brings come on top of the level's count (its event counts the policeman only).
+        hooligan.GetComponent<Animator>().GetBehaviour<EnemyDie>().incrementGameManagerEnemiesKilled = false;
         Set(police, "hooliganPrefab", hooligan);
         Set(police, "hooliganWithDogPrefab", hooligan);
         var donut = Drawn("Donut", prefabs);
