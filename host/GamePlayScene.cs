@@ -337,6 +337,7 @@ public static partial class Scenes
             Set(bunny.AddComponent<EnemyHeartEffect>(), "heartEffectSprite", heart);
             clown = Enemy<EnemyClownController, LandEnemyAI, LandEnemyMovement>("Clown", 5, 0.6f, 10);
             clown.GetComponent<LandEnemyAI>().canBeCaughtInBubble = true;
+            foreach (var fan in new[] { bunny, clown }) fan.AddComponent<EnemyAutographMovement>();
             tutorialLady = Object.Instantiate(bunny, enemyPrefabs.transform);
             tutorialLady.name = "TutorialLady";
             tutorialLady.AddComponent<TutorialEnemy>();
