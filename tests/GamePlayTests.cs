@@ -77,6 +77,28 @@ public abstract class GamePlayTest : GameTest
         enemy.GetComponent<Animator>().ExitState<EnemyDie>();
     }
 
+    // The end of one of an animator's states: its behaviours of that kind set to that action.
+    protected static void EndState<T>(GameObject go, System.Enum action) where T : StateMachineBehaviour
+    {
+        var animator = go.GetComponent<Animator>();
+        var fields = typeof(T).GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+        foreach (var b in animator.GetBehaviours<T>().Where(b => fields.Any(f => action.Equals(f.GetValue(b)))))
+            b.OnStateExit(animator, default(AnimatorStateInfo), 0);
+    }
+
+    // An enemy kind put together as the host puts its enemies together, with what its kind adds.
+    protected static GameObject Kind<TController, TAI, TMovement>(string name, System.Action<GameObject> parts = null, bool melee = false)
+        where TController : Component where TAI : Component where TMovement : Component
+    {
+        var enemy = Scenes.Enemy<TController, TAI, TMovement>(name, 6, 1, 7);
+        if (!melee) Object.DestroyImmediate(enemy.GetComponent<EnemyMeleeAttack>());
+        parts?.Invoke(enemy);
+        EngineHost.FillPlaceholders(enemy);
+        return enemy;
+    }
+
+    protected static void SetField(object target, string field, object value) => EngineHost.SetField(target, field, value);
+
     protected static float Health(GameObject enemy) => enemy.GetComponent<EnemyHealth>().CurrentHealthPoints;
 
     protected static bool Flag(GameObject enemy, EnemyAIBase.Modifiers flag) => enemy.GetComponent<EnemyAIBase>().GetAIFlag(flag);
@@ -267,5 +289,162 @@ public class GamePlayTests : GamePlayTest
         Assert.Equal("levelOfDestroySprites2", barriers.GetComponent<SpriteRenderer>().sprite.name);
         Assert.Equal(new Vector2(-100, -100), barriers.GetComponent<BoxCollider2D>().offset);
         Assert.Equal(30, Stage.HealthActual);
+    }
+
+    [Fact]
+    public void J27_PoliceEventStartsFromItsWaveAndThePolicemansDeathEndsItAsTheThirdBoss()
+    {
+        Play(() =>
+        {
+            Goals(GoalType.KillThirdBoss);
+            SavedGameProgress.instance.rateGamePanelWasShown = true;
+            PlayerProgress.SaveGameProgress();
+        }, Scenes.Wave(Bunny, 1, 1), Event(Asset<PoliceEvent>("PoliceEventWave")));
+        var police = Object.FindObjectOfType<PoliceEventController>();
+        Assert.False(police.IsStarted);
+
+        EngineHost.Run(1.1f);
+        Assert.True(police.IsStarted);
+        var car = Object.FindObjectOfType<PoliceCarController>().gameObject;
+        for (int i = 0; i < 20 && police.State == PoliceEventController.EventState.CarArriving; i++) EngineHost.Run(0.5f);
+        police.SetPolicemanGettingOut();
+        EndState<SMBPoliceCar>(car, SMBPoliceCar.ActionType.OnGetOff);
+        Assert.Equal(PoliceEventController.EventState.PolicemanWalking, police.State);
+        var policeman = Object.FindObjectOfType<EnemyPolicemanController>().gameObject;
+        for (int i = 0; i < 20 && police.State == PoliceEventController.EventState.PolicemanWalking; i++) EngineHost.Run(0.5f);
+        Assert.Equal(PoliceEventController.EventState.PolicemanEating, police.State);
+
+        Kill(policeman);
+        Assert.Equal(PoliceEventController.EventState.Dead, police.State);
+        Assert.NotNull(car.GetComponent<ObjectFader>());
+        Assert.Equal(1, Done(GoalType.KillThirdBoss));
+        Assert.Equal(50, Game.EarnedMoney);
+        Assert.Equal(1, Game.CountEnemyDie);
+        PlayerProgress.LoadGameProgress();
+        Assert.False(SavedGameProgress.instance.rateGamePanelWasShown);
+    }
+
+    [Fact]
+    public void J27_HooligansThePoliceBringsWhileHiddenDoNotCountTowardTheLevel()
+    {
+        Play(Event(Asset<PoliceEvent>("PoliceEventWave")));
+        var police = Object.FindObjectOfType<PoliceEventController>();
+        EngineHost.Run(0.1f);
+        police.SetCarBackingUp();
+        for (int i = 0; i < 20 && police.State != PoliceEventController.EventState.Hidden; i++) EngineHost.Run(0.5f);
+        EngineHost.Run(1.3f);
+
+        var hooligans = Active<EnemyHooliganController>();
+        Assert.NotEmpty(hooligans);
+        Kill(hooligans[0].gameObject);
+        Assert.Equal(0, Game.CountEnemyDie);
+        Assert.Equal(10, Game.EarnedMoney);
+        Assert.Equal(1, Time.timeScale);
+    }
+
+    [Fact]
+    public void J27_TrampEventWakesTheTrampWhoseDeathEndsItAndTheLevelDoesNotWaitForHim()
+    {
+        Play(() => Goals(GoalType.KillTramp), Scenes.Wave(Bunny, 1, 1), Event(Asset<GameEventTrampController>("TrampEventWave")));
+        var tramp = Object.FindObjectOfType<EnemyTrampAI>();
+        var trampEvent = Object.FindObjectOfType<GameEventTrampController>();
+        Assert.Equal(1, EnemiesManager.instance.AllEnemiesCount);
+        tramp.GetComponent<EnemyControllerBase>().ProjectileHitEnemy(1);
+        Assert.Equal(11, Health(tramp.gameObject));
+
+        EngineHost.Run(1.1f);
+        Assert.True(trampEvent.IsGoingOn);
+        Assert.True(tramp.GetComponent<Animator>().IsTriggerSet("wakeup"));
+        EndState<SMBTramp>(tramp.gameObject, SMBTramp.Type.WakeUp);
+        for (int i = 0; i < 20 && tramp.trampState == EnemyTrampAI.TrampState.ComingUp; i++) EngineHost.Run(0.5f);
+        tramp.GetComponent<EnemyControllerBase>().ProjectileHitEnemy(1);
+        Assert.Equal(10, Health(tramp.gameObject));
+
+        Kill(tramp.gameObject);
+        Assert.False(trampEvent.IsGoingOn);
+        Assert.Equal(1, Done(GoalType.KillTramp));
+        Assert.Equal(20, Game.EarnedMoney);
+        Kill(EnemiesManager.instance.ActiveEnemies.First(e => e.name.StartsWith("Bunny")));
+        Assert.Equal(0, Time.timeScale);
+        Assert.Equal(3, SavedGameProgress.instance.starsUnlockedOnLevels[1]);
+    }
+
+    static GameObject Magician() => Kind<EnemyMagicianController, EnemyMagicianAI, EnemyMagicianMovement>("Magician", magician =>
+    {
+        var cards = new GameObject("Cards");
+        cards.transform.SetParent(magician.transform, false);
+        SetField(cards.AddComponent<MagicianCards>(), "cards", new Sprite[4]);
+        var tricks = magician.AddComponent<EnemyMagicianAttacks>();
+        SetField(tricks, "bunnyPrefab", Bunny);
+        SetField(tricks, "dovePrefab", Kind<EnemyDoveController, EnemyDoveAI, EnemyDoveMovement>("Dove"));
+        foreach (SMBMagicianActions.OnExitAction action in System.Enum.GetValues(typeof(SMBMagicianActions.OnExitAction)))
+            SetField(magician.GetComponent<Animator>().AddBehaviour<SMBMagicianActions>(), "onExitAction", action);
+    });
+
+    [Fact]
+    public void J27_MagicianStopsToPlayTricksAndHisDeathCountsAsTheSecondBoss()
+    {
+        var boss = Scenes.Wave(Magician(), 1, 60);
+        EngineHost.SetField(boss, "Type", EnemyInformation.WaveType.Boss);
+        Play(() => Goals(GoalType.KillSecondBoss), boss);
+        var magician = EnemiesManager.instance.ActiveEnemies[0];
+        var x = magician.transform.position.x;
+        EngineHost.Run(1f);
+        Assert.True(magician.transform.position.x < x);
+
+        Touch(magician, GameSetting.NAME_MAGICIAN_STOP_TRIGGER);
+        EngineHost.Run(0.8f);
+        Assert.Equal(EnemyMagicianAI.MagicianState.UsingSkill, magician.GetComponent<EnemyMagicianAI>().magicianState);
+        Assert.True(magician.transform.Find("Cards").GetComponent<SpriteRenderer>().enabled);
+        EndState<SMBMagicianActions>(magician, SMBMagicianActions.OnExitAction.BunnySpawn);
+        Assert.Single(Active<EnemyBunnyController>());
+        magician.GetComponent<EnemyControllerBase>().ProjectileHitEnemy(1);
+        Assert.Equal(6, Health(magician));
+
+        Kill(magician);
+        Assert.Equal(1, Done(GoalType.KillSecondBoss));
+        Assert.Equal(7, Game.EarnedMoney);
+    }
+
+    static GameObject Dracula() => Kind<DraculaController, DraculaAI, DraculaMovement>("Dracula", dracula =>
+    {
+        Object.DestroyImmediate(dracula.GetComponent<EnemyHealth>());
+        SetField(dracula.AddComponent<DraculaHealth>(), "maxHealthPoints", 1f);
+        var controller = dracula.GetComponent<DraculaController>();
+        SetField(controller, "batPrefab", Kind<DraculaBatController, FlyingEnemyAI, DraculaBatMovement>("DraculaBat"));
+        controller.maxBatNumber = 3;
+        dracula.GetComponent<Animator>().AddBehaviour<SMBDraculaTransformAppeardEnd>();
+        dracula.GetComponent<Animator>().AddBehaviour<SMDraculaEndTransform>();
+    });
+
+    [Fact]
+    public void J27_DraculaTurnsIntoBatsAndFallsWhenTheyAreBeaten()
+    {
+        var boss = Scenes.Wave(Dracula(), 1, 60);
+        EngineHost.SetField(boss, "Type", EnemyInformation.WaveType.Boss);
+        Play(() => Goals(GoalType.KillFourthBoss), boss);
+        var dracula = EnemiesManager.instance.ActiveEnemies[0];
+        var smog = GameObject.Find("DraculaSmog");
+        Assert.True(smog.activeSelf);
+        dracula.GetComponent<Animator>().ExitState<SMBDraculaTransformAppeardEnd>();
+
+        dracula.transform.position = new Vector3(2.5f, -2);
+        EngineHost.Run(1f);
+        var bats = Active<DraculaBatController>();
+        Assert.Equal(3, bats.Count);
+        dracula.GetComponent<Animator>().ExitState<SMDraculaEndTransform>();
+        Assert.False(dracula.activeSelf);
+        dracula.GetComponent<EnemyControllerBase>().ProjectileHitEnemy(1000);
+        bats[0].ProjectileHitEnemy(1, 0.5f);
+        Assert.True(Flag(bats[0].gameObject, EnemyAIBase.Modifiers.RedStunned));
+
+        bats[0].ProjectileHitEnemy(1000);
+        bats[1].ProjectileHitEnemy(1000);
+        Assert.True(dracula.activeSelf);
+        Assert.True(dracula.GetComponent<Animator>().IsTriggerSet("die"));
+        Assert.Equal(1, Done(GoalType.KillFourthBoss));
+        Assert.Equal(1, SavedAchievements.instance.killedDracula);
+        EngineHost.Run(5f);
+        Assert.False(smog.activeSelf);
     }
 }
