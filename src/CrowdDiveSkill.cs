@@ -52,7 +52,7 @@ public class CrowdDiveSkill : Skill, IBeginDragHandler, IDragHandler, IEndDragHa
 
     private void SetYPosition()
     {
-        if (Input.mousePosition.y >= MIN_Y_POS)
+        if (itemBeingDragged.transform.position.y >= MIN_Y_POS)
         {
             FindObjectOfType<CrowdDive>().ActivateSkill(new Vector2(itemBeingDragged.transform.position.x, MIN_Y_POS));
         }
