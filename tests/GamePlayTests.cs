@@ -447,4 +447,185 @@ public class GamePlayTests : GamePlayTest
         EngineHost.Run(5f);
         Assert.False(smog.activeSelf);
     }
+
+    static void Band(int drummer, int guitarist, int vocalist)
+    {
+        var band = SavedUnlockedMusicians.instance;
+        band.drummerIsUnlocked = band.vocalistIsUnlocked = true;
+        band.currentUpgradeDrummer = drummer;
+        band.currentUpgradeGuitarist = guitarist;
+        band.currentUpgradeVocalist = vocalist;
+        PlayerProgress.SaveMusicians();
+    }
+
+    [Fact]
+    public void J28_DrummerShotAndBubbleVocalistSoloAndGuitaristHeartEachHaveTheirEffect()
+    {
+        Play(() => { Band(4, 4, 3); Goals(GoalType.StunWithDrummer); }, Scenes.Wave(Clown, 2, 0), Scenes.Wave(Bunny, 1, 60));
+        var clowns = EnemiesManager.instance.ActiveEnemies.Where(e => e.name.StartsWith("Clown")).ToList();
+        var bunny = EnemiesManager.instance.ActiveEnemies.Single(e => e.name.StartsWith("Bunny"));
+
+        Finger(clowns[0].transform.position.x, clowns[0].transform.position.y);
+        EngineHost.Frame();
+        Touch(Active<DrummerProjectile>().Single().gameObject, clowns[0].transform);
+        Assert.InRange(Health(clowns[0]), 2, 2.2f);
+        Assert.True(Flag(clowns[0], EnemyAIBase.Modifiers.StunnedByDrummer));
+        Assert.True(clowns[0].GetComponent<LandEnemyMovement>().isPushingBack);
+        Assert.Equal(1, Done(GoalType.StunWithDrummer));
+        Touch(Active<HeartProjectile>().Single().gameObject, bunny.transform);
+        Assert.True(Flag(bunny, EnemyAIBase.Modifiers.StunnedByHeart));
+        Assert.True(bunny.transform.Find("HeartEffect").gameObject.activeSelf);
+
+        EngineHost.Run(6f);
+        var bubble = Active<BubbleProjectile>().Single();
+        bubble.GetComponent<Animator>().ExitState<BubbleProjectileAppearsSMB>();
+        foreach (var clown in clowns) Touch(bubble.gameObject, clown.transform);
+        var caught = clowns.Single(c => Flag(c, EnemyAIBase.Modifiers.CaughtInBubble));
+        var y = caught.transform.position.y;
+        EngineHost.Run(0.5f);
+        Assert.True(caught.transform.position.y > y);
+        bubble.SendMessage("OnTriggerExit2D", GameObject.Find("Background").GetComponent<Collider2D>());
+        Assert.False(caught.GetComponent<EnemyCore>().IsAlive());
+        Assert.Equal(10, Game.EarnedMoney);
+
+        Lift();
+        var vocalist = Object.FindObjectOfType<VocalistController>();
+        EngineHost.Run(vocalist.TimeToFireSpecial);
+        Finger(0, 0);
+        EngineHost.Frame();
+        var fired = AccuracyManager.instance.NotesFired;
+        EngineHost.Run(1f);
+        Assert.InRange(AccuracyManager.instance.NotesFired - fired, 6, 12);
+        EngineHost.Run(5f);
+        fired = AccuracyManager.instance.NotesFired;
+        EngineHost.Run(1f);
+        Assert.InRange(AccuracyManager.instance.NotesFired - fired, 2, 4);
+    }
+
+    [Fact]
+    public void J28_BubbleFindingNoEnemyItCanCatchFliesOffTheField()
+    {
+        Play(() => Band(1, 0, 0), Scenes.Wave(Bunny, 2, 60));
+        Finger(0, 4);
+        EngineHost.Run(21f);
+        var bubble = Active<BubbleProjectile>().Single();
+        var start = bubble.transform.position;
+
+        EngineHost.Run(0.5f);
+        Assert.True(bubble.transform.position.y > start.y);
+        bubble.SendMessage("OnTriggerExit2D", GameObject.Find("Background").GetComponent<Collider2D>());
+        Assert.False(bubble.gameObject.activeSelf);
+        Assert.All(EnemiesManager.instance.ActiveEnemies, e => Assert.False(Flag(e, EnemyAIBase.Modifiers.CaughtInBubble)));
+    }
+
+    static void Equip(params string[] skills)
+    {
+        for (int i = 0; i < SkillsContainer.SKILL_SLOTS_NUMBER; i++) SkillsContainer.instance.ClearSlot(i);
+        for (int i = 0; i < skills.Length; i++) SkillsContainer.instance.SetSlot(i, skills[i]);
+        PlayerProgress.SaveFactors();
+    }
+
+    static bool CoolingDown(Skill skill) => skill.transform.Find("Cooldown").gameObject.activeSelf;
+
+    [Fact]
+    public void J29_TapSkillsActOnTheEnemiesAndGoOnCooldown()
+    {
+        Play(() => Equip("NACHOS", "YAMATO", "SONIC_WAVE"), Scenes.Wave(Clown, 3, 60));
+        var skills = Active<Skill>();
+        Assert.Equal(new[] { "NACHOS", "SONIC_WAVE", "YAMATO" }, skills.Select(k => k.SkillName).OrderBy(n => n));
+        Assert.All(skills, k => Assert.True(CoolingDown(k)));
+        EngineHost.Run(10f);
+        Assert.All(skills, k => Assert.False(CoolingDown(k)));
+        var clowns = EnemiesManager.instance.ActiveEnemies.ToList();
+
+        Assert.True(Press("NachosSkill.ActivateSkill"));
+        Assert.True(CoolingDown(skills.OfType<NachosSkill>().Single()));
+        EngineHost.Run(0.5f);
+        Assert.Equal(3, Active<Nachos>().Count);
+        Touch(Active<Nachos>()[0].gameObject, clowns[0].transform);
+        Assert.True(Flag(clowns[0], EnemyAIBase.Modifiers.RedStunned));
+
+        Assert.True(Press("YamatoSkill.ActivateSkill"));
+        EngineHost.Run(2.6f);
+        Assert.All(clowns, c => Assert.Equal(6 - 2, Health(c)));
+
+        Assert.True(Press("SonicWaveSkill.ActivateSkill"));
+        Assert.False(PlayerController.canShoot);
+        Finger(clowns[1].transform.position.x, clowns[1].transform.position.y);
+        EngineHost.Frame();
+        Lift();
+        EngineHost.Run(0.1f);
+        Assert.True(PlayerController.canShoot);
+        Touch(Object.FindObjectOfType<SonicWaveProjectile>().gameObject, clowns[1].transform);
+        Assert.False(clowns[1].GetComponent<EnemyCore>().IsAlive());
+        Assert.All(skills, k => Assert.True(CoolingDown(k)));
+    }
+
+    static void Drag(Skill skill, float x, float y)
+    {
+        var pointer = new PointerEventData(EventSystem.current) { position = ScreenPoint(x, y) };
+        ((IBeginDragHandler)skill).OnBeginDrag(pointer);
+        Finger(x, y);
+        ((IDragHandler)skill).OnDrag(pointer);
+        EngineHost.Frame();
+        Lift();
+        ((IEndDragHandler)skill).OnEndDrag(pointer);
+        EngineHost.Frame();
+    }
+
+    [Theory]
+    [InlineData("AUTOGRAPHER")]
+    [InlineData("THUNDER_CLOUD")]
+    [InlineData("CROWD_DIVER")]
+    [InlineData("PENTAGRAM")]
+    [InlineData("THE_GATES")]
+    public void J30_DragSkillDroppedInBoundsActsAndOutOfBoundsIsRefused(string name)
+    {
+        Play(() => Equip(name), Scenes.Wave(Clown, 1, 60));
+        var skill = Active<Skill>().Single();
+        var clown = EnemiesManager.instance.ActiveEnemies[0];
+        EngineHost.Run(10f);
+
+        Drag(skill, 9.5f, -3);
+        Assert.False(CoolingDown(skill));
+        Assert.True(PlayerController.canShoot);
+        Assert.Empty(Active<DragAndDropBase>());
+
+        clown.transform.position = new Vector3(name == "THE_GATES" ? 6 : 2, -3);
+        Drag(skill, 2, -3);
+        Assert.True(CoolingDown(skill));
+        Assert.True(PlayerController.canShoot);
+        switch (name)
+        {
+            case "AUTOGRAPHER":
+                EngineHost.Run(3f);
+                Assert.True(Flag(clown, EnemyAIBase.Modifiers.SeekingAutograph));
+                break;
+            case "THUNDER_CLOUD":
+                Touch(Active<ThunderBolt>().Single().gameObject, clown.transform);
+                Assert.Equal(6 - 4, Health(clown));
+                break;
+            case "CROWD_DIVER":
+                var diver = GameObject.Find("Guitarist");
+                Assert.True(diver.GetComponent<Animator>().GetBool("dive"));
+                EndState<SMBCrowdDiver>(diver, SMBCrowdDiver.CrowdDiverAction.StartFlying);
+                EngineHost.Run(2f);
+                Assert.Equal(CrowdDive.State.Slamming, diver.GetComponent<CrowdDive>().CurrentState);
+                Assert.Equal(6 - 5, Health(clown));
+                break;
+            case "PENTAGRAM":
+                Touch(Active<Pentagram>().Single().gameObject, clown.transform);
+                EngineHost.Run(2f);
+                Assert.Equal(0, Health(clown));
+                break;
+            case "THE_GATES":
+                var gate = Active<Barriers>().Single(b => b.IsSpecialSkill);
+                Assert.Equal(new Vector3(2, -3), gate.transform.position);
+                Touch(clown, gate);
+                EngineHost.Run(1.1f);
+                Assert.True(EngineHost.Get<float>(gate, "currentHealthPoints") < 25);
+                Assert.Equal(30, Stage.HealthActual);
+                break;
+        }
+    }
 }
