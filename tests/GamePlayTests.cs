@@ -329,7 +329,7 @@ public class GamePlayTests : GamePlayTest
     {
         Play(Event(Asset<PoliceEvent>("PoliceEventWave")));
         var police = Object.FindObjectOfType<PoliceEventController>();
-        EngineHost.Run(0.1f);
+        for (int i = 0; i < 20 && police.State == PoliceEventController.EventState.CarArriving; i++) EngineHost.Run(0.5f);
         police.SetCarBackingUp();
         for (int i = 0; i < 20 && police.State != PoliceEventController.EventState.Hidden; i++) EngineHost.Run(0.5f);
         EngineHost.Run(1.3f);
