@@ -11,10 +11,6 @@ public class EnemySnakeAttack : MonoBehaviour
     private void Awake()
     {
         enemyCore = GetComponent<EnemyCore>();
-    }
-
-    private void OnEnable()
-    {
         attackStrength += GetAttackDamageLevelMultiplier();
     }
 
