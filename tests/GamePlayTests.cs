@@ -14,9 +14,13 @@ public abstract class GamePlayTest : GameTest
     protected static GameObject Bunny => Scenes.LevelWaves(1)[0].Prefab;
     protected static GameObject Clown => Scenes.LevelWaves(1)[1].Prefab;
 
+    // The enemies' shared lists and counts start empty, as in a new process (a world reset runs no OnDisable).
     protected GamePlayTest()
     {
         Random.InitState(1);
+        EnemyHeartEffect.ActiveFemales.Clear();
+        EnemyConstraintsAndRepelling.others.Clear();
+        EnemyWhoScares.batsCounter = EnemyWhoScares.beesCounter = 0;
     }
 
     // Level 1, past its countdown; what the player has bought or saved before is set after the menu's start.
