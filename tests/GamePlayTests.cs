@@ -1,0 +1,635 @@
+using System.Collections.Generic;
+using System.Linq;
+using Contracts;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+// What the GamePlay tests share: a level started after the menu's first start, with the host's waves or the
+// ones a test hands to Data as the map would, and the player's finger, the animations' ends and the
+// physics' triggers done by hand.
+public abstract class GamePlayTest : GameTest
+{
+    protected static GameObject Bunny => Scenes.LevelWaves(1)[0].Prefab;
+    protected static GameObject Clown => Scenes.LevelWaves(1)[1].Prefab;
+
+    // The enemies' shared lists and counts start empty, as in a new process (a world reset runs no OnDisable).
+    protected GamePlayTest()
+    {
+        Random.InitState(1);
+        EnemyHeartEffect.ActiveFemales.Clear();
+        EnemyConstraintsAndRepelling.others.Clear();
+        EnemyWhoScares.batsCounter = EnemyWhoScares.beesCounter = 0;
+    }
+
+    // Level 1, past its countdown; what the player has bought or saved before is set after the menu's start.
+    protected static void Play(params EnemyInformation[] waves) => Play(() => { }, waves);
+
+    protected static void Play(System.Action saved, params EnemyInformation[] waves)
+    {
+        Load("MainMenu");
+        saved();
+        if (waves.Length > 0)
+        {
+            Data.instance.Waves = waves.ToList();
+            Data.instance.CurrentPlayedLevel = 1;
+        }
+        Load("GamePlay", 4.6f);
+    }
+
+    protected static EnemyInformation Event(GameObject prefab)
+    {
+        var wave = Scenes.Wave(prefab, 1, 5);
+        EngineHost.SetField(wave, "Type", EnemyInformation.WaveType.Event);
+        return wave;
+    }
+
+    // A prefab kept across scenes, as level data is.
+    protected static GameObject Asset<T>(string name) where T : Component
+    {
+        var go = new GameObject(name);
+        go.SetActive(false);
+        Object.DontDestroyOnLoad(go);
+        go.AddComponent<T>();
+        return go;
+    }
+
+    protected static List<GameObject> Spawn(GameObject prefab, int count = 1) => EnemiesManager.instance.SpawnEnemies(prefab, count);
+
+    protected static GameManager Game => GameSetting.referenceGameManager;
+    protected static Stage Stage => GameSetting.referenceStage;
+
+    // A touch on the button wired to that handler, refused while it is hidden or not interactable.
+    protected static bool Press(string handler)
+    {
+        var wired = Scenes.ButtonsFor(handler).FirstOrDefault(w => w.button.gameObject.activeInHierarchy && w.button.interactable);
+        if (wired.button == null) return false;
+        wired.target.GetType().GetMethod(handler.Substring(handler.IndexOf('.') + 1)).Invoke(wired.target, null);
+        EngineHost.Frame();
+        return true;
+    }
+
+    protected static void Touch(GameObject enemy, Component other) => enemy.SendMessage("OnTriggerEnter2D", other.GetComponent<Collider2D>());
+
+    protected static void Touch(GameObject enemy, string trigger) => Touch(enemy, GameObject.Find(trigger).transform);
+
+    // Beaten: the hit that kills, then the end of the death animation.
+    protected static void Kill(GameObject enemy)
+    {
+        enemy.GetComponent<EnemyControllerBase>().ProjectileHitEnemy(1000);
+        enemy.GetComponent<Animator>().ExitState<EnemyDie>();
+    }
+
+    // The end of one of an animator's states: its behaviours of that kind set to that action.
+    protected static void EndState<T>(GameObject go, System.Enum action) where T : StateMachineBehaviour
+    {
+        var animator = go.GetComponent<Animator>();
+        var fields = typeof(T).GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+        foreach (var b in animator.GetBehaviours<T>().Where(b => fields.Any(f => action.Equals(f.GetValue(b)))))
+            b.OnStateExit(animator, default(AnimatorStateInfo), 0);
+    }
+
+    // An enemy kind put together as the host puts its enemies together, with what its kind adds.
+    protected static GameObject Kind<TController, TAI, TMovement>(string name, System.Action<GameObject> parts = null, bool melee = false)
+        where TController : Component where TAI : Component where TMovement : Component
+    {
+        var enemy = Scenes.Enemy<TController, TAI, TMovement>(name, 6, 1, 7);
+        if (!melee) Object.DestroyImmediate(enemy.GetComponent<EnemyMeleeAttack>());
+        parts?.Invoke(enemy);
+        EngineHost.FillPlaceholders(enemy);
+        return enemy;
+    }
+
+    protected static void SetField(object target, string field, object value) => EngineHost.SetField(target, field, value);
+
+    protected static float Health(GameObject enemy) => enemy.GetComponent<EnemyHealth>().CurrentHealthPoints;
+
+    protected static bool Flag(GameObject enemy, EnemyAIBase.Modifiers flag) => enemy.GetComponent<EnemyAIBase>().GetAIFlag(flag);
+
+    protected static List<T> Active<T>() where T : Component
+        => Object.FindObjectsOfType<T>().Where(c => c.gameObject.activeInHierarchy).ToList();
+
+    protected static void Goals(params GoalType[] types)
+        => ContractsManager.instance.currentGoals = types.Select(t => new Goal(t, 100)).ToArray();
+
+    protected static int Done(GoalType type) => ContractsManager.instance.currentGoals.First(g => g.type == type).fullfilled;
+
+    // A finger on the screen point over a world point (the camera looks at 0,0 and is 10 high), or lifted.
+    protected static Vector3 ScreenPoint(float x, float y) => new Vector3((x * 1080 / 10f / 1920 + 0.5f) * 1920, (y / 10f + 0.5f) * 1080);
+
+    protected static void Finger(float x, float y)
+    {
+        Input.SetMousePosition(ScreenPoint(x, y));
+        Input.SetMouseButton(0, true);
+        Input.SetTouches(new UnityEngine.Touch(0, TouchPhase.Began, ScreenPoint(x, y)));
+    }
+
+    protected static void Lift()
+    {
+        Input.SetMouseButton(0, false);
+        Input.SetTouches();
+    }
+}
+
+// The GamePlay jobs J24, J25, J27 to J31, run in the scene the host builds; then the rules they rest on.
+public class GamePlayTests : GamePlayTest
+{
+    [Fact]
+    public void J24_LevelSetsUpCountsDownAndSpawnsItsWavesFromThePool()
+    {
+        Load("MainMenu");
+        Load("GamePlay", 1f);
+        var countdown = GameObject.Find("CountToStart");
+
+        Assert.True(GameObject.Find("Guitarist").activeSelf);
+        Assert.False(Scenes.FindAny("Drummer").activeSelf);
+        Assert.Equal(30, Stage.HealthActual);
+        Assert.Equal("1", GameObject.Find("LevelNumber").GetComponent<Text>().text);
+        Assert.Equal(0, Time.timeScale);
+        Assert.True(countdown.activeSelf);
+        var bunnies = EnemiesManager.instance.ActiveEnemies.ToList();
+        Assert.Equal(3, bunnies.Count);
+        Assert.All(bunnies, b => Assert.Equal("Pool", b.transform.parent.parent.name));
+        Assert.Equal(3, bunnies.Select(b => b.transform.position.y).Distinct().Count());
+        Assert.All(bunnies, b => Assert.Equal(9.5f, b.transform.position.x, 1));
+
+        EngineHost.Run(3.6f);
+        Assert.Equal(1, Time.timeScale);
+        Assert.False(countdown.activeSelf);
+        Kill(bunnies[0]);
+        EngineHost.Run(1f);
+        Assert.True(bunnies[1].transform.position.x < 9.5f);
+        Assert.Equal(1, Game.CountEnemyDie);
+        Assert.Equal(0.2f, EngineHost.Get<Image>(GameSetting.referenceUIManager, "maxWaveProgressBarImage").fillAmount, 1);
+
+        EngineHost.Run(15f);
+        Assert.Equal(1, EnemiesManager.instance.CurrentWaveIndex);
+        Assert.Equal(2, EnemiesManager.instance.ActiveEnemies.Count(e => e.name.StartsWith("Clown")));
+    }
+
+    [Fact]
+    public void J24_MoreEnemiesThanSpawnPointsShareThemInTurn()
+    {
+        Load("MainMenu");
+        Data.instance.Waves = new List<EnemyInformation> { Scenes.Wave(Bunny, 6, 30) };
+        Load("GamePlay");
+
+        var rows = EnemiesManager.instance.ActiveEnemies.GroupBy(e => Mathf.Round(e.transform.position.y * 2)).Select(g => g.Count()).ToList();
+        Assert.Equal(4, rows.Count);
+        Assert.Equal(6, rows.Sum());
+    }
+
+    [Fact]
+    public void J25_HeldFingerShootsNotesThatHitAndCountForAccuracy()
+    {
+        Play(() => SavedFactors.instance.criticalChance = 0);
+        var bunny = EnemiesManager.instance.ActiveEnemies[0];
+
+        Finger(bunny.transform.position.x, bunny.transform.position.y);
+        EngineHost.Run(0.1f);
+        var note = Active<Projectile>().Single();
+        Assert.Equal(1, AccuracyManager.instance.NotesFired);
+        Assert.True(note.GetComponent<Rigidbody2D>().velocity.x > 0);
+        Assert.True(GameObject.Find("Guitarist").GetComponent<Animator>().GetBool("attack"));
+        EngineHost.Run(1f);
+        Assert.Equal(2, AccuracyManager.instance.NotesFired);
+
+        Touch(note.gameObject, bunny.transform);
+        Assert.Equal(4 - 2, Health(bunny));
+        Assert.Equal(1, AccuracyManager.instance.NotesHit);
+        Assert.Equal(0.5f, AccuracyManager.instance.AccuracyRatio);
+        Lift();
+        EngineHost.Run(1f);
+        Assert.Equal(2, AccuracyManager.instance.NotesFired);
+        Assert.True(GameObject.Find("Guitarist").GetComponent<Animator>().GetBool("idle"));
+    }
+
+    [Fact]
+    public void J25_CriticalHitDoublesTheDamageAndShowsItsMark()
+    {
+        Play(() => SavedFactors.instance.criticalChance = 10000, Scenes.Wave(Clown, 1, 30));
+        var clown = EnemiesManager.instance.ActiveEnemies[0];
+
+        Finger(0, 0);
+        EngineHost.Frame();
+        Touch(Active<Projectile>().Single().gameObject, clown.transform);
+
+        Assert.Equal(6 - 4, Health(clown));
+        Assert.Single(Object.FindObjectsOfType<CriticalHit>());
+        EngineHost.Run(1f);
+        Assert.Empty(Object.FindObjectsOfType<CriticalHit>());
+    }
+
+    [Fact]
+    public void J25_NoteThatLeavesTheFieldIsPutAwayAsAMiss()
+    {
+        Play();
+        Finger(0, 4);
+        EngineHost.Frame();
+        Lift();
+        var note = Active<Projectile>().Single();
+
+        note.SendMessage("OnTriggerExit2D", GameObject.Find("Background").GetComponent<Collider2D>());
+
+        Assert.False(note.gameObject.activeSelf);
+        Assert.Equal(0, AccuracyManager.instance.AccuracyRatio);
+    }
+
+    [Fact]
+    public void J31_StageTakesHitsShowsDamageEndsTheGameAndContinuesOnceAtHalfHealth()
+    {
+        Play(Scenes.Wave(Bunny, 10, 60));
+        var enemies = EnemiesManager.instance.ActiveEnemies.ToList();
+        foreach (var enemy in enemies.Skip(1)) Kill(enemy);
+        var last = enemies[0];
+        var leftSpeaker = Stage.transform.Find("SpeakerLeft").GetComponent<SpriteRenderer>();
+
+        Touch(last, Stage);
+        EngineHost.Run(10.5f);
+        Assert.InRange(Stage.HealthActual, 15, 20);
+        Assert.Equal("spriteHometownStageElementsDestruction1", leftSpeaker.sprite.name);
+        for (int i = 0; i < 30 && Time.timeScale > 0; i++) EngineHost.Run(1f);
+
+        Assert.True(Stage.HealthActual <= 0);
+        Assert.Equal(0, Time.timeScale);
+        EngineHost.Run(1f);
+        Assert.Equal(1, GameObject.Find("GameOverTable").GetComponent<CanvasGroup>().alpha);
+        Assert.Equal("ENEMIES KILLED: 9", GameObject.Find("enemiesKilledText").GetComponent<Text>().text);
+        Assert.Equal("MONEY EARNED: 45", GameObject.Find("moneyGainedText").GetComponent<Text>().text);
+        Assert.Equal(2500 + 45, MoneyManager.GetCurrentMoney());
+
+        Assert.True(Press("GameManager.GameResumed"));
+        Assert.Equal(15, Stage.HealthActual);
+        Assert.Equal(1, Time.timeScale);
+        for (int i = 0; i < 30 && Time.timeScale > 0; i++) EngineHost.Run(1f);
+        Assert.False(Press("GameManager.GameResumed"));
+    }
+
+    [Fact]
+    public void J31_NoContinueWhileMoreThanATenthOfTheEnemiesAreLeft()
+    {
+        Play();
+        Stage.TakeHitFromAnEnemy(30);
+
+        Assert.Equal(0, Time.timeScale);
+        Assert.Equal("ENEMIES LEFT: 5", GameObject.Find("enemiesLeftText").GetComponent<Text>().text);
+        Assert.False(Press("GameManager.GameResumed"));
+    }
+
+    [Fact]
+    public void J31_ArmouredBarriersTakeTheHitsUntilTheyBreak()
+    {
+        Play(() => SavedFactors.instance.barriersArmor = 10, Scenes.Wave(Clown, 1, 60));
+        var barriers = Object.FindObjectOfType<Barriers>();
+        var clown = EnemiesManager.instance.ActiveEnemies[0];
+
+        Assert.True(barriers.gameObject.activeSelf);
+        Touch(clown, barriers);
+        EngineHost.Run(6.5f);
+        Assert.Equal("levelOfDestroySprites1", barriers.GetComponent<SpriteRenderer>().sprite.name);
+        EngineHost.Run(5f);
+
+        Assert.Equal("levelOfDestroySprites2", barriers.GetComponent<SpriteRenderer>().sprite.name);
+        Assert.Equal(new Vector2(-100, -100), barriers.GetComponent<BoxCollider2D>().offset);
+        Assert.Equal(30, Stage.HealthActual);
+    }
+
+    [Fact]
+    public void J27_PoliceEventStartsFromItsWaveAndThePolicemansDeathEndsItAsTheThirdBoss()
+    {
+        Play(() =>
+        {
+            Goals(GoalType.KillThirdBoss);
+            SavedGameProgress.instance.rateGamePanelWasShown = true;
+            PlayerProgress.SaveGameProgress();
+        }, Scenes.Wave(Bunny, 1, 1), Event(Asset<PoliceEvent>("PoliceEventWave")));
+        var police = Object.FindObjectOfType<PoliceEventController>();
+        Assert.False(police.IsStarted);
+
+        EngineHost.Run(1.1f);
+        Assert.True(police.IsStarted);
+        var car = Object.FindObjectOfType<PoliceCarController>().gameObject;
+        for (int i = 0; i < 20 && police.State == PoliceEventController.EventState.CarArriving; i++) EngineHost.Run(0.5f);
+        police.SetPolicemanGettingOut();
+        EndState<SMBPoliceCar>(car, SMBPoliceCar.ActionType.OnGetOff);
+        Assert.Equal(PoliceEventController.EventState.PolicemanWalking, police.State);
+        var policeman = Object.FindObjectOfType<EnemyPolicemanController>().gameObject;
+        for (int i = 0; i < 20 && police.State == PoliceEventController.EventState.PolicemanWalking; i++) EngineHost.Run(0.5f);
+        Assert.Equal(PoliceEventController.EventState.PolicemanEating, police.State);
+
+        Kill(policeman);
+        Assert.Equal(PoliceEventController.EventState.Dead, police.State);
+        Assert.NotNull(car.GetComponent<ObjectFader>());
+        Assert.Equal(1, Done(GoalType.KillThirdBoss));
+        Assert.Equal(50, Game.EarnedMoney);
+        Assert.Equal(1, Game.CountEnemyDie);
+        PlayerProgress.LoadGameProgress();
+        Assert.False(SavedGameProgress.instance.rateGamePanelWasShown);
+    }
+
+    [Fact]
+    public void J27_HooligansThePoliceBringsWhileHiddenDoNotCountTowardTheLevel()
+    {
+        Play(Event(Asset<PoliceEvent>("PoliceEventWave")));
+        var police = Object.FindObjectOfType<PoliceEventController>();
+        for (int i = 0; i < 20 && police.State == PoliceEventController.EventState.CarArriving; i++) EngineHost.Run(0.5f);
+        police.SetCarBackingUp();
+        for (int i = 0; i < 20 && police.State != PoliceEventController.EventState.Hidden; i++) EngineHost.Run(0.5f);
+        EngineHost.Run(1.3f);
+
+        var hooligans = Active<EnemyHooliganController>();
+        Assert.NotEmpty(hooligans);
+        Kill(hooligans[0].gameObject);
+        Assert.Equal(0, Game.CountEnemyDie);
+        Assert.Equal(10, Game.EarnedMoney);
+        Assert.Equal(1, Time.timeScale);
+    }
+
+    [Fact]
+    public void J27_TrampEventWakesTheTrampWhoseDeathEndsItAndTheLevelDoesNotWaitForHim()
+    {
+        Play(() => Goals(GoalType.KillTramp), Scenes.Wave(Bunny, 1, 1), Event(Asset<GameEventTrampController>("TrampEventWave")));
+        var tramp = Object.FindObjectOfType<EnemyTrampAI>();
+        var trampEvent = Object.FindObjectOfType<GameEventTrampController>();
+        Assert.Equal(1, EnemiesManager.instance.AllEnemiesCount);
+        tramp.GetComponent<EnemyControllerBase>().ProjectileHitEnemy(1);
+        Assert.Equal(11, Health(tramp.gameObject));
+
+        EngineHost.Run(1.1f);
+        Assert.True(trampEvent.IsGoingOn);
+        Assert.True(tramp.GetComponent<Animator>().IsTriggerSet("wakeup"));
+        EndState<SMBTramp>(tramp.gameObject, SMBTramp.Type.WakeUp);
+        for (int i = 0; i < 20 && tramp.trampState == EnemyTrampAI.TrampState.ComingUp; i++) EngineHost.Run(0.5f);
+        tramp.GetComponent<EnemyControllerBase>().ProjectileHitEnemy(1);
+        Assert.Equal(10, Health(tramp.gameObject));
+
+        Kill(tramp.gameObject);
+        Assert.False(trampEvent.IsGoingOn);
+        Assert.Equal(1, Done(GoalType.KillTramp));
+        Assert.Equal(20, Game.EarnedMoney);
+        Kill(EnemiesManager.instance.ActiveEnemies.First(e => e.name.StartsWith("Bunny")));
+        Assert.Equal(0, Time.timeScale);
+        Assert.Equal(3, SavedGameProgress.instance.starsUnlockedOnLevels[1]);
+    }
+
+    static GameObject Magician() => Kind<EnemyMagicianController, EnemyMagicianAI, EnemyMagicianMovement>("Magician", magician =>
+    {
+        var cards = new GameObject("Cards");
+        cards.transform.SetParent(magician.transform, false);
+        SetField(cards.AddComponent<MagicianCards>(), "cards", new Sprite[4]);
+        var tricks = magician.AddComponent<EnemyMagicianAttacks>();
+        SetField(tricks, "bunnyPrefab", Bunny);
+        SetField(tricks, "dovePrefab", Kind<EnemyDoveController, EnemyDoveAI, EnemyDoveMovement>("Dove"));
+        foreach (SMBMagicianActions.OnExitAction action in System.Enum.GetValues(typeof(SMBMagicianActions.OnExitAction)))
+            SetField(magician.GetComponent<Animator>().AddBehaviour<SMBMagicianActions>(), "onExitAction", action);
+    });
+
+    [Fact]
+    public void J27_MagicianStopsToPlayTricksAndHisDeathCountsAsTheSecondBoss()
+    {
+        var boss = Scenes.Wave(Magician(), 1, 60);
+        EngineHost.SetField(boss, "Type", EnemyInformation.WaveType.Boss);
+        Play(() => Goals(GoalType.KillSecondBoss), boss);
+        var magician = EnemiesManager.instance.ActiveEnemies[0];
+        var x = magician.transform.position.x;
+        EngineHost.Run(1f);
+        Assert.True(magician.transform.position.x < x);
+
+        Touch(magician, GameSetting.NAME_MAGICIAN_STOP_TRIGGER);
+        EngineHost.Run(0.8f);
+        Assert.Equal(EnemyMagicianAI.MagicianState.UsingSkill, magician.GetComponent<EnemyMagicianAI>().magicianState);
+        Assert.True(magician.transform.Find("Cards").GetComponent<SpriteRenderer>().enabled);
+        EndState<SMBMagicianActions>(magician, SMBMagicianActions.OnExitAction.BunnySpawn);
+        Assert.Single(Active<EnemyBunnyController>());
+        magician.GetComponent<EnemyControllerBase>().ProjectileHitEnemy(1);
+        Assert.Equal(6, Health(magician));
+
+        Kill(magician);
+        Assert.Equal(1, Done(GoalType.KillSecondBoss));
+        Assert.Equal(7, Game.EarnedMoney);
+    }
+
+    static GameObject Dracula() => Kind<DraculaController, DraculaAI, DraculaMovement>("Dracula", dracula =>
+    {
+        Object.DestroyImmediate(dracula.GetComponent<EnemyHealth>());
+        SetField(dracula.AddComponent<DraculaHealth>(), "maxHealthPoints", 1f);
+        var controller = dracula.GetComponent<DraculaController>();
+        SetField(controller, "batPrefab", Kind<DraculaBatController, FlyingEnemyAI, DraculaBatMovement>("DraculaBat"));
+        controller.maxBatNumber = 3;
+        dracula.GetComponent<Animator>().AddBehaviour<SMBDraculaTransformAppeardEnd>();
+        dracula.GetComponent<Animator>().AddBehaviour<SMDraculaEndTransform>();
+    });
+
+    [Fact]
+    public void J27_DraculaTurnsIntoBatsAndFallsWhenTheyAreBeaten()
+    {
+        var boss = Scenes.Wave(Dracula(), 1, 60);
+        EngineHost.SetField(boss, "Type", EnemyInformation.WaveType.Boss);
+        Play(() => Goals(GoalType.KillFourthBoss), boss);
+        var dracula = EnemiesManager.instance.ActiveEnemies[0];
+        var smog = GameObject.Find("DraculaSmog");
+        Assert.True(smog.activeSelf);
+        dracula.GetComponent<Animator>().ExitState<SMBDraculaTransformAppeardEnd>();
+
+        dracula.transform.position = new Vector3(2.5f, -2);
+        EngineHost.Run(1f);
+        var bats = Active<DraculaBatController>();
+        Assert.Equal(3, bats.Count);
+        dracula.GetComponent<Animator>().ExitState<SMDraculaEndTransform>();
+        Assert.False(dracula.activeSelf);
+        dracula.GetComponent<EnemyControllerBase>().ProjectileHitEnemy(1000);
+        bats[0].ProjectileHitEnemy(1, 0.5f);
+        Assert.True(Flag(bats[0].gameObject, EnemyAIBase.Modifiers.RedStunned));
+
+        bats[0].ProjectileHitEnemy(1000);
+        bats[1].ProjectileHitEnemy(1000);
+        Assert.True(dracula.activeSelf);
+        Assert.True(dracula.GetComponent<Animator>().IsTriggerSet("die"));
+        Assert.Equal(1, Done(GoalType.KillFourthBoss));
+        Assert.Equal(1, SavedAchievements.instance.killedDracula);
+        EngineHost.Run(5f);
+        Assert.False(smog.activeSelf);
+    }
+
+    static void Band(int drummer, int guitarist, int vocalist)
+    {
+        var band = SavedUnlockedMusicians.instance;
+        band.drummerIsUnlocked = band.vocalistIsUnlocked = true;
+        band.currentUpgradeDrummer = drummer;
+        band.currentUpgradeGuitarist = guitarist;
+        band.currentUpgradeVocalist = vocalist;
+        PlayerProgress.SaveMusicians();
+    }
+
+    [Fact]
+    public void J28_DrummerShotAndBubbleVocalistSoloAndGuitaristHeartEachHaveTheirEffect()
+    {
+        Play(() => { Band(4, 4, 3); Goals(GoalType.StunWithDrummer); }, Scenes.Wave(Clown, 2, 0), Scenes.Wave(Bunny, 1, 60));
+        var clowns = EnemiesManager.instance.ActiveEnemies.Where(e => e.name.StartsWith("Clown")).ToList();
+        var bunny = EnemiesManager.instance.ActiveEnemies.Single(e => e.name.StartsWith("Bunny"));
+
+        Finger(clowns[0].transform.position.x, clowns[0].transform.position.y);
+        EngineHost.Frame();
+        Touch(Active<DrummerProjectile>().Single().gameObject, clowns[0].transform);
+        Assert.InRange(Health(clowns[0]), 2, 2.2f);
+        Assert.True(Flag(clowns[0], EnemyAIBase.Modifiers.StunnedByDrummer));
+        Assert.True(clowns[0].GetComponent<LandEnemyMovement>().isPushingBack);
+        Assert.Equal(1, Done(GoalType.StunWithDrummer));
+        Touch(Active<HeartProjectile>().Single().gameObject, bunny.transform);
+        Assert.True(Flag(bunny, EnemyAIBase.Modifiers.StunnedByHeart));
+        Assert.True(bunny.transform.Find("HeartEffect").gameObject.activeSelf);
+
+        EngineHost.Run(6f);
+        var bubble = Active<BubbleProjectile>().Single();
+        bubble.GetComponent<Animator>().ExitState<BubbleProjectileAppearsSMB>();
+        foreach (var clown in clowns) Touch(bubble.gameObject, clown.transform);
+        var caught = clowns.Single(c => Flag(c, EnemyAIBase.Modifiers.CaughtInBubble));
+        var y = caught.transform.position.y;
+        EngineHost.Run(0.5f);
+        Assert.True(caught.transform.position.y > y);
+        bubble.SendMessage("OnTriggerExit2D", GameObject.Find("Background").GetComponent<Collider2D>());
+        Assert.False(caught.GetComponent<EnemyCore>().IsAlive());
+        Assert.Equal(10, Game.EarnedMoney);
+
+        Lift();
+        var vocalist = Object.FindObjectOfType<VocalistController>();
+        EngineHost.Run(vocalist.TimeToFireSpecial);
+        Finger(0, 0);
+        EngineHost.Frame();
+        var fired = AccuracyManager.instance.NotesFired;
+        EngineHost.Run(1f);
+        Assert.InRange(AccuracyManager.instance.NotesFired - fired, 6, 12);
+        EngineHost.Run(5f);
+        fired = AccuracyManager.instance.NotesFired;
+        EngineHost.Run(1f);
+        Assert.InRange(AccuracyManager.instance.NotesFired - fired, 2, 4);
+    }
+
+    [Fact]
+    public void J28_BubbleFindingNoEnemyItCanCatchFliesOffTheField()
+    {
+        Play(() => Band(1, 0, 0), Scenes.Wave(Bunny, 2, 60));
+        Finger(0, 4);
+        EngineHost.Run(21f);
+        var bubble = Active<BubbleProjectile>().Single();
+        var start = bubble.transform.position;
+
+        EngineHost.Run(0.5f);
+        Assert.True(bubble.transform.position.y > start.y);
+        bubble.SendMessage("OnTriggerExit2D", GameObject.Find("Background").GetComponent<Collider2D>());
+        Assert.False(bubble.gameObject.activeSelf);
+        Assert.All(EnemiesManager.instance.ActiveEnemies, e => Assert.False(Flag(e, EnemyAIBase.Modifiers.CaughtInBubble)));
+    }
+
+    static void Equip(params string[] skills)
+    {
+        for (int i = 0; i < SkillsContainer.SKILL_SLOTS_NUMBER; i++) SkillsContainer.instance.ClearSlot(i);
+        for (int i = 0; i < skills.Length; i++) SkillsContainer.instance.SetSlot(i, skills[i]);
+        PlayerProgress.SaveFactors();
+    }
+
+    static bool CoolingDown(Skill skill) => skill.transform.Find("Cooldown").gameObject.activeSelf;
+
+    [Fact]
+    public void J29_TapSkillsActOnTheEnemiesAndGoOnCooldown()
+    {
+        Play(() => Equip("NACHOS", "YAMATO", "SONIC_WAVE"), Scenes.Wave(Clown, 3, 60));
+        var skills = Active<Skill>();
+        Assert.Equal(new[] { "NACHOS", "SONIC_WAVE", "YAMATO" }, skills.Select(k => k.SkillName).OrderBy(n => n));
+        Assert.All(skills, k => Assert.True(CoolingDown(k)));
+        EngineHost.Run(10f);
+        Assert.All(skills, k => Assert.False(CoolingDown(k)));
+        var clowns = EnemiesManager.instance.ActiveEnemies.ToList();
+
+        Assert.True(Press("NachosSkill.ActivateSkill"));
+        Assert.True(CoolingDown(skills.OfType<NachosSkill>().Single()));
+        EngineHost.Run(0.5f);
+        Assert.Equal(3, Active<Nachos>().Count);
+        Touch(Active<Nachos>()[0].gameObject, clowns[0].transform);
+        Assert.True(Flag(clowns[0], EnemyAIBase.Modifiers.RedStunned));
+
+        Assert.True(Press("YamatoSkill.ActivateSkill"));
+        EngineHost.Run(2.6f);
+        Assert.All(clowns, c => Assert.Equal(6 - 2, Health(c)));
+
+        Assert.True(Press("SonicWaveSkill.ActivateSkill"));
+        Assert.False(PlayerController.canShoot);
+        Finger(clowns[1].transform.position.x, clowns[1].transform.position.y);
+        EngineHost.Frame();
+        Lift();
+        EngineHost.Run(0.1f);
+        Assert.True(PlayerController.canShoot);
+        Touch(Object.FindObjectOfType<SonicWaveProjectile>().gameObject, clowns[1].transform);
+        Assert.False(clowns[1].GetComponent<EnemyCore>().IsAlive());
+        Assert.All(skills, k => Assert.True(CoolingDown(k)));
+    }
+
+    static void Drag(Skill skill, float x, float y)
+    {
+        var pointer = new PointerEventData(EventSystem.current) { position = ScreenPoint(x, y) };
+        ((IBeginDragHandler)skill).OnBeginDrag(pointer);
+        Finger(x, y);
+        ((IDragHandler)skill).OnDrag(pointer);
+        EngineHost.Frame();
+        Lift();
+        ((IEndDragHandler)skill).OnEndDrag(pointer);
+        EngineHost.Frame();
+    }
+
+    [Theory]
+    [InlineData("AUTOGRAPHER")]
+    [InlineData("THUNDER_CLOUD")]
+    [InlineData("CROWD_DIVER")]
+    [InlineData("PENTAGRAM")]
+    [InlineData("THE_GATES")]
+    public void J30_DragSkillDroppedInBoundsActsAndOutOfBoundsIsRefused(string name)
+    {
+        Play(() => Equip(name), Scenes.Wave(Clown, 1, 60));
+        var skill = Active<Skill>().Single();
+        var clown = EnemiesManager.instance.ActiveEnemies[0];
+        EngineHost.Run(10f);
+
+        Drag(skill, 9.5f, -3);
+        Assert.False(CoolingDown(skill));
+        Assert.True(PlayerController.canShoot);
+        Assert.Empty(Active<DragAndDropBase>());
+
+        clown.transform.position = new Vector3(name == "THE_GATES" ? 6 : 2, -3);
+        Drag(skill, 2, -3);
+        Assert.True(CoolingDown(skill));
+        Assert.True(PlayerController.canShoot);
+        switch (name)
+        {
+            case "AUTOGRAPHER":
+                EngineHost.Run(3f);
+                Assert.True(Flag(clown, EnemyAIBase.Modifiers.SeekingAutograph));
+                break;
+            case "THUNDER_CLOUD":
+                Touch(Active<ThunderBolt>().Single().gameObject, clown.transform);
+                Assert.Equal(6 - 4, Health(clown));
+                break;
+            case "CROWD_DIVER":
+                var diver = GameObject.Find("Guitarist");
+                Assert.True(diver.GetComponent<Animator>().GetBool("dive"));
+                EndState<SMBCrowdDiver>(diver, SMBCrowdDiver.CrowdDiverAction.StartFlying);
+                EngineHost.Run(2f);
+                Assert.Equal(CrowdDive.State.Slamming, diver.GetComponent<CrowdDive>().CurrentState);
+                Assert.Equal(6 - 5, Health(clown));
+                break;
+            case "PENTAGRAM":
+                Touch(Active<Pentagram>().Single().gameObject, clown.transform);
+                EngineHost.Run(2f);
+                Assert.Equal(0, Health(clown));
+                break;
+            case "THE_GATES":
+                var gate = Active<Barriers>().Single(b => b.IsSpecialSkill);
+                Assert.Equal(new Vector3(2, -3), gate.transform.position);
+                Touch(clown, gate);
+                EngineHost.Run(1.1f);
+                Assert.True(EngineHost.Get<float>(gate, "currentHealthPoints") < 25);
+                Assert.Equal(30, Stage.HealthActual);
+                break;
+        }
+    }
+}
