@@ -14,22 +14,6 @@ using Xunit;
 // Jobs across scenes: saves that last (J38), the online leaderboards (J39) and the Play Games sign-in (J40).
 public class AcrossScenesTests : GameTest
 {
-    // A new start of the game on the same save folder: a fresh world, and the saves read again, as the
-    // save classes' static constructors read them once a process.
-    static void Restart()
-    {
-        EngineHost.Reset();
-        Scenes.Register();
-        PlayerProgress.LoadPlayerProgress();
-        PlayerProgress.LoadAchievements();
-        PlayerProgress.LoadGameProgress();
-        PlayerProgress.LoadMusicians();
-        PlayerProgress.LoadCosts();
-        PlayerProgress.LoadFactors();
-        PlayerProgress.LoadContracts();
-        PlayerProgress.LoadWheelOfFortune();
-    }
-
     // What the game prints while it acts.
     static string Printed(Action act)
     {
@@ -69,7 +53,7 @@ public class AcrossScenesTests : GameTest
         OpenAttackDamageUpgrade().BuyMusicianUpgrade();
         Assert.Equal(2, SavedFactors.instance.attackDamage);
 
-        Restart();
+        NewStart();
         string printed = Printed(() => Load("MainMenu"));
         Load("Map");
         var upgrade = OpenAttackDamageUpgrade();

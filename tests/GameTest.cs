@@ -17,9 +17,15 @@ public abstract class GameTest : IDisposable
         SaveDir = Path.Combine(Path.GetTempPath(), "gametest-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(SaveDir);
         Environment.SetEnvironmentVariable("GAME_DATA_PATH", SaveDir);
+        NewStart();
+    }
+
+    // A new start of the game on the current save folder: a fresh world, and the saves read again, as
+    // the save classes read them once a process.
+    protected static void NewStart()
+    {
         EngineHost.Reset();
         Scenes.Register();
-        // The saves are read once a process: a new save folder is read again, as a new start would.
         PlayerProgress.LoadPlayerProgress();
         PlayerProgress.LoadAchievements();
         PlayerProgress.LoadGameProgress();

@@ -78,16 +78,7 @@ public class MainMenuTests : GameTest, IDisposable
     // The game started again, as a new process: the saves and PlayerPrefs are read from the files.
     void Restart()
     {
-        EngineHost.Reset();
-        Scenes.Register();
-        PlayerProgress.LoadPlayerProgress();
-        PlayerProgress.LoadAchievements();
-        PlayerProgress.LoadGameProgress();
-        PlayerProgress.LoadMusicians();
-        PlayerProgress.LoadCosts();
-        PlayerProgress.LoadFactors();
-        PlayerProgress.LoadContracts();
-        PlayerProgress.LoadWheelOfFortune();
+        NewStart();
         Load("MainMenu");
     }
 
