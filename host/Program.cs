@@ -93,6 +93,7 @@ public static class Program
         for (int i = 1; i <= frames && !EngineHost.QuitRequested; i++)
         {
             EngineHost.Frame(FrameSeconds);
+            Contacts.Deliver();
             int ahead = (int)(i * FrameSeconds * 1000 - clock.ElapsedMilliseconds);
             if (ahead > 0) System.Threading.Thread.Sleep(ahead);
         }
