@@ -46,7 +46,7 @@ public class AcrossScenesTests : GameTest
     }
 
     [Fact]
-    public void J38_what_one_run_saved_the_next_run_loads()
+    public void J38_WhatOneRunSavedTheNextRunLoads()
     {
         Load("MainMenu"); // the first start writes the default progress
         Load("Map");
@@ -71,7 +71,7 @@ public class AcrossScenesTests : GameTest
     }
 
     [Fact]
-    public void J38_a_save_file_holding_other_than_save_data_is_refused()
+    public void J38_ASaveFileHoldingOtherThanSaveDataIsRefused()
     {
         using (var file = File.Create(Path.Combine(SaveDir, PlayerProgress.PLAYER_FILE_NAME + ".sav")))
             new BinaryFormatter().Serialize(file, new StringBuilder("not a save"));
@@ -80,7 +80,7 @@ public class AcrossScenesTests : GameTest
     }
 
     [Fact]
-    public void J39_scores_reach_the_leaderboard_server_and_the_boards_show_them()
+    public void J39_ScoresReachTheLeaderboardServerAndTheBoardsShowThem()
     {
         Load("MainMenu");
         string band = "The Band " + Guid.NewGuid().ToString("N").Substring(0, 8);
@@ -102,7 +102,7 @@ public class AcrossScenesTests : GameTest
     }
 
     [Fact]
-    public void J39_with_the_leaderboard_out_of_reach_the_error_is_logged_and_the_boards_wait()
+    public void J39_WithTheLeaderboardOutOfReachTheErrorIsLoggedAndTheBoardsWait()
     {
         Load("MainMenu");
         var closed = new TcpListener(IPAddress.Loopback, 0);
@@ -129,7 +129,7 @@ public class AcrossScenesTests : GameTest
     }
 
     [Fact]
-    public void J40_sign_in_is_answered_not_signed_in_and_the_answer_is_logged()
+    public void J40_SignInIsAnsweredNotSignedInAndTheAnswerIsLogged()
     {
         string printed = Printed(() => Load("MainMenu"));
 

@@ -63,7 +63,7 @@ public class GamePlayEndTests : GameTest
     static string Text(Component owner, string field) => EngineHost.Get<Text>(owner, field).text;
 
     [Fact]
-    public void J32_winning_a_level_saves_stars_pays_diamond_bonus_money_by_accuracy_and_experience_and_unlocks_the_next()
+    public void J32_WinningALevelSavesStarsPaysDiamondBonusMoneyByAccuracyAndExperienceAndUnlocksTheNext()
     {
         Play(1, 1);
         AccuracyManager.instance.NotesFired = 10; // the five kills hit: 50 %
@@ -89,7 +89,7 @@ public class GamePlayEndTests : GameTest
     }
 
     [Fact]
-    public void J32_replaying_a_three_star_level_pays_no_bonus_again_unlocks_nothing_and_gives_replay_experience()
+    public void J32_ReplayingAThreeStarLevelPaysNoBonusAgainUnlocksNothingAndGivesReplayExperience()
     {
         Play(1, 5);
         SavedGameProgress.instance.starsUnlockedOnLevels[1] = 3;
@@ -104,7 +104,7 @@ public class GamePlayEndTests : GameTest
     }
 
     [Fact]
-    public void J32_a_damaged_stage_wins_fewer_stars_and_the_level_keeps_its_best()
+    public void J32_ADamagedStageWinsFewerStarsAndTheLevelKeepsItsBest()
     {
         Play(3, 3);
         SavedGameProgress.instance.starsUnlockedOnLevels[4] = 2;
@@ -125,7 +125,7 @@ public class GamePlayEndTests : GameTest
     }
 
     [Fact]
-    public void J32_the_last_level_of_a_map_sends_the_winner_back_to_the_map()
+    public void J32_TheLastLevelOfAMapSendsTheWinnerBackToTheMap()
     {
         Play(14, 14);
 
@@ -137,7 +137,7 @@ public class GamePlayEndTests : GameTest
     }
 
     [Fact]
-    public void J33_pause_stops_and_resume_restarts_time_sound_switch_is_saved_next_restart_and_map_load_their_scene_and_level()
+    public void J33_PauseStopsAndResumeRestartsTimeSoundSwitchIsSavedNextRestartAndMapLoadTheirSceneAndLevel()
     {
         Play(2, 2);
         var ui = Object.FindObjectOfType<GameUIController>();
@@ -185,7 +185,7 @@ public class GamePlayEndTests : GameTest
     }
 
     [Fact]
-    public void J33_the_sound_slider_sets_and_saves_the_effects_volume()
+    public void J33_TheSoundSliderSetsAndSavesTheEffectsVolume()
     {
         Play(2, 2);
         var ui = Object.FindObjectOfType<GameUIController>();
@@ -199,7 +199,7 @@ public class GamePlayEndTests : GameTest
     }
 
     [Fact]
-    public void J33_no_pause_while_time_stands_still_for_the_countdown()
+    public void J33_NoPauseWhileTimeStandsStillForTheCountdown()
     {
         Play(2, 2, 1f);
         var ui = Object.FindObjectOfType<GameUIController>();
@@ -212,7 +212,7 @@ public class GamePlayEndTests : GameTest
     }
 
     [Fact]
-    public void J33_after_the_last_level_there_is_no_next_one()
+    public void J33_AfterTheLastLevelThereIsNoNextOne()
     {
         Play(59, 59);
         var ui = Object.FindObjectOfType<GameUIController>();
@@ -224,7 +224,7 @@ public class GamePlayEndTests : GameTest
     }
 
     [Fact]
-    public void J34_the_tutorial_steps_run_in_order_and_end_in_the_normal_game()
+    public void J34_TheTutorialStepsRunInOrderAndEndInTheNormalGame()
     {
         Play(0, 0, 0);
         var tutorial = Object.FindObjectOfType<TutorialManager>();
@@ -265,7 +265,7 @@ public class GamePlayEndTests : GameTest
     }
 
     [Fact]
-    public void J34_outside_the_first_level_the_tutorial_stays_away()
+    public void J34_OutsideTheFirstLevelTheTutorialStaysAway()
     {
         Play(1, 1, 0.1f);
 
@@ -275,7 +275,7 @@ public class GamePlayEndTests : GameTest
     }
 
     [Fact]
-    public void J35_band_experience_reaching_1000_raises_the_band_level_and_pays_a_prize()
+    public void J35_BandExperienceReaching1000RaisesTheBandLevelAndPaysAPrize()
     {
         Play(1, 1, 0.1f);
         var player = SavedPlayerVariables.instance;
@@ -294,7 +294,7 @@ public class GamePlayEndTests : GameTest
     }
 
     [Fact]
-    public void J35_experience_under_1000_keeps_the_band_level()
+    public void J35_ExperienceUnder1000KeepsTheBandLevel()
     {
         Play(1, 1, 0.1f);
         SavedPlayerVariables.instance.bandExperience = 900;
@@ -308,7 +308,7 @@ public class GamePlayEndTests : GameTest
     }
 
     [Fact]
-    public void J36_each_cheat_key_does_its_change()
+    public void J36_EachCheatKeyDoesItsChange()
     {
         Load("MainMenu");
         SavedUnlockedMusicians.instance.drummerIsUnlocked = true; // hired and equipped on the map
@@ -349,7 +349,7 @@ public class GamePlayEndTests : GameTest
     }
 
     [Fact]
-    public void J36_the_drummer_key_without_a_hired_drummer_does_nothing()
+    public void J36_TheDrummerKeyWithoutAHiredDrummerDoesNothing()
     {
         Play(2, 2);
 
@@ -365,7 +365,7 @@ public class GamePlayEndTests : GameTest
     }
 
     [Fact]
-    public void J37_share_opens_the_share_address_with_the_kills_and_the_unlocked_level()
+    public void J37_ShareOpensTheShareAddressWithTheKillsAndTheUnlockedLevel()
     {
         Play(2, 2);
         KillWave();
