@@ -114,6 +114,16 @@ public class MainMenuTests : GameTest, IDisposable
         }
     }
 
+    // The menu's first contract goal made "pop 5 bubbles", none popped yet.
+    static Goal PopFiveBubblesGoal()
+    {
+        var goal = ContractsManager.instance.currentGoals[0];
+        goal.type = GoalType.PopBubbles;
+        goal.amount = 5;
+        goal.fullfilled = 0;
+        return goal;
+    }
+
     void NoExceptions()
     {
         Assert.DoesNotContain("Exception:", log.ToString());
@@ -352,10 +362,7 @@ public class MainMenuTests : GameTest, IDisposable
     public void J10_PoppedBubbleCountsInPrefsCounterTextAndContractGoal()
     {
         Load("MainMenu");
-        var goal = ContractsManager.instance.currentGoals[0];
-        goal.type = GoalType.PopBubbles;
-        goal.amount = 5;
-        goal.fullfilled = 0;
+        var goal = PopFiveBubblesGoal();
 
         var bubble = NextBubble();
         var start = bubble.transform.position;
@@ -560,10 +567,7 @@ public class MainMenuTests : GameTest, IDisposable
     public void ABubbleTappedTwiceCountsOnceForTheContract()
     {
         Load("MainMenu");
-        var goal = ContractsManager.instance.currentGoals[0];
-        goal.type = GoalType.PopBubbles;
-        goal.amount = 5;
-        goal.fullfilled = 0;
+        var goal = PopFiveBubblesGoal();
 
         var bubble = NextBubble().GetComponent<BubblePopMinigame>();
         bubble.BubblePop();
