@@ -1,11 +1,12 @@
 // What the engine's physics and animation clips would send, which the stand-in does not simulate:
 // OnTriggerEnter2D/OnTriggerExit2D between a body's box collider and the boxes it overlaps, and the
-// end of an enemy's death animation once its "die" trigger is set.
+// states of the animators that a prefab's Clips describe (an enemy's death among them).
+using Action = System.Action<UnityEngine.StateMachineBehaviour, UnityEngine.Animator>;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
-static class Contacts
+public static class Contacts
 {
     static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
 
@@ -33,11 +34,75 @@ static class Contacts
         }
         touching = now;
 
-        foreach (var animator in Object.FindObjectsOfType<Animator>())
+        foreach (var clips in Object.FindObjectsOfType<Clips>()) clips.Play();
+    }
+}
+
+// The states of an animator's controller, as far as its scripts see them: each is entered when its trigger
+// is set or its bool turns true ("!name": turns false), and left after its length (while the bool holds it
+// plays again). Its behaviours (of that type, and with that action where one is named) are entered, moved
+// and left with it; "then" names a state ("Type Action") whose behaviours are entered as it ends, "message"
+// an animation event sent at its end. A state with no "when" plays from the object's enabling.
+public class Clips : MonoBehaviour
+{
+    [System.Serializable]
+    public class Clip
+    {
+        public string when, state, action, then, message;
+        public float length;
+        [System.NonSerialized] public float left = -1;
+        [System.NonSerialized] public bool last;
+    }
+
+    public List<Clip> clips = new List<Clip>();
+
+    public Clips Add(string when, string state, float length, string action = null, string then = null, string message = null)
+    {
+        clips.Add(new Clip { when = when, state = state, length = length, action = action, then = then, message = message });
+        return this;
+    }
+
+    void OnEnable()
+    {
+        foreach (var clip in clips) clip.left = clip.when == "" ? clip.length : -1;
+        Call(clips.Where(c => c.when == ""), (b, a) => b.OnStateEnter(a, default(AnimatorStateInfo), 0));
+    }
+
+    public void Play()
+    {
+        var animator = GetComponent<Animator>();
+        foreach (var clip in clips.Where(c => c.when != ""))
         {
-            if (!animator.IsTriggerSet("die")) continue;
-            animator.ResetTrigger("die");
-            animator.ExitState<EnemyDie>();
+            string name = clip.when.TrimStart('!');
+            bool on = animator.GetBool(name), started = animator.IsTriggerSet(name) || (name != clip.when ? clip.last && !on : on && !clip.last);
+            clip.last = on;
+            animator.ResetTrigger(name);
+            if (clip.left < 0 && started)
+            {
+                clip.left = clip.length;
+                Call(new[] { clip }, (b, a) => b.OnStateEnter(a, default(AnimatorStateInfo), 0));
+            }
         }
+        foreach (var clip in clips.Where(c => c.left >= 0))
+        {
+            Call(new[] { clip }, (b, a) => b.OnStateMove(a, default(AnimatorStateInfo), 0));
+            if ((clip.left -= Time.deltaTime * animator.speed) > 0) continue;
+            clip.left = -1;
+            Call(new[] { clip }, (b, a) => b.OnStateExit(a, default(AnimatorStateInfo), 0));
+            if (clip.then != null) Call(new[] { new Clip { state = clip.then.Split(' ')[0], action = clip.then.Split(' ')[1] } }, (b, a) => b.OnStateEnter(a, default(AnimatorStateInfo), 0));
+            if (clip.message != null) SendMessage(clip.message);
+            if (clip.when != "" && clip.when[0] != '!' && animator.GetBool(clip.when)) clip.last = false;
+            if (!gameObject.activeInHierarchy) return;
+        }
+    }
+
+    void Call(IEnumerable<Clip> states, Action call)
+    {
+        var animator = GetComponent<Animator>();
+        foreach (var clip in states.ToList())
+            foreach (var behaviour in animator.GetBehaviours<StateMachineBehaviour>().Where(b => b.GetType().Name == clip.state
+                && (clip.action == null || b.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public
+                    | System.Reflection.BindingFlags.NonPublic).Any(f => clip.action == f.GetValue(b)?.ToString()))))
+                call(behaviour, animator);
     }
 }

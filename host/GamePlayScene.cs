@@ -10,7 +10,8 @@ using UnityEngine.UI;
 public static partial class Scenes
 {
     // Enemy prefabs outlive scenes, as assets do: the waves in Data point at them.
-    static GameObject enemyPrefabs, bunny, clown, tutorialLady;
+    static GameObject enemyPrefabs;
+    static Dictionary<string, GameObject> kinds;
 
     static void GamePlay()
     {
@@ -190,6 +191,8 @@ public static partial class Scenes
         tramp.GetComponent<Animator>().GetBehaviour<EnemyDie>().incrementGameManagerEnemiesKilled = false;
         foreach (var state in new[] { SMBTramp.Type.WakeUp, SMBTramp.Type.Walking, SMBTramp.Type.GoingToBench, SMBTramp.Type.SetSleeping })
             tramp.GetComponent<Animator>().AddBehaviour<SMBTramp>().type = state;
+        tramp.GetComponent<Clips>().Add("wakeup", "SMBTramp", 1.5f, "WakeUp").Add("danceonce", null, 1, then: "SMBTramp Walking")
+            .Add("!dancing", "SMBTramp", 0, "Walking").Add("arrivedtoendpoint", "SMBTramp", 1, "GoingToBench").Add("arrivedtobench", "SMBTramp", 0, "SetSleeping");
         Set(tramp.AddComponent<TrampRendererManager>(), "renderers", new[] { Drawn("Body", tramp.transform) });
         var trampMovement = tramp.GetComponent<EnemyTrampMovement>();
         var walkArea = Obj("TrampWalkArea", trampEvent.transform).AddComponent<BoxCollider2D>();
@@ -213,11 +216,13 @@ public static partial class Scenes
         var policeman = Enemy<EnemyPolicemanController, EnemyPolicemanAI, EnemyPolicemanMovement>("Policeman", 20, 1.5f, 50, prefabs);
         foreach (var action in new[] { SMBPoliceman.ActionType.Ate, SMBPoliceman.ActionType.FinishedAttack })
             Set(policeman.GetComponent<Animator>().AddBehaviour<SMBPoliceman>(), "actionType", action);
+        policeman.GetComponent<Clips>().Add("eat", "SMBPoliceman", 2, "Ate").Add("throw", "SMBPoliceman", 1, "FinishedAttack");
         var car = Drawn("PoliceCar", prefabs);
         car.AddComponent<BoxCollider2D>();
         var carAnimator = car.AddComponent<Animator>();
         foreach (var action in new[] { SMBPoliceCar.ActionType.OnGetOff, SMBPoliceCar.ActionType.FinishedAttack, SMBPoliceCar.ActionType.GotIn })
             Set(carAnimator.AddBehaviour<SMBPoliceCar>(), "actionType", action);
+        car.AddComponent<Clips>().Add("attack", "SMBPoliceCar", 1, "FinishedAttack").Add("getoff", "SMBPoliceCar", 1, "OnGetOff").Add("getin", "SMBPoliceCar", 1, "GotIn");
         Set(car.AddComponent<PoliceCarMovement>(), "speed", 2f);
         foreach (var thrower in new[] { car, policeman })
             Set(thrower.AddComponent<EnemyDonutAttack>(), "donuts", new[] { donut });
@@ -325,31 +330,203 @@ public static partial class Scenes
         WakeRoots();
     }
 
-    // The waves a level hands to GamePlay: bunnies, then clowns; the first level opens with the tutorial's lady.
+    // Each map area's enemy kinds, in the order its levels bring them in, and its boss (none in the hometown).
+    static readonly string[][] areaKinds =
+    {
+        new[] { "Bunny", "Hooligan", "Bee", "HooliganWithDog", "Dove" },
+        new[] { "Clown", "Juggler", "Acrobat", "ClownCar", "Cannon" },
+        new[] { "GraffitiMan", "Hooligan", "Technofan", "HooliganWithDog", "Bee" },
+        new[] { "Ghost", "Bat", "Bunny", "GraffitiMan", "Technofan" },
+    };
+    static readonly string[] areaBosses = { null, "Magician", null, "Dracula" };
+
+    // The waves a level hands to GamePlay: its area's kinds, a new one every third level, more waves and more
+    // enemies as the level grows; a tramp event on every fifth level of the day and city areas, a police event
+    // on the city's, and the area's boss (the police in the city) on its last level. The first level opens
+    // with the tutorial's lady.
     public static List<EnemyInformation> LevelWaves(int level)
     {
-        if (bunny == null)
-        {
-            bunny = Enemy<EnemyBunnyController, LandEnemyAI, EnemyBunnyMovement>("Bunny", 3, 0.8f, 5);
-            bunny.GetComponent<Animator>().AddBehaviour<SMBBunnyWalking>();
-            var heart = Drawn("HeartEffect", bunny.transform);
-            heart.SetActive(false);
-            Set(bunny.AddComponent<EnemyHeartEffect>(), "heartEffectSprite", heart);
-            clown = Enemy<EnemyClownController, LandEnemyAI, LandEnemyMovement>("Clown", 5, 0.6f, 10);
-            clown.GetComponent<LandEnemyAI>().canBeCaughtInBubble = true;
-            foreach (var fan in new[] { bunny, clown }) fan.AddComponent<EnemyAutographMovement>();
-            tutorialLady = Object.Instantiate(bunny, enemyPrefabs.transform);
-            tutorialLady.name = "TutorialLady";
-            tutorialLady.AddComponent<TutorialEnemy>();
-        }
-        var waves = new List<EnemyInformation> { Wave(bunny, 3, 15), Wave(clown, 2, 20) };
-        if (level == 0) waves.Insert(0, Wave(tutorialLady, 1, 30));
+        int area = level / 15, step = level % 15;
+        var kinds = areaKinds[area].Take(1 + step / 3).ToList();
+        var waves = Enumerable.Range(0, 2 + step / 5).Select(i => Wave(EnemyKind(kinds[(step + i) % kinds.Count]), 2 + step / 3 + area, 10)).ToList();
+        if (area == 2 && step % 5 == 2 || level == GameSetting.END_LEVEL_CITY) waves.Add(Event(EnemyKind("PoliceEvent")));
+        else if (area % 2 == 0 && step % 5 == 4) waves.Insert(1, Event(EnemyKind("TrampEvent")));
+        if (step == 14 && areaBosses[area] != null) waves.Add(Wave(EnemyKind(areaBosses[area]), 1, 60, EnemyInformation.WaveType.Boss));
+        if (level == 0) waves.Insert(0, Wave(EnemyKind("TutorialLady"), 1, 30));
         return waves;
     }
 
-    public static EnemyInformation Wave(GameObject prefab, int count, float interval)
+    static EnemyInformation Event(GameObject gameEvent) => Wave(gameEvent, 1, 15, EnemyInformation.WaveType.Event);
+
+    // Each enemy kind's prefab (and the event waves'), built once and kept across scenes, as assets are.
+    public static GameObject EnemyKind(string name)
+    {
+        if (kinds == null || kinds["Bunny"] == null) EnemyKinds();
+        return kinds[name];
+    }
+
+    static void EnemyKinds()
+    {
+        kinds = new Dictionary<string, GameObject>();
+        enemyPrefabs = null;
+        var bunny = Kind<EnemyBunnyController, LandEnemyAI, EnemyBunnyMovement>("Bunny", 3, 0.8f, 5, enemy =>
+        {
+            var heart = Drawn("HeartEffect", enemy.transform);
+            heart.SetActive(false);
+            Set(enemy.AddComponent<EnemyHeartEffect>(), "heartEffectSprite", heart);
+            enemy.AddComponent<EnemyAutographMovement>();
+        }, melee: true);
+        Kind<EnemyClownController, LandEnemyAI, LandEnemyMovement>("Clown", 5, 0.6f, 10, enemy =>
+        {
+            enemy.GetComponent<LandEnemyAI>().canBeCaughtInBubble = true;
+            enemy.AddComponent<EnemyAutographMovement>();
+        }, melee: true);
+        var lady = Object.Instantiate(bunny, enemyPrefabs.transform);
+        lady.AddComponent<TutorialEnemy>();
+        kinds[lady.name = "TutorialLady"] = lady;
+        var hooligan = Kind<EnemyHooliganController, LandEnemyAI, LandEnemyMovement>("Hooligan", 6, 0.7f, 10,
+            enemy => enemy.GetComponent<Clips>().Add("batBreakEvent", "SMBBatBreak", 0.5f).GetComponent<Animator>().AddBehaviour<SMBBatBreak>(), melee: true);
+        var dog = Kind<LandEnemyController, LandEnemyAI, LandEnemyMovement>("Dog", 6, 1.2f, 7, null, melee: true);
+        Kind<EnemyHooliganWithDogController, LandEnemyAI, LandEnemyMovement>("HooliganWithDog", 6, 1, 7, enemy =>
+        {
+            Set(enemy.GetComponent<EnemyHooliganWithDogController>(), "dogPrefab", dog);
+            Set(enemy.GetComponent<EnemyHooliganWithDogController>(), "hooliganPrefab", hooligan);
+        }, melee: true);
+        Scarer("Bat", EnemyWhoScares.Type.Bat, bandEnumerator.BandMembers.Guitarist);
+        Scarer("Bee", EnemyWhoScares.Type.Bee, bandEnumerator.BandMembers.Vocalist);
+        Kind<LandEnemyController, TechnoFanAI, LandEnemyMovement>("Technofan", 6, 1, 7, enemy =>
+        {
+            var wave = Drawn("FanWave", enemyPrefabs.transform);
+            wave.AddComponent<BoxCollider2D>();
+            wave.AddComponent<Rigidbody2D>();
+            wave.AddComponent<TechnoFanProjectile>();
+            Set(enemy.AddComponent<TechnoFanAttack>(), "wavePrefab", wave);
+        }, melee: true);
+        var ball = Drawn("Ball", enemyPrefabs.transform);
+        ball.AddComponent<BoxCollider2D>();
+        ball.AddComponent<ThrowableProjectile>();
+        Kind<EnemyJugglerController, EnemyJugglerAI, EnemyJugglerMovement>("Juggler", 6, 1, 7, enemy =>
+        {
+            Set(enemy.AddComponent<EnemyJugglerAttack>(), "throwables", new[] { ball, ball });
+            Set(enemy.GetComponent<EnemyJugglerMovement>(), "runningPoints", new[] { 4f, 3f }.Select(x => Point("RunningPoint", enemyPrefabs.transform, x, -3)).ToArray());
+            enemy.GetComponent<Animator>().AddBehaviour<SMBJugglerAttack>();
+            enemy.GetComponent<Clips>().Add("attack", "SMBJugglerAttack", 1);
+        });
+        Kind<EnemyGhostController, EnemyGhostAI, EnemyGhostMovement>("Ghost", 6, 1, 7, enemy =>
+        {
+            Set(enemy.AddComponent<EnemyGhostAttack>(), "attackStrength", 3f);
+            Set(enemy.GetComponent<EnemyGhostMovement>(), "chargingSpeed", 4f);
+            enemy.GetComponent<Animator>().AddBehaviour<SMBOnFinishedPreparingToCharge>();
+            enemy.GetComponent<Clips>().Add("charge", "SMBOnFinishedPreparingToCharge", 1);
+        });
+        Kind<EnemyGraffitiManController, EnemyGraffitiManAI, EnemyGraffitiManMovement>("GraffitiMan", 6, 1, 7, enemy =>
+        {
+            Set(enemy.GetComponent<EnemyGraffitiManMovement>(), "graffitiPoints", Enumerable.Range(0, 3).Select(i => Point("GraffitiPoint", enemyPrefabs.transform, 3 * i - 3, -1.5f)).ToArray());
+            enemy.GetComponent<Animator>().AddBehaviour<SMBGraffitiAppeared>();
+            enemy.GetComponent<Animator>().AddBehaviour<SMBGraffitiDisappear>();
+            enemy.GetComponent<Clips>().Add("disappear", "SMBGraffitiDisappear", 0.5f).Add("!disappear", "SMBGraffitiAppeared", 0.5f);
+        });
+        var snake = Kind<LandEnemyController, LandEnemyAI, LandEnemyMovement>("Snake", 6, 1, 7, enemy => Set(enemy.AddComponent<EnemySnakeAttack>(), "attackStrength", 1f));
+        // The pile falls as gravity would take it, until it lands.
+        var pile = Drawn("SnakesPile", enemyPrefabs.transform);
+        pile.AddComponent<Rigidbody2D>().velocity = new Vector2(0, -4);
+        pile.AddComponent<Animator>().AddBehaviour<SMBSnakesPileFallen>();
+        pile.AddComponent<Clips>().Add("fall", "SMBSnakesPileFallen", 0.5f);
+        Set(pile.AddComponent<SnakesPile>(), "snakePrefabs", new[] { snake });
+        var cover = Drawn("BasketCover", enemyPrefabs.transform);
+        cover.AddComponent<BoxCollider2D>();
+        cover.AddComponent<ThrowableProjectile>();
+        Kind<EnemyAcrobatController, EnemyAcrobatAI, EnemyAcrobatMovement>("Acrobat", 6, 60, 7, enemy =>
+        {
+            Set(enemy.GetComponent<EnemyAcrobatMovement>(), "snakesPilePrefab", pile);
+            Set(enemy.GetComponent<EnemyAcrobatMovement>(), "rotationCenter", Point("RotationCenter", enemy.transform, 0, 3));
+            Set(enemy.GetComponent<EnemyAcrobatMovement>(), "acrobatAltitude", Point("AcrobatAltitude", enemyPrefabs.transform, 2, 0));
+            Set(enemy.GetComponent<EnemyAcrobatController>(), "basketCoverPrefab", cover);
+            enemy.GetComponent<Clips>().Add("swingWithSnakes", null, 1, message: "DropSnakes");
+        });
+        var cannonMan = Kind<EnemyCannonManController, EnemyCannonManAI, EnemyCannonManMovement>("CannonMan", 6, 1, 7);
+        Kind<EnemyCannonController, EnemyCannonAI, LandEnemyMovement>("Cannon", 6, 1, 7, enemy =>
+        {
+            Set(enemy.GetComponent<EnemyCannonController>(), "cannonManPrefab", cannonMan);
+            Set(enemy.GetComponent<EnemyCannonController>(), "cannonMenToSpawn", 2);
+            foreach (var action in new[] { SMBCannon.CannonAction.Kaboomed, SMBCannon.CannonAction.Disappear })
+                enemy.GetComponent<Animator>().AddBehaviour<SMBCannon>().action = action;
+            enemy.GetComponent<Clips>().Add("kaboom", "SMBCannon", 0.5f, "Kaboomed").Add("disappear", "SMBCannon", 1, "Disappear");
+        });
+        Kind<EnemyClownCarController, EnemyClownCarAI, LandEnemyMovement>("ClownCar", 6, 1, 7, enemy =>
+        {
+            Set(enemy.GetComponent<EnemyClownCarController>(), "clownPrefab", kinds["Clown"]);
+            Set(enemy.GetComponent<EnemyClownCarController>(), "clownsToSpawn", 2);
+            enemy.GetComponent<Animator>().AddBehaviour<SMBClownCar>();
+            enemy.GetComponent<Clips>().Add("getoff", "SMBClownCar", 1).Add("canRepeat", "SMBClownCar", 1);
+        });
+        var dove = Kind<EnemyDoveController, EnemyDoveAI, EnemyDoveMovement>("Dove", 6, 1, 7, enemy =>
+        {
+            Set(enemy.GetComponent<EnemyDoveMovement>(), "targetPoint", Point("DoveTarget", enemyPrefabs.transform, -7, -2.5f));
+            Set(enemy.GetComponent<EnemyDoveMovement>(), "damage", 2f);
+            Set(enemy.GetComponent<EnemyDoveMovement>(), "nosedivingSpeed", 5f);
+            enemy.GetComponent<Animator>().AddBehaviour<SMBDoveNosedive>();
+            enemy.GetComponent<Clips>().Add("attack", "SMBDoveNosedive", 0.5f);
+        });
+
+        // The bosses: the magician with his cards and tricks, Dracula with his bats.
+        Kind<EnemyMagicianController, EnemyMagicianAI, EnemyMagicianMovement>("Magician", 30, 1, 50, enemy =>
+        {
+            Set(Drawn("Cards", enemy.transform).AddComponent<MagicianCards>(), "cards", new Sprite[4]);
+            var charm = Drawn("Charm", enemyPrefabs.transform);
+            charm.AddComponent<BoxCollider2D>();
+            charm.AddComponent<EnemyCharmProjectile>();
+            var tricks = enemy.AddComponent<EnemyMagicianAttacks>();
+            Set(tricks, "charmProjectilePrefab", charm);
+            Set(tricks, "bunnyPrefab", bunny);
+            Set(tricks, "dovePrefab", dove);
+            var clips = enemy.GetComponent<Clips>();
+            foreach (var (trigger, action) in new[] { ("teleport", "TeleportStart"), ("bunny", "BunnySpawn"), ("dove", "DoveSpawn"), ("castSpell", "CastSpell") })
+            {
+                Set(enemy.GetComponent<Animator>().AddBehaviour<SMBMagicianActions>(), "onExitAction", action);
+                clips.Add(trigger, "SMBMagicianActions", 1, action);
+            }
+        });
+        Kind<DraculaController, DraculaAI, DraculaMovement>("Dracula", 1, 1, 50, enemy =>
+        {
+            Object.DestroyImmediate(enemy.GetComponent<EnemyHealth>());
+            Set(enemy.AddComponent<DraculaHealth>(), "maxHealthPoints", 1f);
+            var controller = enemy.GetComponent<DraculaController>();
+            Set(controller, "batPrefab", Kind<DraculaBatController, FlyingEnemyAI, DraculaBatMovement>("DraculaBat", 6, 1, 7));
+            controller.maxBatNumber = 3;
+            enemy.GetComponent<Animator>().AddBehaviour<SMBDraculaTransformAppeardEnd>();
+            enemy.GetComponent<Animator>().AddBehaviour<SMDraculaEndTransform>();
+            enemy.GetComponent<Clips>().Add("", "SMBDraculaTransformAppeardEnd", 1.5f).Add("transform", "SMDraculaEndTransform", 1);
+        });
+
+        // The event waves hand their start to the events the GamePlay scene holds.
+        foreach (var (name, gameEvent) in new[] { ("TrampEvent", typeof(GameEventTrampController)), ("PoliceEvent", typeof(PoliceEvent)) })
+            kinds[name] = Obj(name, enemyPrefabs.transform).AddComponent(gameEvent).gameObject;
+        EngineHost.FillPlaceholders(enemyPrefabs);
+    }
+
+    // An enemy kind, with what its kind adds to the parts every enemy has.
+    static GameObject Kind<TController, TAI, TMovement>(string name, float health, float speed, int money, System.Action<GameObject> parts = null, bool melee = false)
+        where TController : Component where TAI : Component where TMovement : Component
+    {
+        var enemy = Enemy<TController, TAI, TMovement>(name, health, speed, money);
+        if (!melee) Object.DestroyImmediate(enemy.GetComponent<EnemyMeleeAttack>());
+        parts?.Invoke(enemy);
+        return kinds[name] = enemy;
+    }
+
+    static void Scarer(string name, EnemyWhoScares.Type type, bandEnumerator.BandMembers member)
+        => Kind<LandEnemyController, LandEnemyAI, LandEnemyMovement>(name, 6, 1, 7, enemy =>
+        {
+            var scares = enemy.AddComponent<EnemyWhoScares>();
+            Set(scares, "type", type);
+            Set(scares, "playerType", member);
+        }, melee: true);
+
+    public static EnemyInformation Wave(GameObject prefab, int count, float interval, EnemyInformation.WaveType type = EnemyInformation.WaveType.Mobs)
     {
         var wave = new EnemyInformation { Prefab = prefab };
+        Set(wave, "Type", type);
         Set(wave, "Count", count);
         Set(wave, "Interval", interval);
         return wave;
@@ -370,6 +547,7 @@ public static partial class Scenes
         enemy.AddComponent<BoxCollider2D>();
         enemy.AddComponent<Rigidbody2D>();
         enemy.AddComponent<Animator>().AddBehaviour<EnemyDie>();
+        enemy.AddComponent<Clips>().Add("die", "EnemyDie", 0);
         enemy.AddComponent<EnemyCore>().money = money;
         Set(enemy.AddComponent<EnemyHealth>(), "maxHealthPoints", health);
         enemy.AddComponent<TController>();
@@ -412,6 +590,7 @@ public static partial class Scenes
         look.AddComponent<ParticleSystem>();
         look.AddComponent<Animator>();
         Set(shot.AddComponent<T>(), "damage", damage);
+        Set(shot.GetComponent<T>(), "projectileVelocity", 750f);
         return shot;
     }
 

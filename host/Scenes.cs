@@ -662,7 +662,7 @@ public static partial class Scenes
             On(play, map, "ActivateBeforePlayMenu");
             play.gameObject.SetActive(false);
             survival.levelUnlock = play.gameObject;
-            Set(survival.gameObject.AddComponent<Wave>(), "waves", LevelWaves(15 * (int)theme + 14));
+            Set(survival.gameObject.AddComponent<Wave>(), "waves", LevelWaves(15 * (int)theme + 13));
         }
         return padlocks;
     }

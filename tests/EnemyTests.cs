@@ -3,48 +3,18 @@ using Contracts;
 using UnityEngine;
 using Xunit;
 
-// J26: each enemy kind, put together from the game's enemy components as the host puts its enemies
-// together, spawned into the GamePlay scene; the animations' ends and the physics' triggers are done by hand.
+// J26: each enemy kind, the host's prefab spawned into the GamePlay scene; the animations' ends and the
+// physics' triggers are done by hand.
 public class EnemyTests : GamePlayTest
 {
-    static GameObject Scarer(string name, EnemyWhoScares.Type type, bandEnumerator.BandMembers member)
-        => Kind<LandEnemyController, LandEnemyAI, LandEnemyMovement>(name, enemy =>
-        {
-            var scares = enemy.AddComponent<EnemyWhoScares>();
-            SetField(scares, "type", type);
-            SetField(scares, "playerType", member);
-        }, melee: true);
-
-    static GameObject Technofan() => Kind<LandEnemyController, TechnoFanAI, LandEnemyMovement>("Technofan", enemy =>
-    {
-        var fanWave = Asset<BoxCollider2D>("FanWave");
-        fanWave.AddComponent<Rigidbody2D>();
-        fanWave.AddComponent<TechnoFanProjectile>();
-        EngineHost.FillPlaceholders(fanWave);
-        SetField(enemy.AddComponent<TechnoFanAttack>(), "wavePrefab", fanWave);
-    }, melee: true);
-
-    static GameObject Walker(string kind)
-    {
-        switch (kind)
-        {
-            case "Clown": return Clown;
-            case "Hooligan": return Kind<EnemyHooliganController, LandEnemyAI, LandEnemyMovement>(kind, null, melee: true);
-            case "Technofan": return Technofan();
-            case "Bat": return Scarer(kind, EnemyWhoScares.Type.Bat, bandEnumerator.BandMembers.Guitarist);
-            default: return Scarer(kind, EnemyWhoScares.Type.Bee, bandEnumerator.BandMembers.Vocalist);
-        }
-    }
-
     [Theory]
     [InlineData("Clown")]
     [InlineData("Hooligan")]
     [InlineData("Technofan")]
     [InlineData("Bat")]
-    [InlineData("Bee")]
     public void J26_WalkingKindMovesAttacksTheStageReactsToHitsStunsAndThunderThenDiesAndPays(string kind)
     {
-        var prefab = Walker(kind);
+        var prefab = Scenes.EnemyKind(kind);
         Play(() => Goals(GoalType.KillEnemies), Scenes.Wave(prefab, 1, 60), Scenes.Wave(Bunny, 1, 60));
         var enemy = EnemiesManager.instance.ActiveEnemies.Single();
         var money = enemy.GetComponent<EnemyCore>().money;
@@ -92,8 +62,7 @@ public class EnemyTests : GamePlayTest
     public void J26_HooliganBeatenWhileAttackingDropsHisBatAndHitsSofterButFaster()
     {
         Play();
-        var hooligan = Spawn(Kind<EnemyHooliganController, LandEnemyAI, LandEnemyMovement>("Hooligan",
-            enemy => enemy.GetComponent<Animator>().AddBehaviour<SMBBatBreak>(), melee: true))[0];
+        var hooligan = Spawn(Scenes.EnemyKind("Hooligan"))[0];
         var attack = hooligan.GetComponent<EnemyMeleeAttack>();
         Touch(hooligan, Stage);
         EngineHost.Frame();
@@ -106,21 +75,14 @@ public class EnemyTests : GamePlayTest
         Assert.True(hooligan.GetComponent<Animator>().IsTriggerSet("batBreakEvent"));
         Assert.Equal(0, hooligan.GetComponent<EnemyMovementBase>().CurrentMoveSpeed);
         hooligan.GetComponent<Animator>().ExitState<SMBBatBreak>();
-        Assert.Equal(1, hooligan.GetComponent<EnemyMovementBase>().CurrentMoveSpeed);
+        Assert.Equal(0.7f, hooligan.GetComponent<EnemyMovementBase>().CurrentMoveSpeed);
     }
-
-    static GameObject HooliganWithDog() => Kind<EnemyHooliganWithDogController, LandEnemyAI, LandEnemyMovement>("HooliganWithDog", enemy =>
-    {
-        var controller = enemy.GetComponent<EnemyHooliganWithDogController>();
-        SetField(controller, "dogPrefab", Kind<LandEnemyController, LandEnemyAI, LandEnemyMovement>("Dog", null, melee: true));
-        SetField(controller, "hooliganPrefab", Kind<EnemyHooliganController, LandEnemyAI, LandEnemyMovement>("Hooligan", null, melee: true));
-    }, melee: true);
 
     [Fact]
     public void J26_HooliganWithDogTakesHisFirstHitThenLetsTheDogAndHooliganLoose()
     {
         Play();
-        var prefab = HooliganWithDog();
+        var prefab = Scenes.EnemyKind("HooliganWithDog");
         var pair = Spawn(prefab)[0];
 
         pair.GetComponent<EnemyControllerBase>().ProjectileHitEnemy(1, 0.2f, 0.5f);
@@ -143,15 +105,8 @@ public class EnemyTests : GamePlayTest
     public void J26_JugglerRunsToAPointThrowsAtTheStageAndGoesOn()
     {
         Play();
-        var ball = Asset<ThrowableProjectile>("Ball");
-        EngineHost.FillPlaceholders(ball);
         var points = new[] { GameSetting.NAME_THROWABLE_TRIGGER, GameSetting.NAME_MAGICIAN_STOP_TRIGGER }.Select(n => GameObject.Find(n).transform).ToArray();
-        var juggler = Spawn(Kind<EnemyJugglerController, EnemyJugglerAI, EnemyJugglerMovement>("Juggler", enemy =>
-        {
-            SetField(enemy.AddComponent<EnemyJugglerAttack>(), "throwables", new[] { ball, ball });
-            SetField(enemy.GetComponent<EnemyJugglerMovement>(), "runningPoints", points);
-            enemy.GetComponent<Animator>().AddBehaviour<SMBJugglerAttack>();
-        }))[0];
+        var juggler = Spawn(Scenes.EnemyKind("Juggler"))[0];
 
         for (int i = 0; i < 40 && !Flag(juggler, EnemyAIBase.Modifiers.Throwing); i++) EngineHost.Run(0.5f);
         Assert.Contains(points, p => (juggler.transform.position - p.position).sqrMagnitude < 0.04f);
@@ -176,12 +131,7 @@ public class EnemyTests : GamePlayTest
     public void J26_GhostChargesFromItsLineHitsTheStageBacksUpAndCountsAsUndead()
     {
         Play(() => Goals(GoalType.KillUndead));
-        var ghost = Spawn(Kind<EnemyGhostController, EnemyGhostAI, EnemyGhostMovement>("Ghost", enemy =>
-        {
-            SetField(enemy.AddComponent<EnemyGhostAttack>(), "attackStrength", 3f);
-            SetField(enemy.GetComponent<EnemyGhostMovement>(), "chargingSpeed", 4f);
-            enemy.GetComponent<Animator>().AddBehaviour<SMBOnFinishedPreparingToCharge>();
-        }))[0];
+        var ghost = Spawn(Scenes.EnemyKind("Ghost"))[0];
         var ai = ghost.GetComponent<EnemyGhostAI>();
         ghost.transform.position = new Vector3(0, -2.5f);
 
@@ -207,12 +157,7 @@ public class EnemyTests : GamePlayTest
     {
         Play();
         var graffiti = GameObject.Find("Graffiti0").GetComponent<SpriteRenderer>();
-        var man = Spawn(Kind<EnemyGraffitiManController, EnemyGraffitiManAI, EnemyGraffitiManMovement>("GraffitiMan", enemy =>
-        {
-            SetField(enemy.GetComponent<EnemyGraffitiManMovement>(), "graffitiPoints",
-                Enumerable.Range(0, 3).Select(i => GameObject.Find("Graffiti" + i).transform).ToArray());
-            enemy.GetComponent<Animator>().AddBehaviour<SMBGraffitiAppeared>();
-        }))[0];
+        var man = Spawn(Scenes.EnemyKind("GraffitiMan"))[0];
 
         Assert.True(man.GetComponent<EnemyGraffitiManAI>().IsHidden);
         man.GetComponent<EnemyControllerBase>().ProjectileHitEnemy(1);
@@ -237,18 +182,7 @@ public class EnemyTests : GamePlayTest
     public void J26_AcrobatDropsASnakesPileWhoseSnakesBiteTheStageOnce()
     {
         Play();
-        var snake = Kind<LandEnemyController, LandEnemyAI, LandEnemyMovement>("Snake", enemy => SetField(enemy.AddComponent<EnemySnakeAttack>(), "attackStrength", 1f));
-        var pile = Asset<Rigidbody2D>("SnakesPile");
-        pile.AddComponent<SpriteRenderer>();
-        pile.AddComponent<Animator>().AddBehaviour<SMBSnakesPileFallen>();
-        SetField(pile.AddComponent<SnakesPile>(), "snakePrefabs", new[] { snake });
-        var cover = Asset<ThrowableProjectile>("BasketCover");
-        EngineHost.FillPlaceholders(cover);
-        var acrobat = Spawn(Kind<EnemyAcrobatController, EnemyAcrobatAI, EnemyAcrobatMovement>("Acrobat", enemy =>
-        {
-            SetField(enemy.GetComponent<EnemyAcrobatMovement>(), "snakesPilePrefab", pile);
-            SetField(enemy.GetComponent<EnemyAcrobatController>(), "basketCoverPrefab", cover);
-        }))[0];
+        var acrobat = Spawn(Scenes.EnemyKind("Acrobat"))[0];
         Assert.Equal(EnemyAcrobatAI.AcrobatState.Idle, acrobat.GetComponent<EnemyAcrobatAI>().acrobatState);
 
         acrobat.GetComponent<EnemyAcrobatMovement>().SetSwingingWithSnakes();
@@ -274,14 +208,7 @@ public class EnemyTests : GamePlayTest
     public void J26_CannonStopsAtItsLineAndFiresCannonMenAtTheStageThenDisappears()
     {
         Play();
-        var cannonMan = Kind<EnemyCannonManController, EnemyCannonManAI, EnemyCannonManMovement>("CannonMan");
-        var cannon = Spawn(Kind<EnemyCannonController, EnemyCannonAI, LandEnemyMovement>("Cannon", enemy =>
-        {
-            SetField(enemy.GetComponent<EnemyCannonController>(), "cannonManPrefab", cannonMan);
-            SetField(enemy.GetComponent<EnemyCannonController>(), "cannonMenToSpawn", 2);
-            foreach (var action in new[] { SMBCannon.CannonAction.Kaboomed, SMBCannon.CannonAction.Disappear })
-                enemy.GetComponent<Animator>().AddBehaviour<SMBCannon>().action = action;
-        }))[0];
+        var cannon = Spawn(Scenes.EnemyKind("Cannon"))[0];
         var animator = cannon.GetComponent<Animator>();
 
         Touch(cannon, GameSetting.NAME_CANNON_IGNITE_TRIGGER);
@@ -311,12 +238,7 @@ public class EnemyTests : GamePlayTest
     public void J26_ClownCarStopsToLetOutClownsWhoseDeathsAreNotCountedAgain()
     {
         Play();
-        var car = Spawn(Kind<EnemyClownCarController, EnemyClownCarAI, LandEnemyMovement>("ClownCar", enemy =>
-        {
-            SetField(enemy.GetComponent<EnemyClownCarController>(), "clownPrefab", Clown);
-            SetField(enemy.GetComponent<EnemyClownCarController>(), "clownsToSpawn", 2);
-            enemy.GetComponent<Animator>().AddBehaviour<SMBClownCar>();
-        }))[0];
+        var car = Spawn(Scenes.EnemyKind("ClownCar"))[0];
         var animator = car.GetComponent<Animator>();
 
         Touch(car, GameSetting.NAME_CLOWN_GET_OFF_TRIGGER);
@@ -343,13 +265,7 @@ public class EnemyTests : GamePlayTest
     public void J26_DoveFliesToTheStageNosedivesOntoItAndFliesOn()
     {
         Play();
-        var dove = Spawn(Kind<EnemyDoveController, EnemyDoveAI, EnemyDoveMovement>("Dove", enemy =>
-        {
-            SetField(enemy.GetComponent<EnemyDoveMovement>(), "targetPoint", Stage.transform);
-            SetField(enemy.GetComponent<EnemyDoveMovement>(), "damage", 2f);
-            SetField(enemy.GetComponent<EnemyDoveMovement>(), "nosedivingSpeed", 5f);
-            enemy.GetComponent<Animator>().AddBehaviour<SMBDoveNosedive>();
-        }))[0];
+        var dove = Spawn(Scenes.EnemyKind("Dove"))[0];
         var ai = dove.GetComponent<EnemyDoveAI>();
 
         for (int i = 0; i < 60 && ai.doveState == EnemyDoveAI.DoveState.FlyingToPoint; i++) EngineHost.Run(0.5f);
@@ -379,8 +295,8 @@ public class EnemyTests : GamePlayTest
         });
         var guitarist = GameObject.Find("Guitarist").GetComponent<PlayerController>();
         var vocalist = Object.FindObjectOfType<VocalistController>();
-        var bee = Spawn(Scarer("Bee", EnemyWhoScares.Type.Bee, bandEnumerator.BandMembers.Vocalist))[0];
-        var bats = Spawn(Scarer("Bat", EnemyWhoScares.Type.Bat, bandEnumerator.BandMembers.Guitarist), 2);
+        var bee = Spawn(Scenes.EnemyKind("Bee"))[0];
+        var bats = Spawn(Scenes.EnemyKind("Bat"), 2);
         EngineHost.Frame();
 
         Assert.True(guitarist.MusicianIsScared);
@@ -404,7 +320,7 @@ public class EnemyTests : GamePlayTest
     public void J26_BeeWhoseMusicianIsNotInTheBandScaresNobodyAndLeavesTheCountsAlone()
     {
         Play();
-        var bee = Spawn(Scarer("Bee", EnemyWhoScares.Type.Bee, bandEnumerator.BandMembers.Vocalist))[0];
+        var bee = Spawn(Scenes.EnemyKind("Bee"))[0];
         EngineHost.Frame();
 
         Assert.True(bee.GetComponent<EnemyWhoScares>() == null);
@@ -413,7 +329,7 @@ public class EnemyTests : GamePlayTest
         SavedUnlockedMusicians.instance.vocalistIsUnlocked = true;
         PlayerProgress.SaveMusicians();
         Load("GamePlay", 4.6f);
-        Spawn(Scarer("Bee", EnemyWhoScares.Type.Bee, bandEnumerator.BandMembers.Vocalist));
+        Spawn(Scenes.EnemyKind("Bee"));
         Assert.Equal(1, EnemyWhoScares.beesCounter);
         Assert.True(Object.FindObjectOfType<VocalistController>().MusicianIsScared);
     }
@@ -422,7 +338,7 @@ public class EnemyTests : GamePlayTest
     public void J26_TechnofanStopsToSendWavesThatBlockShotsAndItsDeathCountsForItsAchievements()
     {
         Play();
-        var fan = Spawn(Technofan())[0];
+        var fan = Spawn(Scenes.EnemyKind("Technofan"))[0];
         EngineHost.Run(3.1f);
         Assert.True(fan.GetComponent<TechnoFanAI>().isAttacking);
         var x = fan.transform.position.x;

@@ -66,7 +66,7 @@ public class GamePlayEndTests : GameTest
     public void J32_WinningALevelSavesStarsPaysDiamondBonusMoneyByAccuracyAndExperienceAndUnlocksTheNext()
     {
         Play(1, 1);
-        AccuracyManager.instance.NotesFired = 10; // the five kills hit: 50 %
+        AccuracyManager.instance.NotesFired = 8; // the four kills hit: 50 %
 
         WinLevel();
         var labels = Object.FindObjectOfType<LevelClearedFillLabels>();
@@ -74,16 +74,16 @@ public class GamePlayEndTests : GameTest
         EngineHost.Run(7f);
 
         Assert.Equal(0f, Time.timeScale);
-        Assert.Equal("ENEMY KILLED: 5", Text(labels, "textEnemyKilled"));
+        Assert.Equal("ENEMY KILLED: 4", Text(labels, "textEnemyKilled"));
         Assert.Equal("ACCURACY: 50%", Text(labels, "textAccuracy"));
-        Assert.Equal("MONEY EARNED: 43", Text(labels, "textMoneyAmount")); // 35 from enemies, times 1.25
+        Assert.Equal("MONEY EARNED: 25", Text(labels, "textMoneyAmount")); // 20 from enemies, times 1.25
         Assert.Equal("EXPERIENCE GAINED: 45", Text(labels, "textExpAmount"));
         PlayerProgress.LoadGameProgress();
         PlayerProgress.LoadPlayerProgress();
         Assert.Equal(3, SavedGameProgress.instance.starsUnlockedOnLevels[1]);
         Assert.Equal(2, SavedGameProgress.instance.maxUnlockedLevel);
         Assert.Equal(1, SavedPlayerVariables.instance.earnedDiamonds);
-        Assert.Equal(2500 + 43 + 100, SavedPlayerVariables.instance.earnedMoney); // with the first three stars' bonus
+        Assert.Equal(2500 + 25 + 100, SavedPlayerVariables.instance.earnedMoney); // with the first three stars' bonus
         Assert.Equal(25 + 2, SavedPlayerVariables.instance.earnedGoldenRecords);
         Assert.Equal(45, SavedPlayerVariables.instance.bandExperience);
     }
@@ -99,7 +99,7 @@ public class GamePlayEndTests : GameTest
         Assert.Equal(3, SavedGameProgress.instance.starsUnlockedOnLevels[1]);
         Assert.Equal(5, SavedGameProgress.instance.maxUnlockedLevel);
         Assert.Equal(25, SavedPlayerVariables.instance.earnedGoldenRecords);
-        Assert.Equal(2500 + 35, SavedPlayerVariables.instance.earnedMoney);
+        Assert.Equal(2500 + 20, SavedPlayerVariables.instance.earnedMoney);
         Assert.Equal(5, SavedPlayerVariables.instance.bandExperience); // (10 + 5) * 1.1 / 3, to 5
     }
 
@@ -373,6 +373,6 @@ public class GamePlayEndTests : GameTest
         Object.FindObjectOfType<GameUIManager>().FacebookShare();
 
         Assert.StartsWith("http://www.facebook.com/dialog/feed?app_id=", EngineHost.LastOpenedUrl);
-        Assert.Contains("killed+3+and+unlocked+2", EngineHost.LastOpenedUrl);
+        Assert.Contains("killed+2+and+unlocked+2", EngineHost.LastOpenedUrl);
     }
 }

@@ -11,8 +11,8 @@ using Xunit;
 // physics' triggers done by hand.
 public abstract class GamePlayTest : GameTest
 {
-    protected static GameObject Bunny => Scenes.LevelWaves(1)[0].Prefab;
-    protected static GameObject Clown => Scenes.LevelWaves(1)[1].Prefab;
+    protected static GameObject Bunny => Scenes.EnemyKind("Bunny");
+    protected static GameObject Clown => Scenes.EnemyKind("Clown");
 
     // The enemies' shared lists and counts start empty, as in a new process (a world reset runs no OnDisable).
     protected GamePlayTest()
@@ -38,22 +38,7 @@ public abstract class GamePlayTest : GameTest
         Load("GamePlay", 4.6f);
     }
 
-    protected static EnemyInformation Event(GameObject prefab)
-    {
-        var wave = Scenes.Wave(prefab, 1, 5);
-        EngineHost.SetField(wave, "Type", EnemyInformation.WaveType.Event);
-        return wave;
-    }
-
-    // A prefab kept across scenes, as level data is.
-    protected static GameObject Asset<T>(string name) where T : Component
-    {
-        var go = new GameObject(name);
-        go.SetActive(false);
-        Object.DontDestroyOnLoad(go);
-        go.AddComponent<T>();
-        return go;
-    }
+    protected static EnemyInformation Event(string name) => Scenes.Wave(Scenes.EnemyKind(name), 1, 5, EnemyInformation.WaveType.Event);
 
     protected static List<GameObject> Spawn(GameObject prefab, int count = 1) => EnemiesManager.instance.SpawnEnemies(prefab, count);
 
@@ -88,17 +73,6 @@ public abstract class GamePlayTest : GameTest
         var fields = typeof(T).GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
         foreach (var b in animator.GetBehaviours<T>().Where(b => fields.Any(f => action.Equals(f.GetValue(b)))))
             b.OnStateExit(animator, default(AnimatorStateInfo), 0);
-    }
-
-    // An enemy kind put together as the host puts its enemies together, with what its kind adds.
-    protected static GameObject Kind<TController, TAI, TMovement>(string name, System.Action<GameObject> parts = null, bool melee = false)
-        where TController : Component where TAI : Component where TMovement : Component
-    {
-        var enemy = Scenes.Enemy<TController, TAI, TMovement>(name, 6, 1, 7);
-        if (!melee) Object.DestroyImmediate(enemy.GetComponent<EnemyMeleeAttack>());
-        parts?.Invoke(enemy);
-        EngineHost.FillPlaceholders(enemy);
-        return enemy;
     }
 
     protected static void SetField(object target, string field, object value) => EngineHost.SetField(target, field, value);
@@ -149,9 +123,9 @@ public class GamePlayTests : GamePlayTest
         Assert.Equal(0, Time.timeScale);
         Assert.True(countdown.activeSelf);
         var bunnies = EnemiesManager.instance.ActiveEnemies.ToList();
-        Assert.Equal(3, bunnies.Count);
+        Assert.Equal(2, bunnies.Count);
         Assert.All(bunnies, b => Assert.Equal("Pool", b.transform.parent.parent.name));
-        Assert.Equal(3, bunnies.Select(b => b.transform.position.y).Distinct().Count());
+        Assert.Equal(2, bunnies.Select(b => b.transform.position.y).Distinct().Count());
         Assert.All(bunnies, b => Assert.Equal(9.5f, b.transform.position.x, 1));
 
         EngineHost.Run(3.6f);
@@ -161,11 +135,11 @@ public class GamePlayTests : GamePlayTest
         EngineHost.Run(1f);
         Assert.True(bunnies[1].transform.position.x < 9.5f);
         Assert.Equal(1, Game.CountEnemyDie);
-        Assert.Equal(0.2f, EngineHost.Get<Image>(GameSetting.referenceUIManager, "maxWaveProgressBarImage").fillAmount, 1);
+        Assert.Equal(0.25f, EngineHost.Get<Image>(GameSetting.referenceUIManager, "maxWaveProgressBarImage").fillAmount, 2);
 
         EngineHost.Run(15f);
         Assert.Equal(1, EnemiesManager.instance.CurrentWaveIndex);
-        Assert.Equal(2, EnemiesManager.instance.ActiveEnemies.Count(e => e.name.StartsWith("Clown")));
+        Assert.Equal(3, EnemiesManager.instance.ActiveEnemies.Count);
     }
 
     [Fact]
@@ -273,7 +247,7 @@ public class GamePlayTests : GamePlayTest
         Stage.TakeHitFromAnEnemy(30);
 
         Assert.Equal(0, Time.timeScale);
-        Assert.Equal("ENEMIES LEFT: 5", GameObject.Find("enemiesLeftText").GetComponent<Text>().text);
+        Assert.Equal("ENEMIES LEFT: 4", GameObject.Find("enemiesLeftText").GetComponent<Text>().text);
         Assert.False(Press("GameManager.GameResumed"));
     }
 
@@ -303,7 +277,7 @@ public class GamePlayTests : GamePlayTest
             Goals(GoalType.KillThirdBoss);
             SavedGameProgress.instance.rateGamePanelWasShown = true;
             PlayerProgress.SaveGameProgress();
-        }, Scenes.Wave(Bunny, 1, 1), Event(Asset<PoliceEvent>("PoliceEventWave")));
+        }, Scenes.Wave(Bunny, 1, 1), Event("PoliceEvent"));
         var police = Object.FindObjectOfType<PoliceEventController>();
         Assert.False(police.IsStarted);
 
@@ -331,7 +305,7 @@ public class GamePlayTests : GamePlayTest
     [Fact]
     public void J27_HooligansThePoliceBringsWhileHiddenDoNotCountTowardTheLevel()
     {
-        Play(Event(Asset<PoliceEvent>("PoliceEventWave")));
+        Play(Event("PoliceEvent"));
         var police = Object.FindObjectOfType<PoliceEventController>();
         for (int i = 0; i < 20 && police.State == PoliceEventController.EventState.CarArriving; i++) EngineHost.Run(0.5f);
         police.SetCarBackingUp();
@@ -349,7 +323,7 @@ public class GamePlayTests : GamePlayTest
     [Fact]
     public void J27_TrampEventWakesTheTrampWhoseDeathEndsItAndTheLevelDoesNotWaitForHim()
     {
-        Play(() => Goals(GoalType.KillTramp), Scenes.Wave(Bunny, 1, 1), Event(Asset<GameEventTrampController>("TrampEventWave")));
+        Play(() => Goals(GoalType.KillTramp), Scenes.Wave(Bunny, 1, 1), Event("TrampEvent"));
         var tramp = Object.FindObjectOfType<EnemyTrampAI>();
         var trampEvent = Object.FindObjectOfType<GameEventTrampController>();
         Assert.Equal(1, EnemiesManager.instance.AllEnemiesCount);
@@ -373,23 +347,10 @@ public class GamePlayTests : GamePlayTest
         Assert.Equal(3, SavedGameProgress.instance.starsUnlockedOnLevels[1]);
     }
 
-    static GameObject Magician() => Kind<EnemyMagicianController, EnemyMagicianAI, EnemyMagicianMovement>("Magician", magician =>
-    {
-        var cards = new GameObject("Cards");
-        cards.transform.SetParent(magician.transform, false);
-        SetField(cards.AddComponent<MagicianCards>(), "cards", new Sprite[4]);
-        var tricks = magician.AddComponent<EnemyMagicianAttacks>();
-        SetField(tricks, "bunnyPrefab", Bunny);
-        SetField(tricks, "dovePrefab", Kind<EnemyDoveController, EnemyDoveAI, EnemyDoveMovement>("Dove"));
-        foreach (SMBMagicianActions.OnExitAction action in System.Enum.GetValues(typeof(SMBMagicianActions.OnExitAction)))
-            SetField(magician.GetComponent<Animator>().AddBehaviour<SMBMagicianActions>(), "onExitAction", action);
-    });
-
     [Fact]
     public void J27_MagicianStopsToPlayTricksAndHisDeathCountsAsTheSecondBoss()
     {
-        var boss = Scenes.Wave(Magician(), 1, 60);
-        EngineHost.SetField(boss, "Type", EnemyInformation.WaveType.Boss);
+        var boss = Scenes.Wave(Scenes.EnemyKind("Magician"), 1, 60, EnemyInformation.WaveType.Boss);
         Play(() => Goals(GoalType.KillSecondBoss), boss);
         var magician = EnemiesManager.instance.ActiveEnemies[0];
         var x = magician.transform.position.x;
@@ -403,29 +364,17 @@ public class GamePlayTests : GamePlayTest
         EndState<SMBMagicianActions>(magician, SMBMagicianActions.OnExitAction.BunnySpawn);
         Assert.Single(Active<EnemyBunnyController>());
         magician.GetComponent<EnemyControllerBase>().ProjectileHitEnemy(1);
-        Assert.Equal(6, Health(magician));
+        Assert.Equal(30, Health(magician));
 
         Kill(magician);
         Assert.Equal(1, Done(GoalType.KillSecondBoss));
-        Assert.Equal(7, Game.EarnedMoney);
+        Assert.Equal(50, Game.EarnedMoney);
     }
-
-    static GameObject Dracula() => Kind<DraculaController, DraculaAI, DraculaMovement>("Dracula", dracula =>
-    {
-        Object.DestroyImmediate(dracula.GetComponent<EnemyHealth>());
-        SetField(dracula.AddComponent<DraculaHealth>(), "maxHealthPoints", 1f);
-        var controller = dracula.GetComponent<DraculaController>();
-        SetField(controller, "batPrefab", Kind<DraculaBatController, FlyingEnemyAI, DraculaBatMovement>("DraculaBat"));
-        controller.maxBatNumber = 3;
-        dracula.GetComponent<Animator>().AddBehaviour<SMBDraculaTransformAppeardEnd>();
-        dracula.GetComponent<Animator>().AddBehaviour<SMDraculaEndTransform>();
-    });
 
     [Fact]
     public void J27_DraculaTurnsIntoBatsAndFallsWhenTheyAreBeaten()
     {
-        var boss = Scenes.Wave(Dracula(), 1, 60);
-        EngineHost.SetField(boss, "Type", EnemyInformation.WaveType.Boss);
+        var boss = Scenes.Wave(Scenes.EnemyKind("Dracula"), 1, 60, EnemyInformation.WaveType.Boss);
         Play(() => Goals(GoalType.KillFourthBoss), boss);
         var dracula = EnemiesManager.instance.ActiveEnemies[0];
         var smog = GameObject.Find("DraculaSmog");

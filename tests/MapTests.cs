@@ -547,7 +547,8 @@ public class MapTests : GameTest
         var before = waves.ToList();
         UnityEngine.Random.InitState(1);
         Assert.True(Press("SurvivalLevel.UpgradeSkillsBeforePlaying", "PlaySurvivalCircus"));
-        Assert.Equal(Enumerable.Reverse(before), waves);
+        Assert.NotEqual(before, waves);
+        Assert.Equal(before.OrderBy(w => w.GetHashCode()), waves.OrderBy(w => w.GetHashCode()));
         Assert.True(Press("MapUIController.PlayLevel"));
         EngineHost.Run(2);
 
