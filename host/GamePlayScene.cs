@@ -258,8 +258,11 @@ public static partial class Scenes
         Set(autographer, "autographPrefab", autograph);
         var thunder = Skill<ThunderCloudSkill>("THUNDER_CLOUD", canvas);
         Set(thunder, "thunderCloudPrefab", Dropped<DragAndDropThunderCloud>("ThunderCloud", prefabs));
+        // The storm comes 2 above the drop point (at most at 1.2); its bolt strikes the lanes below that point, to the field's end.
         var bolt = Obj("ThunderBolt", prefabs);
-        bolt.AddComponent<BoxCollider2D>();
+        var strike = bolt.AddComponent<BoxCollider2D>();
+        strike.size = new Vector2(1, 4);
+        strike.offset = new Vector2(0, -4);
         bolt.AddComponent<ThunderBolt>();
         Set(thunder, "thunderCloudAnimationPrefab", bolt);
         var crowdDiveSkill = Skill<CrowdDiveSkill>("CROWD_DIVER", canvas);

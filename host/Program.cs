@@ -166,6 +166,13 @@ public static class Program
             return;
         }
         Console.WriteLine("> " + target.name + ": " + type.Name + "." + methodName + (argument != null ? " " + argument : ""));
+        // A drag is the player's finger, which the dragged item follows: held at the point, lifted there at the drop.
+        if (methodName.EndsWith("Drag") && argument != null)
+        {
+            var xy = argument.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            Input.SetMousePosition(new Vector2(Number(xy[0]), Number(xy[1])));
+            Input.SetMouseButton(0, methodName != "OnEndDrag");
+        }
         Call(method, target, argument);
     }
 

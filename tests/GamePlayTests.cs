@@ -577,6 +577,16 @@ public class GamePlayTests : GamePlayTest
         EngineHost.Frame();
     }
 
+    // Frames as the host runs them: the trigger contacts of overlapping boxes are delivered after each.
+    static void RunWithContacts(float seconds)
+    {
+        for (int i = 0; i < seconds / 0.02f; i++)
+        {
+            EngineHost.Frame();
+            Contacts.Deliver();
+        }
+    }
+
     [Theory]
     [InlineData("AUTOGRAPHER")]
     [InlineData("THUNDER_CLOUD")]
@@ -606,7 +616,7 @@ public class GamePlayTests : GamePlayTest
                 Assert.True(Flag(clown, EnemyAIBase.Modifiers.SeekingAutograph));
                 break;
             case "THUNDER_CLOUD":
-                Touch(Active<ThunderBolt>().Single().gameObject, clown.transform);
+                RunWithContacts(0.1f);
                 Assert.Equal(6 - 4, Health(clown));
                 break;
             case "CROWD_DIVER":
@@ -618,8 +628,7 @@ public class GamePlayTests : GamePlayTest
                 Assert.Equal(6 - 5, Health(clown));
                 break;
             case "PENTAGRAM":
-                Touch(Active<Pentagram>().Single().gameObject, clown.transform);
-                EngineHost.Run(2f);
+                RunWithContacts(2f);
                 Assert.Equal(0, Health(clown));
                 break;
             case "THE_GATES":
