@@ -204,9 +204,7 @@ public class AchievementsNotification : MonoBehaviour
     {
         ChangeIconSprite("Stage defense");
 
-        // The saved upgrade level is shifted down by 30 before the 30-per-step rule: a
-        // stageUpgradeLevel of 30 shows 30, and 32 shows 90.
-        var level = SavedAchievements.instance.stageUpgradeLevel - 30;
+        var level = SavedAchievements.instance.stageUpgradeLevel;
         var amountOfStageDefense = (level + 1) * 30;
 
         achievementTitle.text = "Is it a stage or a castle?";
@@ -219,8 +217,7 @@ public class AchievementsNotification : MonoBehaviour
         ChangeIconSprite("Barriers defense");
 
         var level = SavedAchievements.instance.barriersUpgradeLevel;
-        // Unlike the stage pop-up, no offset is subtracted here: barriersUpgradeLevel 0 shows 30,
-        // and 1 shows 60.
+        // Thirty per tier, as in the stage pop-up: barriersUpgradeLevel 0 shows 30, and 1 shows 60.
         var amountOfBarriersDefense = (level + 1) * 30;
 
         achievementTitle.text = "Walls of China!";

@@ -50,6 +50,7 @@ public class MapUIController : MonoBehaviour
             {
                 rateGamePanel.SetActive(true);
                 SavedGameProgress.instance.rateGamePanelWasShown = true;
+                PlayerProgress.SaveGameProgress();
             }
             else
             {
@@ -67,6 +68,7 @@ public class MapUIController : MonoBehaviour
 
         SavedGameProgress.instance.rateGamePanelWasShown = true;
         SavedGameProgress.instance.lastLevelNotificationShown = true;
+        PlayerProgress.SaveGameProgress();
         FindObjectOfType<NotificationSystem>().OnNotificationFinished -= ShowRateGamePanelAfterNotification;
     }
 

@@ -112,6 +112,22 @@ public class MapTests : GameTest
         Assert.True(SavedGameProgress.instance.isTourFinishedNotificationShown);
     }
 
+    // Issue 12 part 1: "Later" on the level-8 rate prompt is kept, so the map does not ask again.
+    [Fact]
+    public void J12_RatePromptAtLevel8_Later_IsNotShownOnTheNextReturnToTheMap()
+    {
+        StartMap(maxUnlockedLevel: 8);
+        Assert.True(Shown("RateGamePanel"));
+        Assert.True(Press("MapUIController.HideTable", "RateLaterButton"));
+
+        Assert.True(Press("MapUIController.LoadMenuScene"));
+        Assert.True(Press("MenuController.LoadMapScene"));
+        EngineHost.Run(3f);
+
+        Assert.Equal("Map", SceneManager.GetActiveScene().name);
+        Assert.False(Shown("RateGamePanel"));
+    }
+
     #endregion
 
     #region J13 Pick a level and play it
@@ -366,6 +382,7 @@ public class MapTests : GameTest
         Assert.True(SavedAchievements.instance.isNotificationStageUpgradeShown);
         EngineHost.Run(0.5f);
         Assert.True(Shown("AchievementPopUp"));
+        Assert.Equal("Your stage defense increased to 30. Take the prize.", Text("AchievementDescription"));
     }
 
     #endregion
