@@ -9,7 +9,7 @@ using UnityEngine;
 
 public class AddsController : MonoBehaviour
 {
-    public static AddsController instance;
+    private static AddsController instance;
 
     [SerializeField] private string appId = "YOUR_ADMOB_APP_ID";
     [SerializeField] private string bannerId = "YOUR_BANNER_AD_UNIT_ID";

@@ -62,6 +62,26 @@ public class GamePlayEndTests : GameTest
 
     static string Text(Component owner, string field) => EngineHost.Get<Text>(owner, field).text;
 
+    // J11 at a win: the interstitial GameUIManager requested at the level's start is shown, the win panel
+    // follows, and the next level drops it for a new one.
+    [Fact]
+    public void J11_AWinShowsTheInterstitialRequestedAtTheStart_TheNextLevelRequestsANewOne()
+    {
+        string printed = Printed(() =>
+        {
+            Play(1, 1);
+            WinLevel();
+            EngineHost.Run(1f);
+            Assert.Equal("1", Text(Object.FindObjectOfType<GameUIManager>(), "levelClearedNumber"));
+            Object.FindObjectOfType<GameUIController>().LoadNextLevel();
+            EngineHost.Run(1f);
+        });
+
+        var ads = printed.Split('\n').Where(l => l.StartsWith("Ads stand-in: interstitial"))
+            .Select(l => l.Split(' ')[4].TrimEnd(';')).ToArray();
+        Assert.Equal(new[] { "requested", "shown", "destroyed", "requested" }, ads);
+    }
+
     [Fact]
     public void J32_WinningALevelSavesStarsPaysDiamondBonusMoneyByAccuracyAndExperienceAndUnlocksTheNext()
     {

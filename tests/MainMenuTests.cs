@@ -391,23 +391,36 @@ public class MainMenuTests : GameTest, IDisposable
         throw new Exception("no bubble flew");
     }
 
-    [Fact]
-    public void J11_AdsReachTheAdStandInAndTheGameGoesOn()
+    // What the ad stand-in was asked since the last call, one step a line.
+    int adStepsSeen;
+    string[] AdSteps()
     {
-        Load("MainMenu");
-        Press("MenuController.MoreGames");
-        Assert.Contains("interstitial YOUR_INTERSTITIAL_AD_UNIT_ID shown", log.ToString());
+        string printed = log.ToString();
+        var steps = printed.Substring(adStepsSeen).Split('\n').Where(l => l.StartsWith("Ads stand-in: "))
+            .Select(l => l.Substring(14).Split(';')[0]).ToArray();
+        adStepsSeen = printed.Length;
+        return steps;
+    }
 
-        Press("MenuController.LoadMapScene");
+    [Fact]
+    public void J11_MoreGamesShowsAnInterstitialThenRequestsTheNext_TheMapsRewardVideoPaysNothing_TheGameGoesOn()
+    {
+        const string video = "reward video YOUR_REWARD_VIDEO_AD_UNIT_ID", interstitial = "interstitial YOUR_INTERSTITIAL_AD_UNIT_ID";
+        Load("MainMenu");
+        AdSteps();
+        Assert.True(Press("MenuController.MoreGames"));
+        Assert.Equal(new[] { video + " requested", interstitial + " requested",
+            interstitial + " shown", interstitial + " destroyed", interstitial + " requested" }, AdSteps());
+
+        Assert.True(Press("MenuController.LoadMapScene"));
         EngineHost.Run(1f);
         Assert.Equal("Map", SceneManager.GetActiveScene().name);
-        Press("MapUIManager.ShowAds");
-        Assert.Contains("reward video YOUR_REWARD_VIDEO_AD_UNIT_ID shown", log.ToString());
-
-        AddsController.instance.RequestInterstitial();
-        AddsController.instance.ShowInterstitialLevelAd();
+        AdSteps();
+        Assert.True(Press("MapUIManager.ShowAds"));
+        Assert.Equal(new[] { video + " shown", video + " requested" }, AdSteps());
         EngineHost.Run(0.5f);
-        Assert.Equal(2, log.ToString().Split('\n').Count(l => l.Contains("interstitial YOUR_INTERSTITIAL_AD_UNIT_ID shown")));
+        Assert.Equal(2500f, SavedPlayerVariables.instance.earnedMoney);
+        Assert.Equal("2500", Find("moneyText").GetComponent<Text>().text);
         NoExceptions();
     }
 

@@ -16,7 +16,7 @@ using System.Threading.Tasks;
 
 namespace Leaderboards
 {
-    public class LeaderboardServer : IDisposable
+    public class LeaderboardServer
     {
         private class Entry
         {
@@ -29,7 +29,6 @@ namespace Leaderboards
         private readonly Dictionary<string, List<Entry>> boardsByPublicCode = new Dictionary<string, List<Entry>>();
         private readonly object boardsLock = new object();
         private TcpListener listener;
-        private Task acceptLoop;
 
         /// <summary>A server for 127.0.0.1 and this port; 0 lets the system pick a free one (see Port after Start).</summary>
         public LeaderboardServer(int port)
@@ -62,29 +61,7 @@ namespace Leaderboards
             listener = new TcpListener(IPAddress.Loopback, requestedPort);
             listener.Start();
             Port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            acceptLoop = Task.Run(AcceptClients);
-        }
-
-        public void Stop()
-        {
-            if (listener == null)
-            {
-                return;
-            }
-            listener.Stop();
-            try
-            {
-                acceptLoop.Wait();
-            }
-            catch (AggregateException)
-            {
-            }
-            listener = null;
-        }
-
-        public void Dispose()
-        {
-            Stop();
+            Task.Run(AcceptClients);
         }
 
         private async Task AcceptClients()
