@@ -268,6 +268,8 @@ public static partial class Scenes
         var strike = bolt.AddComponent<BoxCollider2D>();
         strike.size = new Vector2(1, 4);
         strike.offset = new Vector2(0, -4);
+        bolt.AddComponent<Animator>().AddBehaviour<SMBDeactivateOnExit>();
+        bolt.AddComponent<Clips>().Add("", "SMBDeactivateOnExit", 1);
         bolt.AddComponent<ThunderBolt>();
         Set(thunder, "thunderCloudAnimationPrefab", bolt);
         var crowdDiveSkill = Skill<CrowdDiveSkill>("CROWD_DIVER", canvas);

@@ -77,6 +77,16 @@ public abstract class GamePlayTest : GameTest
 
     protected static void SetField(object target, string field, object value) => EngineHost.SetField(target, field, value);
 
+    // Frames as the host runs them: the physics' and animators' messages delivered after each.
+    protected static void RunWithContacts(float seconds)
+    {
+        for (int i = 0; i < seconds / 0.02f; i++)
+        {
+            EngineHost.Frame();
+            Contacts.Deliver();
+        }
+    }
+
     protected static float Health(GameObject enemy) => enemy.GetComponent<EnemyHealth>().CurrentHealthPoints;
 
     protected static bool Flag(GameObject enemy, EnemyAIBase.Modifiers flag) => enemy.GetComponent<EnemyAIBase>().GetAIFlag(flag);
@@ -143,6 +153,23 @@ public class GamePlayTests : GamePlayTest
     }
 
     [Fact]
+    public void J24_EachAreaBringsItsOwnKindsMoreEnemiesAsItGoesOnEventsAndItsBossLast()
+    {
+        var levels = Enumerable.Range(0, GameSetting.NUMBER_OF_LEVELS).Select(Scenes.LevelWaves).ToList();
+        int Enemies(int level) => levels[level].Sum(w => w.type == EnemyInformation.WaveType.Event ? 0 : w.EnemiesInWaveCount);
+        IEnumerable<string> Kinds(int area) => levels.Skip(15 * area).Take(15).SelectMany(l => l).Select(w => w.Prefab.name).Distinct();
+
+        Assert.All(Enumerable.Range(1, 13), l => Assert.True(Enemies(l + 1) >= Enemies(l)));
+        Assert.Empty(Kinds(0).Intersect(Kinds(1)));
+        Assert.Equal(5, Kinds(1).Count(k => k != "Magician"));
+        Assert.Equal(("Magician", EnemyInformation.WaveType.Boss), (levels[GameSetting.END_LEVEL_CIRCUS].Last().Prefab.name, levels[GameSetting.END_LEVEL_CIRCUS].Last().type));
+        Assert.Equal("Dracula", levels[GameSetting.END_LEVEL_CEMETERY].Last().Prefab.name);
+        Assert.Contains(levels[GameSetting.END_LEVEL_CITY], w => w.type == EnemyInformation.WaveType.Event && w.Prefab.GetComponent<PoliceEvent>() != null);
+        Assert.Contains(levels[4], w => w.type == EnemyInformation.WaveType.Event && w.Prefab.GetComponent<GameEventTrampController>() != null);
+        Assert.True(levels[0][0].Prefab.GetComponent<TutorialEnemy>() != null);
+    }
+
+    [Fact]
     public void J24_MoreEnemiesThanSpawnPointsShareThemInTurn()
     {
         Load("MainMenu");
@@ -177,6 +204,19 @@ public class GamePlayTests : GamePlayTest
         EngineHost.Run(1f);
         Assert.Equal(2, AccuracyManager.instance.NotesFired);
         Assert.True(GameObject.Find("Guitarist").GetComponent<Animator>().GetBool("idle"));
+    }
+
+    [Fact]
+    public void J25_NotesFlyAcrossTheFieldAndHitWhatTheyReach()
+    {
+        Play(Scenes.Wave(Bunny, 1, 60));
+        var bunny = EnemiesManager.instance.ActiveEnemies[0];
+        var health = Health(bunny);
+
+        Finger(bunny.transform.position.x - 1, bunny.transform.position.y);
+        RunWithContacts(2f);
+
+        Assert.True(Health(bunny) < health);
     }
 
     [Fact]
@@ -345,6 +385,20 @@ public class GamePlayTests : GamePlayTest
         Kill(EnemiesManager.instance.ActiveEnemies.First(e => e.name.StartsWith("Bunny")));
         Assert.Equal(0, Time.timeScale);
         Assert.Equal(3, SavedGameProgress.instance.starsUnlockedOnLevels[1]);
+    }
+
+    [Fact]
+    public void J27_TrampWakesComesUpAndWalksTheStageThroughHisAnimatorsStates()
+    {
+        Play(Scenes.Wave(Bunny, 1, 1), Event("TrampEvent"));
+        var tramp = Object.FindObjectOfType<EnemyTrampAI>();
+
+        for (int i = 0; i < 40 && tramp.trampState <= EnemyTrampAI.TrampState.ComingUp; i++) RunWithContacts(0.5f);
+
+        Assert.True(tramp.trampState >= EnemyTrampAI.TrampState.Walking);
+        Assert.Equal(0.65f, tramp.transform.localScale.x, 2);
+        tramp.GetComponent<EnemyControllerBase>().ProjectileHitEnemy(1);
+        Assert.Equal(10, Health(tramp.gameObject));
     }
 
     [Fact]
@@ -527,14 +581,6 @@ public class GamePlayTests : GamePlayTest
     }
 
     // Frames as the host runs them: the trigger contacts of overlapping boxes are delivered after each.
-    static void RunWithContacts(float seconds)
-    {
-        for (int i = 0; i < seconds / 0.02f; i++)
-        {
-            EngineHost.Frame();
-            Contacts.Deliver();
-        }
-    }
 
     [Theory]
     [InlineData("AUTOGRAPHER")]
