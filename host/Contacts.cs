@@ -9,18 +9,21 @@ using UnityEngine;
 public static class Contacts
 {
     static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
+    static HashSet<Collider2D> present = new HashSet<Collider2D>();
 
     public static void Deliver()
     {
+        // A box made in this frame meets others from the next one, after its Start, as in the engine's physics step.
+        var boxes = new HashSet<Collider2D>(Object.FindObjectsOfType<BoxCollider2D>());
         var now = new HashSet<(Collider2D, Collider2D)>();
         foreach (var body in Object.FindObjectsOfType<Rigidbody2D>())
         {
             var box = body.GetComponent<BoxCollider2D>();
-            if (box == null || !box.enabled) continue;
+            if (box == null || !box.enabled || !present.Contains(box)) continue;
             Vector3 scale = box.transform.lossyScale;
             var size = new Vector2(box.size.x * Mathf.Abs(scale.x), box.size.y * Mathf.Abs(scale.y));
             foreach (var other in Physics2D.OverlapBoxAll((Vector2)box.transform.position + box.offset, size, 0))
-                if (other != box && !now.Contains((other, box))) now.Add((box, other));
+                if (other != box && present.Contains(other) && !now.Contains((other, box))) now.Add((box, other));
         }
         foreach (var (a, b) in now.Where(pair => !touching.Contains(pair)).ToList())
         {
@@ -33,6 +36,7 @@ public static class Contacts
             b.SendMessage("OnTriggerExit2D", a);
         }
         touching = now;
+        present = boxes;
 
         foreach (var clips in Object.FindObjectsOfType<Clips>()) clips.Play();
     }
@@ -71,10 +75,11 @@ public class Clips : MonoBehaviour
     public void Play()
     {
         var animator = GetComponent<Animator>();
+        var set = clips.Where(c => animator.IsTriggerSet(c.when)).Select(c => c.when).ToList();
         foreach (var clip in clips.Where(c => c.when != ""))
         {
             string name = clip.when.TrimStart('!');
-            bool on = animator.GetBool(name), started = animator.IsTriggerSet(name) || (name != clip.when ? clip.last && !on : on && !clip.last);
+            bool on = animator.GetBool(name), started = set.Contains(name) || (name != clip.when ? clip.last && !on : on && !clip.last);
             clip.last = on;
             animator.ResetTrigger(name);
             if (clip.left < 0 && started)

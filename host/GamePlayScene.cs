@@ -188,7 +188,7 @@ public static partial class Scenes
         Drawn("TrampCloud", trampEvent.transform).AddComponent<TrampCloudController>();
         var tramp = Enemy<EnemyTrampController, EnemyTrampAI, EnemyTrampMovement>("TrampEnemy", 10, 1, 20, trampEvent.transform);
         tramp.transform.position = new Vector3(7, -1.2f);
-        tramp.GetComponent<Animator>().GetBehaviour<EnemyDie>().incrementGameManagerEnemiesKilled = false;
+        NotCounted(tramp);
         foreach (var state in new[] { SMBTramp.Type.WakeUp, SMBTramp.Type.Walking, SMBTramp.Type.GoingToBench, SMBTramp.Type.SetSleeping })
             tramp.GetComponent<Animator>().AddBehaviour<SMBTramp>().type = state;
         tramp.GetComponent<Clips>().Add("wakeup", "SMBTramp", 1.5f, "WakeUp").Add("danceonce", null, 1, then: "SMBTramp Walking")
@@ -207,7 +207,7 @@ public static partial class Scenes
         Set(police, "startPosition", Point("PoliceStart", police.transform, 11, -3));
         var hooligan = Enemy<EnemyHooliganController, LandEnemyAI, LandEnemyMovement>("Hooligan", 6, 0.7f, 10, prefabs);
         // The hooligans the police brings come on top of the level's count (its event counts the policeman only).
-        hooligan.GetComponent<Animator>().GetBehaviour<EnemyDie>().incrementGameManagerEnemiesKilled = false;
+        NotCounted(hooligan);
         Set(police, "hooliganPrefab", hooligan);
         Set(police, "hooliganWithDogPrefab", hooligan);
         var donut = Drawn("Donut", prefabs);
@@ -391,7 +391,7 @@ public static partial class Scenes
         kinds[lady.name = "TutorialLady"] = lady;
         var hooligan = Kind<EnemyHooliganController, LandEnemyAI, LandEnemyMovement>("Hooligan", 6, 0.7f, 10,
             enemy => enemy.GetComponent<Clips>().Add("batBreakEvent", "SMBBatBreak", 0.5f).GetComponent<Animator>().AddBehaviour<SMBBatBreak>(), melee: true);
-        var dog = Kind<LandEnemyController, LandEnemyAI, LandEnemyMovement>("Dog", 6, 1.2f, 7, null, melee: true);
+        var dog = Kind<LandEnemyController, LandEnemyAI, LandEnemyMovement>("Dog", 6, 1.2f, 7, e => NotCounted(e), melee: true);
         Kind<EnemyHooliganWithDogController, LandEnemyAI, LandEnemyMovement>("HooliganWithDog", 6, 1, 7, enemy =>
         {
             Set(enemy.GetComponent<EnemyHooliganWithDogController>(), "dogPrefab", dog);
@@ -431,12 +431,17 @@ public static partial class Scenes
             enemy.GetComponent<Animator>().AddBehaviour<SMBGraffitiDisappear>();
             enemy.GetComponent<Clips>().Add("disappear", "SMBGraffitiDisappear", 0.5f).Add("!disappear", "SMBGraffitiAppeared", 0.5f);
         });
-        var snake = Kind<LandEnemyController, LandEnemyAI, LandEnemyMovement>("Snake", 6, 1, 7, enemy => Set(enemy.AddComponent<EnemySnakeAttack>(), "attackStrength", 1f));
+        var snake = Kind<LandEnemyController, LandEnemyAI, LandEnemyMovement>("Snake", 6, 1, 7, enemy =>
+        {
+            Set(enemy.AddComponent<EnemySnakeAttack>(), "attackStrength", 1f);
+            NotCounted(enemy);
+        });
         // The pile falls as gravity would take it, until it lands.
         var pile = Drawn("SnakesPile", enemyPrefabs.transform);
         pile.AddComponent<Rigidbody2D>().velocity = new Vector2(0, -4);
         pile.AddComponent<Animator>().AddBehaviour<SMBSnakesPileFallen>();
-        pile.AddComponent<Clips>().Add("fall", "SMBSnakesPileFallen", 0.5f);
+        pile.GetComponent<Animator>().AddBehaviour<SMBDeactivateOnExit>();
+        pile.AddComponent<Clips>().Add("fall", "SMBSnakesPileFallen", 0.5f).Add("fall", "SMBDeactivateOnExit", 0.5f);
         Set(pile.AddComponent<SnakesPile>(), "snakePrefabs", new[] { snake });
         var cover = Drawn("BasketCover", enemyPrefabs.transform);
         cover.AddComponent<BoxCollider2D>();
@@ -449,7 +454,7 @@ public static partial class Scenes
             Set(enemy.GetComponent<EnemyAcrobatController>(), "basketCoverPrefab", cover);
             enemy.GetComponent<Clips>().Add("swingWithSnakes", null, 1, message: "DropSnakes");
         });
-        var cannonMan = Kind<EnemyCannonManController, EnemyCannonManAI, EnemyCannonManMovement>("CannonMan", 6, 1, 7);
+        var cannonMan = Kind<EnemyCannonManController, EnemyCannonManAI, EnemyCannonManMovement>("CannonMan", 6, 1, 7, e => NotCounted(e));
         Kind<EnemyCannonController, EnemyCannonAI, LandEnemyMovement>("Cannon", 6, 1, 7, enemy =>
         {
             Set(enemy.GetComponent<EnemyCannonController>(), "cannonManPrefab", cannonMan);
@@ -483,8 +488,8 @@ public static partial class Scenes
             charm.AddComponent<EnemyCharmProjectile>();
             var tricks = enemy.AddComponent<EnemyMagicianAttacks>();
             Set(tricks, "charmProjectilePrefab", charm);
-            Set(tricks, "bunnyPrefab", bunny);
-            Set(tricks, "dovePrefab", dove);
+            Set(tricks, "bunnyPrefab", NotCounted(Object.Instantiate(bunny, enemyPrefabs.transform)));
+            Set(tricks, "dovePrefab", NotCounted(Object.Instantiate(dove, enemyPrefabs.transform)));
             var clips = enemy.GetComponent<Clips>();
             foreach (var (trigger, action) in new[] { ("teleport", "TeleportStart"), ("bunny", "BunnySpawn"), ("dove", "DoveSpawn"), ("castSpell", "CastSpell") })
             {
@@ -497,7 +502,7 @@ public static partial class Scenes
             Object.DestroyImmediate(enemy.GetComponent<EnemyHealth>());
             Set(enemy.AddComponent<DraculaHealth>(), "maxHealthPoints", 1f);
             var controller = enemy.GetComponent<DraculaController>();
-            Set(controller, "batPrefab", Kind<DraculaBatController, FlyingEnemyAI, DraculaBatMovement>("DraculaBat", 6, 1, 7));
+            Set(controller, "batPrefab", Kind<DraculaBatController, FlyingEnemyAI, DraculaBatMovement>("DraculaBat", 6, 1, 7, e => NotCounted(e)));
             controller.maxBatNumber = 3;
             enemy.GetComponent<Animator>().AddBehaviour<SMBDraculaTransformAppeardEnd>();
             enemy.GetComponent<Animator>().AddBehaviour<SMDraculaEndTransform>();
@@ -518,6 +523,14 @@ public static partial class Scenes
         if (!melee) Object.DestroyImmediate(enemy.GetComponent<EnemyMeleeAttack>());
         parts?.Invoke(enemy);
         return kinds[name] = enemy;
+    }
+
+    // An enemy that another brings in (a pile's snake, a cannon's man, a trick's creature, Dracula's bat, the dog
+    // let loose), on top of the level's count.
+    static GameObject NotCounted(GameObject enemy)
+    {
+        enemy.GetComponent<Animator>().GetBehaviour<EnemyDie>().incrementGameManagerEnemiesKilled = false;
+        return enemy;
     }
 
     static void Scarer(string name, EnemyWhoScares.Type type, bandEnumerator.BandMembers member)

@@ -77,7 +77,6 @@ public class EnemyTrampMovement : LandEnemyMovement
 
     private void ArrivedToBench()
     {
-        enemyTrampAI.trampState = EnemyTrampAI.TrampState.Sleeping;
         enemyCore._Animator.SetTrigger("arrivedtobench");
         transform.position   = benchCoordinate.position;
         transform.localScale = Vector3.one * 0.38f;

@@ -388,7 +388,7 @@ public class GamePlayTests : GamePlayTest
     }
 
     [Fact]
-    public void J27_TrampWakesComesUpAndWalksTheStageThroughHisAnimatorsStates()
+    public void J27_TrampWakesWalksTheStageAndBackToHisBenchThroughHisAnimatorsStatesWhichEndsTheEvent()
     {
         Play(Scenes.Wave(Bunny, 1, 1), Event("TrampEvent"));
         var tramp = Object.FindObjectOfType<EnemyTrampAI>();
@@ -399,6 +399,11 @@ public class GamePlayTests : GamePlayTest
         Assert.Equal(0.65f, tramp.transform.localScale.x, 2);
         tramp.GetComponent<EnemyControllerBase>().ProjectileHitEnemy(1);
         Assert.Equal(10, Health(tramp.gameObject));
+
+        tramp.SetReturningToEndPoint();
+        for (int i = 0; i < 60 && tramp.trampState != EnemyTrampAI.TrampState.Sleeping; i++) RunWithContacts(0.5f);
+        Assert.Equal(0.38f, tramp.transform.localScale.x, 2);
+        Assert.False(Object.FindObjectOfType<GameEventTrampController>().IsGoingOn);
     }
 
     [Fact]
