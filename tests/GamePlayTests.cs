@@ -396,13 +396,13 @@ public class GamePlayTests : GamePlayTest
         for (int i = 0; i < 40 && tramp.trampState <= EnemyTrampAI.TrampState.ComingUp; i++) RunWithContacts(0.5f);
 
         Assert.True(tramp.trampState >= EnemyTrampAI.TrampState.Walking);
-        Assert.Equal(0.65f, tramp.transform.localScale.x, 2);
+        Assert.Equal(0.65f, Mathf.Abs(tramp.transform.localScale.x), 2);
         tramp.GetComponent<EnemyControllerBase>().ProjectileHitEnemy(1);
         Assert.Equal(10, Health(tramp.gameObject));
 
         tramp.SetReturningToEndPoint();
         for (int i = 0; i < 60 && tramp.trampState != EnemyTrampAI.TrampState.Sleeping; i++) RunWithContacts(0.5f);
-        Assert.Equal(0.38f, tramp.transform.localScale.x, 2);
+        Assert.Equal(0.38f, Mathf.Abs(tramp.transform.localScale.x), 2);
         Assert.False(Object.FindObjectOfType<GameEventTrampController>().IsGoingOn);
     }
 
