@@ -1,6 +1,6 @@
 // The start: loads the main menu and runs the engine's frame loop. Each line typed on standard input
 // stands in for a player's touch (see README): press Class.Method [argument], key NAME, touch X Y,
-// release, wait SECONDS, show, quit.
+// release, wheel STEPS, middle, wait SECONDS, show, quit.
 using System;
 using System.Diagnostics;
 using System.Globalization;
@@ -72,6 +72,14 @@ public static class Program
                 EngineHost.Frame();
                 Input.SetTouches();
                 break;
+            case "wheel" when words.Length == 2:
+                Input.SetScrollDelta(new Vector2(0, Number(words[1])));
+                break;
+            case "middle":
+                Input.SetMouseButton(2, true);
+                EngineHost.Frame();
+                Input.SetMouseButton(2, false);
+                break;
             case "wait" when words.Length == 2:
                 Run(Number(words[1]));
                 break;
@@ -79,7 +87,7 @@ public static class Program
                 Show();
                 break;
             default:
-                Console.WriteLine("? commands: press Class.Method [argument] | key NAME | touch X Y | release | wait SECONDS | show | quit");
+                Console.WriteLine("? commands: press Class.Method [argument] | key NAME | touch X Y | release | wheel STEPS | middle | wait SECONDS | show | quit");
                 break;
         }
     }
@@ -104,10 +112,12 @@ public static class Program
         return float.Parse(word, CultureInfo.InvariantCulture);
     }
 
-    // Calls the public handler as the button wired to it would: the scene's button that calls it (with
-    // the button's other handlers), refused while that button is hidden, not interactable or blocked;
-    // with no such button, the first active component of that class. "Name/Class.Method" picks the
-    // button, or the object holding the component, of that name.
+    // What a player's touch reaches: the scene's button wired to that handler (all of the button's handlers
+    // run), refused while it is hidden, not interactable or blocked; the event-system handlers (drag, drop,
+    // pointer) of an object on screen; the setters that stand for typing or moving a control.
+    // "Name/Class.Method" picks the button, or the object, of that name.
+    static readonly string[] Setters = { "Text.set_text", "Slider.set_value" };
+
     static void Press(string handler, string argument)
     {
         string objectName = null;
@@ -134,7 +144,7 @@ public static class Program
         if (wired.Count > 0)
         {
             var shown = wired.Where(w => w.button.gameObject.activeInHierarchy).ToList();
-            var pressed = shown.FirstOrDefault(w => w.button.interactable && !Blocked(w.button.transform));
+            var pressed = shown.FirstOrDefault(w => Scenes.Pressable(w.button));
             if (pressed.button == null)
             {
                 Console.WriteLine(shown.Count == 0 ? "! no button for " + handler + " on screen"
@@ -144,25 +154,25 @@ public static class Program
             Console.WriteLine("> " + pressed.button.name);
             foreach (var w in Scenes.OnButton(pressed.button).ToList())
             {
-                if (w.handler == pressed.handler && w.target == pressed.target && argument != null) Call(method, w.target, argument);
-                else if (w.call != null) w.call();
+                if (w.call != null) w.call();
                 else Call(w.target.GetType().GetMethod(w.handler.Substring(w.handler.LastIndexOf('.') + 1)), w.target, null);
             }
             return;
         }
-
-        UnityEngine.Object target;
-        if (type == typeof(GameObject)) target = objectName == null ? null : Scenes.FindAny(objectName);
-        else
+        if (!Setters.Contains(type.Name + "." + methodName)
+            && !type.GetInterfaces().Any(i => i.Namespace == typeof(IEventSystemHandler).Namespace && i.GetMethod(methodName) != null))
         {
-            var found = (Array)typeof(UnityEngine.Object).GetMethods()
-                .First(m => m.Name == "FindObjectsOfType" && m.IsGenericMethod && m.GetParameters().Length == 0)
-                .MakeGenericMethod(type).Invoke(null, null);
-            target = found.Cast<Component>().FirstOrDefault(c => objectName == null || c.name == objectName);
+            Console.WriteLine("! no button calls " + handler);
+            return;
         }
+
+        var found = (Array)typeof(UnityEngine.Object).GetMethods()
+            .First(m => m.Name == "FindObjectsOfType" && m.IsGenericMethod && m.GetParameters().Length == 0)
+            .MakeGenericMethod(type).Invoke(null, null);
+        var target = found.Cast<Component>().FirstOrDefault(c => (objectName == null || c.name == objectName) && !Scenes.Blocked(c.transform));
         if (target == null)
         {
-            Console.WriteLine("! no active " + className + (objectName != null ? " on " + objectName : "") + " in scene " + SceneManager.GetActiveScene().name);
+            Console.WriteLine("! no " + className + (objectName != null ? " on " + objectName : "") + " on screen in scene " + SceneManager.GetActiveScene().name);
             return;
         }
         Console.WriteLine("> " + target.name + ": " + type.Name + "." + methodName + (argument != null ? " " + argument : ""));
@@ -174,33 +184,19 @@ public static class Program
         method.Invoke(target, method.GetParameters().Select(p => Convert(argument, p.ParameterType)).ToArray());
     }
 
-    // A touch does not reach a button under a canvas whose raycaster is off.
-    static bool Blocked(Transform t)
-    {
-        for (; t != null; t = t.parent)
-        {
-            var raycaster = t.GetComponent<GraphicRaycaster>();
-            if (raycaster != null && !raycaster.enabled) return true;
-        }
-        return false;
-    }
-
     static object Convert(string argument, Type type)
     {
         if (argument == null) return type.IsValueType ? Activator.CreateInstance(type) : null;
         if (type == typeof(string)) return argument;
-        if (type.IsEnum) return Enum.Parse(type, argument, true);
         if (type == typeof(PointerEventData))
         {
             var xy = argument.Split(' ', StringSplitOptions.RemoveEmptyEntries);
             return new PointerEventData(EventSystem.current) { position = new Vector2(Number(xy[0]), Number(xy[1])) };
         }
-        if (type == typeof(GameObject)) return Scenes.FindAny(argument) ?? throw new ArgumentException("no object named " + argument);
-        if (typeof(Component).IsAssignableFrom(type)) return Scenes.FindAny(argument)?.GetComponents<Component>().FirstOrDefault(type.IsInstanceOfType) ?? throw new ArgumentException("no " + type.Name + " on " + argument);
         return System.Convert.ChangeType(argument, type, CultureInfo.InvariantCulture);
     }
 
-    // The active scene and the texts that are on screen.
+    // The active scene and the texts that are on screen; in a fight, each enemy and the stage's health too.
     static void Show()
     {
         Console.WriteLine("scene " + SceneManager.GetActiveScene().name);
@@ -209,5 +205,10 @@ public static class Program
             if (text.enabled && !string.IsNullOrEmpty(text.text))
                 Console.WriteLine("  " + text.name + ": " + text.text.Replace("\n", " / "));
         }
+        if (SceneManager.GetActiveScene().name != "GamePlay" || GameSetting.referenceStage == null) return;
+        foreach (EnemyHealth enemy in UnityEngine.Object.FindObjectsOfType<EnemyHealth>())
+            Console.WriteLine(FormattableString.Invariant($"  enemy {enemy.name} at ({enemy.transform.position.x:0.0}, {enemy.transform.position.y:0.0}): health {enemy.CurrentHealthPoints:0.#}/{enemy.MaxHealthPoints:0.#}"));
+        var stage = GameSetting.referenceStage;
+        Console.WriteLine(FormattableString.Invariant($"  stage health {stage.HealthActual:0.#}/{stage.StageHealthAtStart:0.#}"));
     }
 }

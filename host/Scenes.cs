@@ -135,6 +135,26 @@ public static partial class Scenes
         return wirings.Where(w => w.button == button);
     }
 
+    // Whether a touch reaches the button: shown, interactable and not blocked.
+    public static bool Pressable(Button button)
+    {
+        return button.gameObject.activeInHierarchy && button.interactable && !Blocked(button.transform);
+    }
+
+    // A touch does not reach what lies under a canvas whose raycaster is off, or under a canvas group that
+    // is not interactable or lets touches through (a table faded out).
+    public static bool Blocked(Transform t)
+    {
+        for (; t != null; t = t.parent)
+        {
+            var raycaster = t.GetComponent<GraphicRaycaster>();
+            var group = t.GetComponent<CanvasGroup>();
+            if (raycaster != null && !raycaster.enabled || group != null && group.enabled && (!group.interactable || !group.blocksRaycasts)) return true;
+            if (group != null && group.enabled && group.ignoreParentGroups) break;
+        }
+        return false;
+    }
+
     static Button Btn(string name, Transform parent, UnityEngine.Object target = null, string method = null, Action call = null)
     {
         var image = Img(name, parent);

@@ -136,4 +136,25 @@ public class AcrossScenesTests : GameTest
         Assert.Contains("sign-in requested", printed);
         Assert.Contains("False", printed.Split(Environment.NewLine));
     }
+
+    // Issue 11 parts 1 to 3: the host's typed lines do only what a player's hands can: a press reaches a button
+    // on screen (not one on a faded-out table), an input setter, no unwired handler; the wheel and the middle
+    // button reach the time-scale cheats.
+    [Fact]
+    public void TheHostsLinesReachOnlyWhatAPlayerCan()
+    {
+        var input = Console.In;
+        Console.SetIn(new StringReader(string.Join("\n", "press FlyingNotesSpawner.SetBubblesPoppedText 99",
+            "press BandNameInput/Text.set_text The Rockers", "press MainMenuUIManager.SaveBandName", "press MenuController.LoadMapScene",
+            "wait 1.5", "press PlayLevel0/Unlock.UpgradeSkillsBeforePlaying", "press MapUIController.PlayLevel", "wait 1.5",
+            "wheel 1", "middle", "wheel -1", "press GameUIController.Resume", "press GameUIController.Resume", "quit")));
+        string printed;
+        try { printed = Printed(Program.Main); }
+        finally { Console.SetIn(input); }
+
+        Assert.Contains("! no button calls FlyingNotesSpawner.SetBubblesPoppedText", printed);
+        Assert.Equal("The Rockers", PlayerPrefs.GetString("BAND_NAME"));
+        Assert.Contains("Cheats: SET TIME SCALE: 0.9", printed);
+        Assert.Contains("! button ResumeButton is blocked", printed);
+    }
 }

@@ -38,12 +38,12 @@ public class MainMenuTests : GameTest, IDisposable
     #region How a player and the device act
 
     // A touch on the button wired to that handler, as the host presses it: refused while the button
-    // is hidden or not interactable; otherwise every handler of the button runs.
+    // is hidden, not interactable or blocked; otherwise every handler of the button runs.
     static bool Press(string handler, string buttonName = null)
     {
         var wired = Scenes.ButtonsFor(handler)
             .Where(w => buttonName == null || w.button.name == buttonName || w.target.name == buttonName)
-            .FirstOrDefault(w => w.button.gameObject.activeInHierarchy && w.button.interactable);
+            .FirstOrDefault(w => Scenes.Pressable(w.button));
         if (wired.button == null) return false;
         foreach (var w in Scenes.OnButton(wired.button).ToList())
         {

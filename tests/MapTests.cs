@@ -30,7 +30,7 @@ public class MapTests : GameTest
     {
         var wired = Scenes.ButtonsFor(handler).Where(w => buttonName == null || w.button.name == buttonName).ToList();
         Assert.NotEmpty(wired);
-        var button = wired.Select(w => w.button).FirstOrDefault(b => b.gameObject.activeInHierarchy && b.interactable && !Blocked(b.transform));
+        var button = wired.Select(w => w.button).FirstOrDefault(Scenes.Pressable);
         if (button == null) return false;
         foreach (var w in Scenes.OnButton(button).ToList())
         {
@@ -43,16 +43,6 @@ public class MapTests : GameTest
         }
         EngineHost.Run(0.1f);
         return true;
-    }
-
-    static bool Blocked(Transform t)
-    {
-        for (; t != null; t = t.parent)
-        {
-            var raycaster = t.GetComponent<GraphicRaycaster>();
-            if (raycaster != null && !raycaster.enabled) return true;
-        }
-        return false;
     }
 
     static string Text(string name) => Scenes.FindAny(name).GetComponent<Text>().text;
