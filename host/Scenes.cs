@@ -127,12 +127,28 @@ public static partial class Scenes
 
     public static IEnumerable<Wiring> ButtonsFor(string handler)
     {
-        return wirings.Where(w => w.button != null && w.handler == handler);
+        return Wired().Where(w => w.handler == handler);
     }
 
     public static IEnumerable<Wiring> OnButton(Button button)
     {
-        return wirings.Where(w => w.button == button);
+        return Wired().Where(w => w.button == button);
+    }
+
+    // The wirings, and those of each copy of a wired prefab (Instantiate names it "(Clone)"): the copy's
+    // button calls the copy's own components.
+    static IEnumerable<Wiring> Wired()
+    {
+        var copies = UnityEngine.Object.FindObjectsOfType<Button>().Where(b => b.name.EndsWith("(Clone)")).ToList();
+        foreach (var w in wirings.Where(w => w.button != null).ToList())
+        {
+            yield return w;
+            foreach (var copy in copies.Where(b => b.name == w.button.name + "(Clone)"))
+            {
+                var own = w.target is Component c && c.gameObject == w.button.gameObject ? copy.GetComponents<Component>().First(x => x.GetType() == c.GetType()) : null;
+                yield return new Wiring { button = copy, handler = w.handler, target = own ?? w.target };
+            }
+        }
     }
 
     // Whether a touch reaches the button: shown, interactable and not blocked.
@@ -348,7 +364,11 @@ public static partial class Scenes
         var noteInBubble = Img("NoteInBubble", prefabs.transform).gameObject;
         noteInBubble.AddComponent<FlyingNoteController>();
         noteInBubble.AddComponent<Animator>().runtimeAnimatorController = (RuntimeAnimatorController)Resources.Load("Animations/Bubble");
-        noteInBubble.AddComponent<BubblePopMinigame>();
+        var bubble = noteInBubble.AddComponent<BubblePopMinigame>();
+        // One tap on a bubble pops it: its button calls both of that bubble's handlers.
+        var tap = noteInBubble.AddComponent<Button>();
+        On(tap, bubble, "BubblePop");
+        On(tap, noteInBubble.GetComponent<FlyingNoteController>(), "PopBubble");
         Set(notes, "note", note);
         Set(notes, "noteInBubble", noteInBubble);
         Set(notes, "noteSprites", new[] { Art("Note1"), Art("Note2") });
@@ -556,13 +576,14 @@ public static partial class Scenes
         var musicians = MusiciansPanel(canvas, cooldown, guide, start.gameObject);
         var skills = SkillsPanel(canvas, guide);
         var shop = ShopPanel(canvas);
+        UpgradeTabs(upgrades.transform, musicians, skills);
         // Closing a panel lets the map swipe again.
         var swipe = FindUnder(canvas, "SwipeManager").GetComponent<SwipeManager>();
         foreach (var close in new[] { "UpgradesCloseButton", "MusiciansBackButton", "SkillsCloseButton" })
             On(FindUnder(canvas, close).GetComponent<Button>(), swipe, "SetSwypeEnabled", () => swipe.SetSwypeEnabled(true));
         Set(ui, "shopValuesPanel", shop);
         var upgradesButton = Guided(Btn("UpgradesButton", canvas, map, "ActivateTable", () => map.ActivateTable(upgrades)));
-        On(upgradesButton, guide, "ActivateGuitaristUpgradeButton");
+        On(upgradesButton, guide, "ActivateAttackPanel");
         var musiciansButton = Guided(Btn("MusiciansButton", canvas, map, "ActivateMusiciansPanel", () => map.ActivateMusiciansPanel(musicians)));
         On(musiciansButton, guide, "ActivateBassistPanelGuideObjects");
         var skillsButton = Guided(Btn("SkillsButton", canvas, map, "ActivateSkillPanels", () => map.ActivateSkillPanels(skills)));
@@ -639,7 +660,8 @@ public static partial class Scenes
         }).ToArray();
 
         var guideLevels = new[] { "levelTutorial", "levelOne", "levelTwo", "levelThree", "levelFour", "levelFive", "levelSix" };
-        var guideHandlers = new[] { "DisActiveFirstObjectsFromGuide", "levelOneDisactive", "levelTwoDisactive", "LevelThreeIfGuideIsDone", "LevelFourDisactive", "LevelFiveDisactive", "LevelSixIfGuideIsDone" };
+        var guideHandlers = new[] { "DisActiveFirstObjectsFromGuide", "levelOneDisactive", "levelTwoDisactive", "DisActiveSecondObjectsFromGuide LevelThreeIfGuideIsDone",
+            "LevelFourDisactive", "LevelFiveDisactive", "DisActivateThirdObjectsFromGuide ActivateGuitaristUpgradeButton LevelSixIfGuideIsDone" };
         var unlocks = new Unlock[60];
         for (int i = 0; i < unlocks.Length; i++)
         {
@@ -662,7 +684,7 @@ public static partial class Scenes
             if (i < guideLevels.Length)
             {
                 Set(guide, guideLevels[i], Guided(unlock).gameObject);
-                On(play, guide, guideHandlers[i]);
+                foreach (var handler in guideHandlers[i].Split(' ')) On(play, guide, handler);
             }
             unlocks[i] = unlock;
         }
@@ -690,10 +712,11 @@ public static partial class Scenes
     static GameObject UpgradesPanel(Transform canvas, UpgradeCooldown cooldown, GuideScreenManager guide)
     {
         var panel = Panel("UpgradesPanel", canvas);
+        var guitarist = Obj("GuitaristUpgrades", panel.transform);
         foreach (var ability in new[] { "ATTACK DAMAGE", "CRITICAL CHANCE", "DOUBLE SHOT CHANCE", "RECOIL POWER" })
         {
             var name = ability.Replace(" ", "");
-            var upgrade = Add<GuitaristUpgradeManager>(name, panel.transform);
+            var upgrade = Add<GuitaristUpgradeManager>(name, guitarist.transform);
             Set(upgrade, "abilityKey", ability);
             Set(upgrade, "keyUpgradeCost", "COST " + ability);
             Set(upgrade, "actualCostText", Label(name + "Cost", upgrade.transform));
@@ -708,10 +731,11 @@ public static partial class Scenes
                 On(buy, guide, "EnableStartGameAfterUpgrade");
             }
         }
+        var stage = Obj("StageUpgrades", panel.transform);
         foreach (var ability in new[] { "SCENE HP", "BARRIERS ARMOR" })
         {
             var name = ability.Replace(" ", "");
-            var upgrade = Add<SceneUpgrade>(name, panel.transform);
+            var upgrade = Add<SceneUpgrade>(name, stage.transform);
             Set(upgrade, "abilityKey", ability);
             Set(upgrade, "upgradeCostKey", "COST " + ability);
             var bonus = Label(name + "Bonus", upgrade.transform);
@@ -734,6 +758,19 @@ public static partial class Scenes
         }
         Opens("UpgradesCloseButton", panel.transform, panel, false);
         return panel;
+    }
+
+    // The upgrades screen's tabs: each shows its field and hides the others (redrawing the instrument upgrades).
+    static void UpgradeTabs(Transform upgrades, GameObject musicians, GameObject skills)
+    {
+        var tabs = Add<SwitchBetweenUpgradeFields>("UpgradeTabs", upgrades);
+        foreach (var (field, panel, handler) in new[] { ("instrumentsUpgrades", upgrades.Find("Instruments").gameObject, "UpgradeInstruments"),
+            ("stageUpgrades", upgrades.Find("StageUpgrades").gameObject, "UpgradeStage"), ("musiciansShop", musicians, "MusiciansShop"),
+            ("upgradeGuitarist", upgrades.Find("GuitaristUpgrades").gameObject, "UpgradeGuitarist"), ("buySpecialSkills", skills, "BuySpecialSkills") })
+        {
+            Set(tabs, field + "Panel", panel);
+            Set(tabs, field + "Button", Btn(handler + "Tab", tabs.transform, tabs, handler));
+        }
     }
 
     static GameObject MusiciansPanel(Transform canvas, UpgradeCooldown cooldown, GuideScreenManager guide, GameObject startGameButton)

@@ -369,8 +369,7 @@ public class MainMenuTests : GameTest, IDisposable
         EngineHost.Run(0.2f);
         Assert.NotEqual(start, bubble.transform.position);
 
-        bubble.GetComponent<BubblePopMinigame>().BubblePop();
-        bubble.GetComponent<FlyingNoteController>().PopBubble();
+        Assert.True(Press("FlyingNoteController.PopBubble"));
         EngineHost.Run(5f);
 
         Assert.Equal(1, PlayerPrefs.GetInt("PoppedBubbles"));
@@ -569,9 +568,9 @@ public class MainMenuTests : GameTest, IDisposable
         Load("MainMenu");
         var goal = PopFiveBubblesGoal();
 
-        var bubble = NextBubble().GetComponent<BubblePopMinigame>();
-        bubble.BubblePop();
-        bubble.BubblePop();
+        NextBubble();
+        Press("BubblePopMinigame.BubblePop");
+        Press("BubblePopMinigame.BubblePop");
 
         Assert.Equal(1, goal.fullfilled);
         NoExceptions();
@@ -584,9 +583,8 @@ public class MainMenuTests : GameTest, IDisposable
         SavedAchievements.instance.poppedBubblesLevel = 1;
         PlayerPrefs.SetInt(Achievement.POPPED_BUBBLES_PLAYER_PREFS, 49);
 
-        var bubble = NextBubble();
-        bubble.GetComponent<BubblePopMinigame>().BubblePop();
-        bubble.GetComponent<FlyingNoteController>().PopBubble();
+        NextBubble();
+        Press("BubblePopMinigame.BubblePop");
         for (int i = 0; i < 250 && PlayerPrefs.GetInt(Achievement.POPPED_BUBBLES_PLAYER_PREFS) < 50; i++) EngineHost.Frame();
 
         Assert.True(Find("AchievementPopUp").activeSelf);

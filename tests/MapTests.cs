@@ -380,6 +380,25 @@ public class MapTests : GameTest
         Assert.Equal(1, SavedAchievements.instance.boughtSkillsAndMusicians);
     }
 
+    // Issue 11 part 6: the upgrades screen's instruments tab redraws the instrument upgrades after a hire.
+    [Fact]
+    public void J18_AHiredMusiciansInstrumentUpgradeOpensFromTheInstrumentsTab()
+    {
+        StartMap(maxUnlockedLevel: 10);
+        Assert.True(Press("MapUIController.ActivateTable", "UpgradesButton"));
+        Assert.True(Press("GameObject.SetActive", "UpgradesCloseButton"));
+        Assert.True(Press("MapUIController.ActivateMusiciansPanel", "MusiciansButton"));
+        Assert.True(Press("ItemMusicians.BuyMusician", "BASSISTHireButton"));
+        Assert.True(Press("GameObject.SetActive", "MusiciansBackButton"));
+        Assert.True(Press("MapUIController.ActivateTable", "UpgradesButton"));
+        Assert.False(Press("ProjectileBuyingManager.UpgradeProjectile", "BASSISTUpgradeButton"));
+
+        Assert.True(Press("SwitchBetweenUpgradeFields.UpgradeInstruments"));
+        CooldownPasses();
+        Assert.True(Press("ProjectileBuyingManager.UpgradeProjectile", "BASSISTUpgradeButton"));
+        Assert.Equal(1, SavedUnlockedMusicians.instance.currentUpgradeBassist);
+    }
+
     [Fact]
     public void J18_BuyMusician_RefusedOnCooldownAndForTooLittleMoney()
     {
@@ -586,6 +605,39 @@ public class MapTests : GameTest
         Assert.True(Press("PurchaseSpecialSkill.PurchaseSkillButton", "THUNDER_CLOUDBuyButton"));
         Assert.True(Press("SkillUIManager.EquipSkill", "THUNDER_CLOUDEquipButton"));
         Assert.False(Shown("thunderCloudBuyButtonMovingArrow"));
+        Assert.True(Press("MapUIController.PlayLevel"));
+    }
+
+    // Issue 11 part 5: the level-3 and level-6 guides, with each handler on the button of its step.
+    [Fact]
+    public void J22_Guide_LevelThree_LeadsThroughHiringTheBassist_ThenStart()
+    {
+        StartMap(maxUnlockedLevel: 3);
+        Assert.True(Press("Unlock.UpgradeSkillsBeforePlaying", "PlayLevel3"));
+        Assert.False(Shown("levelThreeMovingArrow"));
+        Assert.False(Press("MapUIController.PlayLevel"));
+
+        Assert.True(Press("MapUIController.ActivateMusiciansPanel", "MusiciansButton"));
+        Assert.True(Press("GuideScreenManager.ActivateBassistBuyPanelObjects"));
+        Assert.True(Press("ItemMusicians.BuyMusician", "BASSISTHireButton"));
+        Assert.True(Press("GuideScreenManager.ActivateBassistBackButton"));
+        Assert.True(Press("MapUIController.PlayLevel"));
+    }
+
+    [Fact]
+    public void J22_Guide_LevelSix_LeadsThroughUpgradingAttackDamage_ThenStart()
+    {
+        StartMap(maxUnlockedLevel: 6);
+        Assert.True(Press("Unlock.UpgradeSkillsBeforePlaying", "PlayLevel6"));
+        Assert.False(Shown("levelSixMovingArrow"));
+        Assert.True(Shown("guitaristUpgradeMovingArrow"));
+        Assert.False(Press("MapUIController.PlayLevel"));
+
+        Assert.True(Press("MapUIController.ActivateTable", "UpgradesButton"));
+        Assert.False(Shown("guitaristUpgradeMovingArrow"));
+        Assert.True(Shown("attackDamageMovingArrow"));
+        Assert.True(Press("GuitaristUpgradeManager.BuyMusicianUpgrade", "ATTACKDAMAGEBuyButton"));
+        Assert.False(Shown("attackDamageMovingArrow"));
         Assert.True(Press("MapUIController.PlayLevel"));
     }
 
