@@ -43,6 +43,7 @@ public static class Program
             Run(StepSeconds);
         }
         if (EngineHost.QuitRequested) Console.WriteLine("> application quit");
+        EngineHost.Quit();
     }
 
     static void Command(string[] words, string line)

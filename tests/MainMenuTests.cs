@@ -562,6 +562,21 @@ public class MainMenuTests : GameTest, IDisposable
         NoExceptions();
     }
 
+    // Issue 11 part 7: the quit ends the objects as the engine does, and the contracts manager's end saves the goals.
+    [Fact]
+    public void QuitSavesTheContractGoalsProgress()
+    {
+        Load("MainMenu");
+        PopFiveBubblesGoal();
+        NextBubble();
+        Press("BubblePopMinigame.BubblePop");
+        Assert.Equal(0, Saved<SavedContracts>(PlayerProgress.CONTRACTS_FILE_NAME).savedGoals[0].fullfilled);
+
+        Press("MenuController.QuitGame");
+        Assert.Equal(1, Saved<SavedContracts>(PlayerProgress.CONTRACTS_FILE_NAME).savedGoals[0].fullfilled);
+        NoExceptions();
+    }
+
     [Fact]
     public void ABubbleTappedTwiceCountsOnceForTheContract()
     {

@@ -1,5 +1,6 @@
 // Stand-in for the engine's own side, as a host or a test drives it: resetting the world, registering scene
-// builders, running frames, setting serialized fields by name and filling unset references with placeholders.
+// builders, running frames, quitting, setting serialized fields by name and filling unset references with
+// placeholders.
 using System;
 using UnityEngine.SceneManagement;
 
@@ -32,6 +33,15 @@ namespace UnityEngine
         {
             int frames = (int)Math.Ceiling(seconds / deltaTime - 1e-4);
             for (int i = 0; i < frames; i++) Frame(deltaTime);
+        }
+
+        // The end of the program, as the engine ends it (once): OnApplicationQuit to each live script, then every
+        // object destroyed (OnDisable, OnDestroy). Application.Quit asks for it at the end of the frame.
+        public static void Quit()
+        {
+            if (Engine.quit) return;
+            QuitRequested = Engine.quit = true;
+            Engine.Quit();
         }
 
         public static void SetField(object target, string fieldName, object value) => Cloning.SetField(target, fieldName, value);

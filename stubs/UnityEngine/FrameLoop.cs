@@ -1,6 +1,6 @@
 // Stand-in for the engine's player loop: the object registry, script messages called by name (Awake, OnEnable,
-// Start, FixedUpdate, Update, LateUpdate, OnDisable, OnDestroy), coroutines and yield instructions, Invoke,
-// destruction at the end of the frame, and Time.
+// Start, FixedUpdate, Update, LateUpdate, OnDisable, OnDestroy, OnApplicationQuit), coroutines and yield
+// instructions, Invoke, destruction at the end of the frame, and Time.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -288,14 +288,24 @@ namespace UnityEngine
             fixedSteps = 0;
             phase = Phase.None;
             inFrame = false;
+            quit = false;
         }
 
-        // Scene change: destroys every root object not kept with DontDestroyOnLoad.
-        internal static void UnloadScene()
+        // Scene change: destroys every root object not kept with DontDestroyOnLoad (at the quit, those too).
+        internal static void UnloadScene(bool all = false)
         {
             foreach (var go in objects.ToArray())
-                if (!go.destroyed && go.transform.parentTransform == null && !go.dontDestroy) DestroyGameObject(go);
+                if (!go.destroyed && go.transform.parentTransform == null && (all || !go.dontDestroy)) DestroyGameObject(go);
             Compact();
+        }
+
+        internal static bool quit;
+
+        internal static void Quit()
+        {
+            foreach (var mb in behaviours.ToArray())
+                if (mb.live && !mb.destroyed) CallMessage(mb, "OnApplicationQuit");
+            UnloadScene(true);
         }
 
         static void Compact()
@@ -531,6 +541,7 @@ namespace UnityEngine
                 phase = Phase.None;
                 inFrame = false;
             }
+            if (EngineHost.QuitRequested) EngineHost.Quit();
         }
     }
 }
