@@ -639,11 +639,13 @@ public static partial class Scenes
         return item;
     }
 
+    // A pause or result table, as the scene holds it hidden: clear, not interactable, letting touches through.
     static CanvasFader Table(string name, Transform parent)
     {
-        var table = Faded(Img(name, parent));
-        table.GetComponent<CanvasGroup>().alpha = 0;
-        return table.GetComponent<CanvasFader>();
+        var group = Faded(Img(name, parent)).GetComponent<CanvasGroup>();
+        group.alpha = 0;
+        group.interactable = group.blocksRaycasts = false;
+        return group.GetComponent<CanvasFader>();
     }
 
     static Transform Point(string name, Transform parent, float x, float y)

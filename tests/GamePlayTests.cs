@@ -45,10 +45,10 @@ public abstract class GamePlayTest : GameTest
     protected static GameManager Game => GameSetting.referenceGameManager;
     protected static Stage Stage => GameSetting.referenceStage;
 
-    // A touch on the button wired to that handler, refused while it is hidden or not interactable.
+    // A touch on the button wired to that handler, refused while it is hidden, not interactable or blocked.
     protected static bool Press(string handler)
     {
-        var wired = Scenes.ButtonsFor(handler).FirstOrDefault(w => w.button.gameObject.activeInHierarchy && w.button.interactable);
+        var wired = Scenes.ButtonsFor(handler).FirstOrDefault(w => Scenes.Pressable(w.button));
         if (wired.button == null) return false;
         wired.target.GetType().GetMethod(handler.Substring(handler.IndexOf('.') + 1)).Invoke(wired.target, null);
         EngineHost.Frame();

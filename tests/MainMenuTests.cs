@@ -38,12 +38,12 @@ public class MainMenuTests : GameTest, IDisposable
     #region How a player and the device act
 
     // A touch on the button wired to that handler, as the host presses it: refused while the button
-    // is hidden or not interactable; otherwise every handler of the button runs.
+    // is hidden, not interactable or blocked; otherwise every handler of the button runs.
     static bool Press(string handler, string buttonName = null)
     {
         var wired = Scenes.ButtonsFor(handler)
             .Where(w => buttonName == null || w.button.name == buttonName || w.target.name == buttonName)
-            .FirstOrDefault(w => w.button.gameObject.activeInHierarchy && w.button.interactable);
+            .FirstOrDefault(w => Scenes.Pressable(w.button));
         if (wired.button == null) return false;
         foreach (var w in Scenes.OnButton(wired.button).ToList())
         {
@@ -369,8 +369,7 @@ public class MainMenuTests : GameTest, IDisposable
         EngineHost.Run(0.2f);
         Assert.NotEqual(start, bubble.transform.position);
 
-        bubble.GetComponent<BubblePopMinigame>().BubblePop();
-        bubble.GetComponent<FlyingNoteController>().PopBubble();
+        Assert.True(Press("FlyingNoteController.PopBubble"));
         EngineHost.Run(5f);
 
         Assert.Equal(1, PlayerPrefs.GetInt("PoppedBubbles"));
@@ -576,15 +575,30 @@ public class MainMenuTests : GameTest, IDisposable
         NoExceptions();
     }
 
+    // Issue 11 part 7: the quit ends the objects as the engine does, and the contracts manager's end saves the goals.
+    [Fact]
+    public void QuitSavesTheContractGoalsProgress()
+    {
+        Load("MainMenu");
+        PopFiveBubblesGoal();
+        NextBubble();
+        Press("BubblePopMinigame.BubblePop");
+        Assert.Equal(0, Saved<SavedContracts>(PlayerProgress.CONTRACTS_FILE_NAME).savedGoals[0].fullfilled);
+
+        Press("MenuController.QuitGame");
+        Assert.Equal(1, Saved<SavedContracts>(PlayerProgress.CONTRACTS_FILE_NAME).savedGoals[0].fullfilled);
+        NoExceptions();
+    }
+
     [Fact]
     public void ABubbleTappedTwiceCountsOnceForTheContract()
     {
         Load("MainMenu");
         var goal = PopFiveBubblesGoal();
 
-        var bubble = NextBubble().GetComponent<BubblePopMinigame>();
-        bubble.BubblePop();
-        bubble.BubblePop();
+        NextBubble();
+        Press("BubblePopMinigame.BubblePop");
+        Press("BubblePopMinigame.BubblePop");
 
         Assert.Equal(1, goal.fullfilled);
         NoExceptions();
@@ -597,9 +611,8 @@ public class MainMenuTests : GameTest, IDisposable
         SavedAchievements.instance.poppedBubblesLevel = 1;
         PlayerPrefs.SetInt(Achievement.POPPED_BUBBLES_PLAYER_PREFS, 49);
 
-        var bubble = NextBubble();
-        bubble.GetComponent<BubblePopMinigame>().BubblePop();
-        bubble.GetComponent<FlyingNoteController>().PopBubble();
+        NextBubble();
+        Press("BubblePopMinigame.BubblePop");
         for (int i = 0; i < 250 && PlayerPrefs.GetInt(Achievement.POPPED_BUBBLES_PLAYER_PREFS) < 50; i++) EngineHost.Frame();
 
         Assert.True(Find("AchievementPopUp").activeSelf);
