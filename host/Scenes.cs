@@ -296,7 +296,7 @@ public static partial class Scenes
     {
         if (leaderboard == null)
         {
-            leaderboard = new LeaderboardServer(0);
+            leaderboard = new LeaderboardServer();
             var codes = typeof(HighscoreManager).GetFields(BindingFlags.NonPublic | BindingFlags.Static)
                 .Where(f => f.IsLiteral).ToDictionary(f => f.Name, f => (string)f.GetValue(null));
             foreach (var code in codes.Where(c => c.Key.EndsWith("PrivateCode")))

@@ -24,19 +24,12 @@ namespace Leaderboards
             public int score;
         }
 
-        private readonly int requestedPort;
         private readonly Dictionary<string, List<Entry>> boardsByPrivateCode = new Dictionary<string, List<Entry>>();
         private readonly Dictionary<string, List<Entry>> boardsByPublicCode = new Dictionary<string, List<Entry>>();
         private readonly object boardsLock = new object();
         private TcpListener listener;
 
-        /// <summary>A server for 127.0.0.1 and this port; 0 lets the system pick a free one (see Port after Start).</summary>
-        public LeaderboardServer(int port)
-        {
-            requestedPort = port;
-        }
-
-        /// <summary>The port it listens on, once started.</summary>
+        /// <summary>The port it listens on, once started: a free one of 127.0.0.1, picked by the system.</summary>
         public int Port { get; private set; }
 
         /// <summary>The base address to give HighscoreManager's webURL, e.g. http://127.0.0.1:5000/lb/.</summary>
@@ -58,7 +51,7 @@ namespace Leaderboards
 
         public void Start()
         {
-            listener = new TcpListener(IPAddress.Loopback, requestedPort);
+            listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             Port = ((IPEndPoint)listener.LocalEndpoint).Port;
             Task.Run(AcceptClients);
