@@ -373,7 +373,6 @@ public static partial class Scenes
     static void EnemyKinds()
     {
         kinds = new Dictionary<string, GameObject>();
-        enemyPrefabs = null;
         var bunny = Kind<EnemyBunnyController, LandEnemyAI, EnemyBunnyMovement>("Bunny", 3, 0.8f, 5, enemy =>
         {
             var heart = Drawn("HeartEffect", enemy.transform);
@@ -552,7 +551,7 @@ public static partial class Scenes
 
     // An enemy of one kind, put together from the game's enemy components; EnemyDie sits on its death state.
     // Without a parent it is a prefab, kept across scenes.
-    public static GameObject Enemy<TController, TAI, TMovement>(string name, float health, float speed, int money, Transform parent = null)
+    static GameObject Enemy<TController, TAI, TMovement>(string name, float health, float speed, int money, Transform parent = null)
         where TController : Component where TAI : Component where TMovement : Component
     {
         if (parent == null && enemyPrefabs == null)
