@@ -43,8 +43,8 @@ public static class Contacts
 }
 
 // The states of an animator's controller, as far as its scripts see them: each is entered when its trigger
-// is set or its bool turns true ("!name": turns false), and left after its length (while the bool holds it
-// plays again). Its behaviours (of that type, and with that action where one is named) are entered, moved
+// is set or its bool turns true ("!name": turns false; "^name": a trigger the code sets as a bool, which the
+// state takes), and left after its length (while the bool holds it plays again). Its behaviours (of that type, and with that action where one is named) are entered, moved
 // and left with it; "then" names a state ("Type Action") whose behaviours are entered as it ends, "message"
 // an animation event sent at its end. A state with no "when" plays from the object's enabling.
 public class Clips : MonoBehaviour
@@ -78,12 +78,13 @@ public class Clips : MonoBehaviour
         var set = clips.Where(c => animator.IsTriggerSet(c.when)).Select(c => c.when).ToList();
         foreach (var clip in clips.Where(c => c.when != ""))
         {
-            string name = clip.when.TrimStart('!');
-            bool on = animator.GetBool(name), started = set.Contains(name) || (name != clip.when ? clip.last && !on : on && !clip.last);
+            string name = clip.when.TrimStart('!', '^');
+            bool on = animator.GetBool(name), started = set.Contains(name) || (clip.when[0] == '^' ? on : name != clip.when ? clip.last && !on : on && !clip.last);
             clip.last = on;
             animator.ResetTrigger(name);
             if (clip.left < 0 && started)
             {
+                if (clip.when[0] == '^') animator.SetBool(name, false);
                 clip.left = clip.length;
                 Call(new[] { clip }, (b, a) => b.OnStateEnter(a, default(AnimatorStateInfo), 0));
             }

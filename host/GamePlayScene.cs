@@ -32,12 +32,14 @@ public static partial class Scenes
         var prefabs = Obj("Prefabs", t).transform;
         prefabs.gameObject.SetActive(false);
         Add<EventSystem>("EventSystem", t);
-        Obj("Background", t, "Background").AddComponent<BoxCollider2D>();
+        // The background covers the screen (the camera sees 17.8 by 10); what flies out of it is put away.
+        Obj("Background", t, "Background").AddComponent<BoxCollider2D>().size = new Vector2(17.8f, 10);
 
-        // Stage and barriers, with the parts whose sprites show the damage.
+        // Stage and barriers, with the parts whose sprites show the damage. The stage's front meets every lane
+        // at x -4, and the barriers stand before it.
         var stage = Drawn("Stage", t, "Stage").AddComponent<Stage>();
         stage.transform.position = new Vector3(-7, -2.5f);
-        stage.gameObject.AddComponent<BoxCollider2D>();
+        stage.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(6, 4);
         Drawn("StageBack", stage.transform).AddComponent<Animator>();
         Drawn("LED", stage.transform.Find("StageBack"));
         Drawn("SpeakerRight", stage.transform);
@@ -48,8 +50,8 @@ public static partial class Scenes
         SpriteLists(stage);
         var barriers = Drawn("Barriers", t, "Barriers");
         barriers.SetActive(false);
-        barriers.transform.position = new Vector3(-5, -2.5f);
-        barriers.AddComponent<BoxCollider2D>();
+        barriers.transform.position = new Vector3(-3.5f, -2.5f);
+        barriers.AddComponent<BoxCollider2D>().size = new Vector2(1, 4);
         SpriteLists(barriers.AddComponent<Barriers>());
         Set(stage, "barriers", barriers);
 
@@ -75,10 +77,14 @@ public static partial class Scenes
         Set(note.GetComponent<Projectile>(), "criticalHitAnimation", critical.transform);
         var heart = Drawn("Heart", prefabs, GameSetting.TAG_HEART_PROJECTILE);
         heart.AddComponent<BoxCollider2D>();
+        heart.AddComponent<Rigidbody2D>();
         heart.AddComponent<HeartProjectile>();
+        // The bubble catches only once it has appeared.
         var bubble = Drawn("Bubble", prefabs);
         bubble.AddComponent<BoxCollider2D>();
+        bubble.AddComponent<Rigidbody2D>();
         bubble.AddComponent<Animator>().AddBehaviour<BubbleProjectileAppearsSMB>();
+        bubble.AddComponent<Clips>().Add("", "BubbleProjectileAppearsSMB", 0.5f);
         bubble.AddComponent<BubbleProjectile>();
         var guitarist = Musician<PlayerController>("Guitarist", GameSetting.GUITARIST, t, -7, note, note, note, note, heart);
         var bassist = Musician<PlayerController>("Bassist", GameSetting.BASSIST, t, -8, note, note, note, note, note);
@@ -89,9 +95,11 @@ public static partial class Scenes
         Set(guitarist.AddComponent<QuadraticMovement>(), "point1", guitarist.transform);
         var crowdDive = guitarist.AddComponent<CrowdDive>();
         crowdDive.guitar = Drawn("Guitar", guitarist.transform).GetComponent<SpriteRenderer>();
-        crowdDive.backCoordinate = Point("BackCoordinate", guitarist.transform, -9, -1.5f);
+        // The dive: the jump, the flight (until "fly" ends at the slam), then the way back from behind the stage.
+        crowdDive.backCoordinate = Point("BackCoordinate", t, -9, -1.5f);
         foreach (var action in new[] { SMBCrowdDiver.CrowdDiverAction.StartFlying, SMBCrowdDiver.CrowdDiverAction.ComingBack })
             Set(guitarist.GetComponent<Animator>().AddBehaviour<SMBCrowdDiver>(), "crowdDiverAction", action);
+        guitarist.AddComponent<Clips>().Add("^dive", "SMBCrowdDiver", 0.5f, "StartFlying").Add("!fly", "SMBCrowdDiver", 1, "ComingBack");
         Set(Add<GameSetting>("GameSetting", t), "musiciansList", new List<GameObject> { guitarist, bassist, drummer, vocalist });
 
         // Managers; the butterfly flies about while few enemies are on the field.
@@ -135,6 +143,7 @@ public static partial class Scenes
         var countdown = Panel("CountToStart", canvas);
         Set(uiController, "countToStartPanel", countdown.GetComponent<Image>());
         Set(cheats, "countDownPanel", countdown);
+        Btn("SkipCountdownButton", countdown.transform, cheats, "DisableCountDown");
         // Dracula's smog shows only with him (his Awake shows it), and fades when his bats are beaten.
         var smog = Drawn("DraculaSmog", t);
         smog.AddComponent<ObjectFader>();
@@ -156,7 +165,9 @@ public static partial class Scenes
         Btn("MapButton", pause.transform, uiController, "LoadMapScene");
         Set(uiController, "nextLevelButton", Btn("NextLevelButton", pause.transform, uiController, "LoadNextLevel"));
         Set(uiController, "soundSwitchImage", Btn("SoundButton", pause.transform, uiController, "SwitchSound").GetComponent<Image>());
-        Set(uiController, "sound", Add<Slider>("SoundSlider", pause.transform));
+        var sound = Add<Slider>("SoundSlider", pause.transform);
+        Set(uiController, "sound", sound);
+        sound.onValueChanged.AddListener(value => uiController.ChangeSoundValue());
 
         var win = Table("WinTable", canvas);
         Set(ui, "tableWinFader", win);
@@ -169,7 +180,9 @@ public static partial class Scenes
         Set(ui, "tableGameOverFader", lost);
         foreach (var text in new[] { "enemiesLeftText", "enemiesKilledText", "moneyGainedText" })
             Set(ui, text, Label(text, lost.transform));
-        Set(ui, "continueGameButton", Btn("ContinueButton", lost.transform, gameManager, "GameResumed"));
+        var continueButton = Btn("ContinueButton", lost.transform, gameManager, "GameResumed");
+        On(continueButton, uiController, "ContinueGame");
+        Set(ui, "continueGameButton", continueButton);
         foreach (var (field, table, handler) in new[] { ("winReplayButton", win, "RestartGame"), ("winNextLevelButton", win, "LoadNextLevel"),
             ("winMenuButton", win, "LoadMapScene"), ("overReplayButton", lost, "RestartGame"), ("overNextLevelButton", lost, "LoadNextLevel"),
             ("overMenuButton", lost, "LoadMapScene") })
@@ -212,17 +225,18 @@ public static partial class Scenes
         Set(police, "hooliganWithDogPrefab", hooligan);
         var donut = Drawn("Donut", prefabs);
         donut.AddComponent<BoxCollider2D>();
+        donut.AddComponent<Rigidbody2D>();
         donut.AddComponent<ThrowableProjectile>();
         var policeman = Enemy<EnemyPolicemanController, EnemyPolicemanAI, EnemyPolicemanMovement>("Policeman", 20, 1.5f, 50, prefabs);
         foreach (var action in new[] { SMBPoliceman.ActionType.Ate, SMBPoliceman.ActionType.FinishedAttack })
             Set(policeman.GetComponent<Animator>().AddBehaviour<SMBPoliceman>(), "actionType", action);
-        policeman.GetComponent<Clips>().Add("eat", "SMBPoliceman", 2, "Ate").Add("throw", "SMBPoliceman", 1, "FinishedAttack");
+        policeman.GetComponent<Clips>().Add("eat", "SMBPoliceman", 2, "Ate").Add("throw", null, 0.5f, message: "Throw").Add("throw", "SMBPoliceman", 1, "FinishedAttack");
         var car = Drawn("PoliceCar", prefabs);
         car.AddComponent<BoxCollider2D>();
         var carAnimator = car.AddComponent<Animator>();
         foreach (var action in new[] { SMBPoliceCar.ActionType.OnGetOff, SMBPoliceCar.ActionType.FinishedAttack, SMBPoliceCar.ActionType.GotIn })
             Set(carAnimator.AddBehaviour<SMBPoliceCar>(), "actionType", action);
-        car.AddComponent<Clips>().Add("attack", "SMBPoliceCar", 1, "FinishedAttack").Add("getoff", "SMBPoliceCar", 1, "OnGetOff").Add("getin", "SMBPoliceCar", 1, "GotIn");
+        car.AddComponent<Clips>().Add("attack", null, 0.5f, message: "DonutAttack").Add("attack", "SMBPoliceCar", 1, "FinishedAttack").Add("getoff", "SMBPoliceCar", 1, "OnGetOff").Add("getin", "SMBPoliceCar", 1, "GotIn");
         Set(car.AddComponent<PoliceCarMovement>(), "speed", 2f);
         foreach (var thrower in new[] { car, policeman })
             Set(thrower.AddComponent<EnemyDonutAttack>(), "donuts", new[] { donut });
@@ -408,6 +422,7 @@ public static partial class Scenes
         }, melee: true);
         var ball = Drawn("Ball", enemyPrefabs.transform);
         ball.AddComponent<BoxCollider2D>();
+        ball.AddComponent<Rigidbody2D>();
         ball.AddComponent<ThrowableProjectile>();
         Kind<EnemyJugglerController, EnemyJugglerAI, EnemyJugglerMovement>("Juggler", 6, 1, 7, enemy =>
         {
@@ -444,6 +459,7 @@ public static partial class Scenes
         Set(pile.AddComponent<SnakesPile>(), "snakePrefabs", new[] { snake });
         var cover = Drawn("BasketCover", enemyPrefabs.transform);
         cover.AddComponent<BoxCollider2D>();
+        cover.AddComponent<Rigidbody2D>();
         cover.AddComponent<ThrowableProjectile>();
         Kind<EnemyAcrobatController, EnemyAcrobatAI, EnemyAcrobatMovement>("Acrobat", 6, 60, 7, enemy =>
         {
@@ -598,14 +614,16 @@ public static partial class Scenes
         return musician;
     }
 
-    // A musician's shot: a body that flies up, with the renderer, particles and animator it reaches in its children.
+    // A musician's shot: a body that flies up, with the renderer and particles it reaches in its children; its
+    // animator's dissolve (after a hit) puts it away.
     static GameObject Projectile<T>(string name, Transform parent, float damage, string tag) where T : Projectile
     {
         var shot = Obj(name, parent, tag);
         shot.AddComponent<BoxCollider2D>();
+        shot.AddComponent<Animator>().AddBehaviour<SMBDeactivateOnExit>();
+        shot.AddComponent<Clips>().Add(GameSetting.ANIMATOR_NOTE_DISSOLVE, "SMBDeactivateOnExit", 0.5f);
         var look = Drawn("Look", shot.transform);
         look.AddComponent<ParticleSystem>();
-        look.AddComponent<Animator>();
         Set(shot.AddComponent<T>(), "damage", damage);
         Set(shot.GetComponent<T>(), "projectileVelocity", 750f);
         return shot;

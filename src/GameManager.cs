@@ -47,6 +47,7 @@ public class GameManager : MonoBehaviour {
 
 	private int countEnemyDie;
 	private int earnedMoney;
+	private int paidMoney;
 	private int enemiesToKill;
 
 	private int claimedStars;
@@ -187,7 +188,8 @@ public class GameManager : MonoBehaviour {
 		Achievements.ResetIncrementWinLevels();
 		LockPauseButton();
 		bandExperienceInstance.SetBandExp(150);
-		MoneyManager.AddMoney(earnedMoney);
+		MoneyManager.AddMoney(earnedMoney - paidMoney);
+		paidMoney = earnedMoney;
 		uiManager.GameOver();
 		cameraShake.isStoped = true;
 		AccuracyManager.instance.Clear();
@@ -235,7 +237,7 @@ public class GameManager : MonoBehaviour {
 	private void AddMoneyAndExperience() {
 		float earnedMoneyMultiplier = (1 + AccuracyManager.instance.AccuracyRatio / 2);
 		earnedMoney = (int) (earnedMoney * earnedMoneyMultiplier);
-		MoneyManager.AddMoney(earnedMoney);
+		MoneyManager.AddMoney(earnedMoney - paidMoney);
 		float earnedBandExp = GamePrefs.CalculateWinExperience();
 		bandExperienceInstance.SetBandExp(earnedBandExp);
 		uiManager.WinGameUI(countEnemyDie,

@@ -211,7 +211,6 @@ public class GamePlayEndTests : GameTest
         var ui = Object.FindObjectOfType<GameUIController>();
 
         EngineHost.Get<Slider>(ui, "sound").value = 0.4f;
-        ui.ChangeSoundValue();
 
         Assert.Equal(0.4f, SoundManager.instance.volumeSFX);
         EngineHost.Reset();

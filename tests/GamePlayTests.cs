@@ -170,6 +170,18 @@ public class GamePlayTests : GamePlayTest
     }
 
     [Fact]
+    public void J36_TheCountdownCheatStartsTheLevelAtOnce()
+    {
+        Load("MainMenu");
+        Load("GamePlay", 1f);
+
+        Assert.True(Press("Cheats.DisableCountDown"));
+
+        Assert.Equal(1, Time.timeScale);
+        Assert.False(Scenes.FindAny("CountToStart").activeSelf);
+    }
+
+    [Fact]
     public void J24_MoreEnemiesThanSpawnPointsShareThemInTurn()
     {
         Load("MainMenu");
@@ -209,14 +221,17 @@ public class GamePlayTests : GamePlayTest
     [Fact]
     public void J25_NotesFlyAcrossTheFieldAndHitWhatTheyReach()
     {
-        Play(Scenes.Wave(Bunny, 1, 60));
+        Play(Scenes.Wave(Bunny, 2, 60));
         var bunny = EnemiesManager.instance.ActiveEnemies[0];
         var health = Health(bunny);
 
         Finger(bunny.transform.position.x - 1, bunny.transform.position.y);
         RunWithContacts(2f);
+        Lift();
+        RunWithContacts(1f);
 
         Assert.True(Health(bunny) < health);
+        Assert.Empty(Active<Projectile>());
     }
 
     [Fact]
@@ -244,7 +259,7 @@ public class GamePlayTests : GamePlayTest
         Lift();
         var note = Active<Projectile>().Single();
 
-        note.SendMessage("OnTriggerExit2D", GameObject.Find("Background").GetComponent<Collider2D>());
+        RunWithContacts(1f);
 
         Assert.False(note.gameObject.activeSelf);
         Assert.Equal(0, AccuracyManager.instance.AccuracyRatio);
@@ -278,6 +293,7 @@ public class GamePlayTests : GamePlayTest
         Assert.Equal(1, Time.timeScale);
         for (int i = 0; i < 30 && Time.timeScale > 0; i++) EngineHost.Run(1f);
         Assert.False(Press("GameManager.GameResumed"));
+        Assert.Equal(2500 + 45, MoneyManager.GetCurrentMoney());
     }
 
     [Fact]
@@ -289,6 +305,20 @@ public class GamePlayTests : GamePlayTest
         Assert.Equal(0, Time.timeScale);
         Assert.Equal("ENEMIES LEFT: 4", GameObject.Find("enemiesLeftText").GetComponent<Text>().text);
         Assert.False(Press("GameManager.GameResumed"));
+    }
+
+    [Theory]
+    [InlineData("Bunny")]
+    [InlineData("Juggler")]
+    public void J31_EnemiesOfEveryLaneReachTheStageAndHitIt(string kind)
+    {
+        Play(Scenes.Wave(Scenes.EnemyKind(kind), 4, 60));
+        var enemies = EnemiesManager.instance.ActiveEnemies.ToList();
+
+        RunWithContacts(20f);
+
+        Assert.True(Stage.HealthActual < 30);
+        if (kind == "Bunny") Assert.All(enemies, e => Assert.True(Flag(e, EnemyAIBase.Modifiers.MeleeAttacking)));
     }
 
     [Fact]
@@ -340,6 +370,19 @@ public class GamePlayTests : GamePlayTest
         Assert.Equal(1, Game.CountEnemyDie);
         PlayerProgress.LoadGameProgress();
         Assert.False(SavedGameProgress.instance.rateGamePanelWasShown);
+    }
+
+    [Fact]
+    public void J27_PoliceCarsAttackThrowsADonut()
+    {
+        Play(Event("PoliceEvent"));
+        var police = Object.FindObjectOfType<PoliceEventController>();
+        for (int i = 0; i < 20 && police.State == PoliceEventController.EventState.CarArriving; i++) EngineHost.Run(0.5f);
+
+        police.SetCarThrowing();
+        RunWithContacts(0.6f);
+
+        Assert.Single(Active<ThrowableProjectile>(), p => p.name.StartsWith("Donut"));
     }
 
     [Fact]
@@ -488,17 +531,20 @@ public class GamePlayTests : GamePlayTest
         Assert.True(Flag(bunny, EnemyAIBase.Modifiers.StunnedByHeart));
         Assert.True(bunny.transform.Find("HeartEffect").gameObject.activeSelf);
 
-        EngineHost.Run(6f);
-        var bubble = Active<BubbleProjectile>().Single();
-        bubble.GetComponent<Animator>().ExitState<BubbleProjectileAppearsSMB>();
-        foreach (var clown in clowns) Touch(bubble.gameObject, clown.transform);
-        var caught = clowns.Single(c => Flag(c, EnemyAIBase.Modifiers.CaughtInBubble));
+        Finger(0, 4);
+        GameObject caught = null;
+        for (int i = 0; i < 100 && caught == null; i++)
+        {
+            RunWithContacts(0.1f);
+            caught = clowns.FirstOrDefault(c => Flag(c, EnemyAIBase.Modifiers.CaughtInBubble));
+        }
         var y = caught.transform.position.y;
-        EngineHost.Run(0.5f);
+        RunWithContacts(0.5f);
         Assert.True(caught.transform.position.y > y);
-        bubble.SendMessage("OnTriggerExit2D", GameObject.Find("Background").GetComponent<Collider2D>());
+        RunWithContacts(3f);
         Assert.False(caught.GetComponent<EnemyCore>().IsAlive());
         Assert.Equal(10, Game.EarnedMoney);
+        Assert.Equal(1, Game.CountEnemyDie);
 
         Lift();
         var vocalist = Object.FindObjectOfType<VocalistController>();
@@ -525,7 +571,7 @@ public class GamePlayTests : GamePlayTest
 
         EngineHost.Run(0.5f);
         Assert.True(bubble.transform.position.y > start.y);
-        bubble.SendMessage("OnTriggerExit2D", GameObject.Find("Background").GetComponent<Collider2D>());
+        RunWithContacts(3f);
         Assert.False(bubble.gameObject.activeSelf);
         Assert.All(EnemiesManager.instance.ActiveEnemies, e => Assert.False(Flag(e, EnemyAIBase.Modifiers.CaughtInBubble)));
     }
@@ -595,7 +641,7 @@ public class GamePlayTests : GamePlayTest
     [InlineData("THE_GATES")]
     public void J30_DragSkillDroppedInBoundsActsAndOutOfBoundsIsRefused(string name)
     {
-        Play(() => Equip(name), Scenes.Wave(Clown, 1, 60));
+        Play(() => Equip(name), Scenes.Wave(Clown, 2, 60));
         var skill = Active<Skill>().Single();
         var clown = EnemiesManager.instance.ActiveEnemies[0];
         EngineHost.Run(10f);
@@ -621,11 +667,13 @@ public class GamePlayTests : GamePlayTest
                 break;
             case "CROWD_DIVER":
                 var diver = GameObject.Find("Guitarist");
-                Assert.True(diver.GetComponent<Animator>().GetBool("dive"));
-                EndState<SMBCrowdDiver>(diver, SMBCrowdDiver.CrowdDiverAction.StartFlying);
-                EngineHost.Run(2f);
+                var stand = diver.transform.position;
+                RunWithContacts(2f);
                 Assert.Equal(CrowdDive.State.Slamming, diver.GetComponent<CrowdDive>().CurrentState);
-                Assert.Equal(6 - 5, Health(clown));
+                Assert.Equal(0, Health(clown));
+                RunWithContacts(3f);
+                Assert.Equal(CrowdDive.State.Idle, diver.GetComponent<CrowdDive>().CurrentState);
+                Assert.Equal(stand, diver.transform.position);
                 break;
             case "PENTAGRAM":
                 RunWithContacts(2f);
@@ -642,3 +690,4 @@ public class GamePlayTests : GamePlayTest
         }
     }
 }
+

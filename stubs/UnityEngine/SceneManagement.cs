@@ -1,11 +1,23 @@
 // Stand-in for the engine's scene management: scenes are built by builders that a host registers
 // (EngineHost.RegisterScene); loading one destroys the old scene's objects but those kept with DontDestroyOnLoad.
+// The events that scenes and UI controls call back with (UnityAction, UnityEvent) are here too.
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine.Events
 {
+    public delegate void UnityAction<T0>(T0 arg0);
+
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+
+    public class UnityEvent<T0>
+    {
+        event UnityAction<T0> calls;
+
+        public void AddListener(UnityAction<T0> call) => calls += call;
+
+        public void Invoke(T0 arg0) => calls?.Invoke(arg0);
+    }
 }
 
 namespace UnityEngine.SceneManagement

@@ -123,12 +123,24 @@ namespace UnityEngine.UI
         [SerializeField] float m_MinValue = 0f;
         [SerializeField] float m_MaxValue = 1f;
         [SerializeField] float m_Value;
+        [NonSerialized] SliderEvent m_OnValueChanged;
 
+        // A changed value calls the listeners, as the scene's slider calls its handlers.
         public float value
         {
             get { return m_Value; }
-            set { m_Value = Mathf.Clamp(value, m_MinValue, m_MaxValue); }
+            set
+            {
+                float v = Mathf.Clamp(value, m_MinValue, m_MaxValue);
+                if (v == m_Value) return;
+                m_Value = v;
+                onValueChanged.Invoke(v);
+            }
         }
+
+        public SliderEvent onValueChanged => m_OnValueChanged ?? (m_OnValueChanged = new SliderEvent());
+
+        public class SliderEvent : Events.UnityEvent<float> { }
     }
 
     public class ScrollRect : UIBehaviour { }
