@@ -204,7 +204,7 @@ public static class Program
         return System.Convert.ChangeType(argument, type, CultureInfo.InvariantCulture);
     }
 
-    // The active scene and the texts that are on screen; in a fight, each enemy and the stage's health too.
+    // The active scene and the texts that are on screen; in a fight, each enemy, what is thrown and the stage's health too.
     static void Show()
     {
         Console.WriteLine("scene " + SceneManager.GetActiveScene().name);
@@ -216,6 +216,8 @@ public static class Program
         if (SceneManager.GetActiveScene().name != "GamePlay" || GameSetting.referenceStage == null) return;
         foreach (EnemyHealth enemy in UnityEngine.Object.FindObjectsOfType<EnemyHealth>())
             Console.WriteLine(FormattableString.Invariant($"  enemy {enemy.name} at ({enemy.transform.position.x:0.0}, {enemy.transform.position.y:0.0}): health {enemy.CurrentHealthPoints:0.#}/{enemy.MaxHealthPoints:0.#}"));
+        foreach (ThrowableProjectile thrown in UnityEngine.Object.FindObjectsOfType<ThrowableProjectile>())
+            Console.WriteLine(FormattableString.Invariant($"  thrown {thrown.name} at ({thrown.transform.position.x:0.0}, {thrown.transform.position.y:0.0})"));
         var stage = GameSetting.referenceStage;
         Console.WriteLine(FormattableString.Invariant($"  stage health {stage.HealthActual:0.#}/{stage.StageHealthAtStart:0.#}"));
     }
