@@ -44,9 +44,10 @@ public static class Contacts
 
 // The states of an animator's controller, as far as its scripts see them: each is entered when its trigger
 // is set or its bool turns true ("!name": turns false; "^name": a trigger the code sets as a bool, which the
-// state takes), and left after its length (while the bool holds it plays again). Its behaviours (of that type, and with that action where one is named) are entered, moved
-// and left with it; "then" names a state ("Type Action") whose behaviours are entered as it ends, "message"
-// an animation event sent at its end. A state with no "when" plays from the object's enabling.
+// state takes), and left after its length (while the bool holds it plays again). Its behaviours (of that
+// type, and with that action where one is named) are entered, moved and left with it; "then" names a state
+// ("Type Action") whose behaviours are entered as it ends, "message" an animation event sent at its end. A
+// state with no "when" plays from the object's enabling.
 public class Clips : MonoBehaviour
 {
     [System.Serializable]

@@ -372,12 +372,19 @@ public class GamePlayTests : GamePlayTest
         Assert.False(SavedGameProgress.instance.rateGamePanelWasShown);
     }
 
-    [Fact]
-    public void J27_PoliceCarsAttackThrowsADonut()
+    // A level of the police event alone, once its car has arrived.
+    static PoliceEventController PoliceCarArrived()
     {
         Play(Event("PoliceEvent"));
         var police = Object.FindObjectOfType<PoliceEventController>();
         for (int i = 0; i < 20 && police.State == PoliceEventController.EventState.CarArriving; i++) EngineHost.Run(0.5f);
+        return police;
+    }
+
+    [Fact]
+    public void J27_PoliceCarsAttackThrowsADonut()
+    {
+        var police = PoliceCarArrived();
 
         police.SetCarThrowing();
         RunWithContacts(0.6f);
@@ -388,9 +395,7 @@ public class GamePlayTests : GamePlayTest
     [Fact]
     public void J27_HooligansThePoliceBringsWhileHiddenDoNotCountTowardTheLevel()
     {
-        Play(Event("PoliceEvent"));
-        var police = Object.FindObjectOfType<PoliceEventController>();
-        for (int i = 0; i < 20 && police.State == PoliceEventController.EventState.CarArriving; i++) EngineHost.Run(0.5f);
+        var police = PoliceCarArrived();
         police.SetCarBackingUp();
         for (int i = 0; i < 20 && police.State != PoliceEventController.EventState.Hidden; i++) EngineHost.Run(0.5f);
         EngineHost.Run(1.3f);
@@ -690,4 +695,3 @@ public class GamePlayTests : GamePlayTest
         }
     }
 }
-
