@@ -34,7 +34,7 @@ public class AutographerSkill : Skill, IBeginDragHandler, IDragHandler, IEndDrag
 
     public void OnDrag(PointerEventData eventData)
     {
-        if (itemBeingDragged != null)
+        if (itemBeingDragged != null && cooldown.CooldownFinished)
         {
             itemBeingDragged.transform.position = Input.mousePosition;
         }
@@ -42,7 +42,7 @@ public class AutographerSkill : Skill, IBeginDragHandler, IDragHandler, IEndDrag
 
     public void OnEndDrag(PointerEventData eventData)
     {
-        if (itemBeingDragged != null)
+        if (itemBeingDragged != null && cooldown.CooldownFinished)
         {
             if (itemBeingDragged.GetComponent<DragAndDropBase>().IsPositionValid())
             {

@@ -665,6 +665,11 @@ public class GamePlayTests : GamePlayTest
             case "AUTOGRAPHER":
                 EngineHost.Run(3f);
                 Assert.True(Flag(clown, EnemyAIBase.Modifiers.SeekingAutograph));
+                Drag(skill, 0, 3);
+                EngineHost.Run(7.5f);
+                Drag(skill, 5.9f, -4.5f);
+                EngineHost.Run(3f);
+                Assert.Equal(-4.5f, Object.FindObjectOfType<Autograph>().transform.position.y, 2);
                 break;
             case "THUNDER_CLOUD":
                 RunWithContacts(0.1f);
