@@ -84,7 +84,7 @@ public class GamePrefs : ScriptableObject
 	private static int CalculateDoubleShotChanceCost()
 	{
 		costFactor = (350);
-        int cost = costAttackDamage;
+        int cost = costDoubleShotChance;
         cost += costFactor;
 		
 		return cost;
@@ -98,7 +98,7 @@ public class GamePrefs : ScriptableObject
 	    {
             costFactor = 550;
 	    }
-	    else if (Health > stageHealth)
+	    if (Health > stageHealth)
 	    {
             costFactor = 1000;
 	    }

@@ -33,10 +33,10 @@ public static class SaveLoadManager
         {
             BinaryFormatter bf = new BinaryFormatter();
             bf.Binder = new SaveDataBinder(typeof(T).Assembly);
-            FileStream fs = new FileStream(Application.persistentDataPath + "/" + name + ".sav", FileMode.Open);
-            T data = (T)bf.Deserialize(fs);
-            fs.Close();
-            return data;
+            using (FileStream fs = new FileStream(Application.persistentDataPath + "/" + name + ".sav", FileMode.Open))
+            {
+                return (T)bf.Deserialize(fs);
+            }
         }
         else
         {

@@ -53,11 +53,16 @@ public class SoundManager : MonoBehaviour
     {
         currentTheme = mainTheme;
         // If "sfx" was never saved, PlayerPrefs.GetFloat gives 0, and that value is written
-        // straight back; startVolume keeps it for restoring the volume after a fade.
+        // straight back; startVolume keeps the theme's own volume for restoring it after a fade.
         UpdateVolumeSFX(PlayerPrefs.GetFloat("sfx"));
-        startVolume = volumeSFX;
+        startVolume = audioSource.volume;
 
         SceneManager.sceneLoaded += ChooseThemeAndPlay;
+    }
+
+    void OnDestroy()
+    {
+        SceneManager.sceneLoaded -= ChooseThemeAndPlay;
     }
 
     public void SetMusicTheme(AudioClip theme)

@@ -126,6 +126,10 @@ public class MapTests : GameTest
     public void J13_LockedLevelRefuses_PickedLevelHandsWavesAndNumberToGamePlay()
     {
         StartMap(maxUnlockedLevel: 10);
+        // The effects were turned down on an earlier run; the theme keeps its own volume.
+        PlayerPrefs.SetFloat("sfx", 0.4f);
+        NewStart();
+        Load("Map", 1.5f);
         Assert.False(Press("Unlock.UpgradeSkillsBeforePlaying", "PlayLevel11"));
         Assert.False(Shown("BeforePlayMenu"));
 
@@ -141,6 +145,8 @@ public class MapTests : GameTest
         Assert.Equal(8, Data.instance.CurrentPlayedLevel);
         Assert.Equal(8, Unlock.numberLevelStatic);
         Assert.Equal("8", Text("LevelNumber"));
+        EngineHost.Run(4);
+        Assert.Equal(1f, SoundManager.instance.GetComponent<AudioSource>().volume);
     }
 
     [Fact]
