@@ -42,13 +42,15 @@ public class Butterfly : MonoBehaviour {
 
     /// <summary>
     /// Resets to wandering at speed 1.3, because SetHiding raises the speed and animation rate and
-    /// a re-enabled instance must not keep those values.
+    /// a re-enabled instance must not keep those values. Its target is where it stands, so it
+    /// pauses there first and then picks a point to fly to.
     /// </summary>
     private void OnEnable() {
         state = AIState.Wandering;
         spriteRenderer.sortingOrder = 5;
         animator.speed = 1;
         speed = 1.3f;
+        CurrentTarget = transform.position;
     }
 
     void Update() {

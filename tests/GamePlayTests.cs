@@ -170,6 +170,22 @@ public class GamePlayTests : GamePlayTest
     }
 
     [Fact]
+    public void J24_TheButterflyFliesOffItsSpawnPointAndHidesBackThereWhenEnemiesCrowdIn()
+    {
+        Play();
+        var butterfly = Object.FindObjectOfType<Butterfly>();
+        var spawn = GameObject.Find(GameSetting.NAME_BUTTERFLY_SPAWN_POINT).transform;
+
+        EngineHost.Run(3f);
+        Assert.True((butterfly.transform.position - spawn.position).sqrMagnitude > 1);
+        Spawn(Bunny, 4);
+        EngineHost.Run(10f);
+        Assert.True((butterfly.transform.position - spawn.position).sqrMagnitude < 0.04f);
+        Touch(butterfly.gameObject, spawn);
+        Assert.False(butterfly.gameObject.activeSelf);
+    }
+
+    [Fact]
     public void J36_TheCountdownCheatStartsTheLevelAtOnce()
     {
         Load("MainMenu");
