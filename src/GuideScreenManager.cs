@@ -291,7 +291,7 @@ public class GuideScreenManager : MonoBehaviour
         if (SavedGameProgress.instance.maxUnlockedLevel <= 6)
         {
             levelOne.GetComponent<Canvas>().overrideSorting = false;
-            levelOne.GetComponent<GraphicRaycaster>().enabled = true;
+            levelOne.GetComponent<GraphicRaycaster>().enabled = false;
             levelOneMovingArrow.SetActive(false);
             musiciansButton.GetComponent<GraphicRaycaster>().enabled = false;
             guitaristUpgradesButton.GetComponent<GraphicRaycaster>().enabled = false;
@@ -362,6 +362,7 @@ public class GuideScreenManager : MonoBehaviour
             thunderCloudOkButton.GetComponent<Canvas>().overrideSorting = false;
             thunderCloudOkButton.GetComponent<GraphicRaycaster>().enabled = false;
             thunderCloudOkMovingArrow.SetActive(false);
+            thunderCloudCancelButton.interactable = true;
             managerTextCloud.GetComponent<Canvas>().overrideSorting = true;
             managerTextCloud.GetComponent<Canvas>().sortingOrder = 9;
             thunderCloudBuyButton.GetComponent<GraphicRaycaster>().enabled = false;
