@@ -179,7 +179,7 @@ public class GameManager : MonoBehaviour {
 	{
 		if (SavedGameProgress.instance.maxUnlockedLevel <= 6) {
 			blockingPanel.SetActive(true);
-			nextLevelMovingArrow.SetActive(true);
+			replayMovingArrow.SetActive(true);
 			SetButtonOnCanvasGroup(overReplayButton, true);
 			SetButtonOnCanvasGroup(overNextLevelButton, false);
 			SetButtonOnCanvasGroup(overMenuButton, false);
