@@ -50,7 +50,7 @@ public class LevelClearedFillLabels : MonoBehaviour, IPointerClickHandler
             default:
             case Mode.None: return;
             case Mode.FillingEnemyKilled:
-                currentValue += currentFillingSpeed;
+                currentValue += currentFillingSpeed * Time.unscaledDeltaTime;
                 textEnemyKilled.text = TEXT_ENEMY_KILLED + (int)currentValue;
                 
                 if (currentValue >= countEnemyDie)
@@ -60,7 +60,7 @@ public class LevelClearedFillLabels : MonoBehaviour, IPointerClickHandler
                 break;
             
             case Mode.FillingAccuracy:
-                currentValue += currentFillingSpeed;
+                currentValue += currentFillingSpeed * Time.unscaledDeltaTime;
                 textAccuracy.text = TEXT_ACCURACY + (int)currentValue + "%";
                 
                 if (currentValue >= accuracyPercentage)
@@ -70,7 +70,7 @@ public class LevelClearedFillLabels : MonoBehaviour, IPointerClickHandler
                 break;
             
             case Mode.FillingMoneyAmount:
-                currentValue += currentFillingSpeed;
+                currentValue += currentFillingSpeed * Time.unscaledDeltaTime;
                 textMoneyAmount.text = TEXT_MONEY+ (int)currentValue;
                 
                 if (currentValue >= earnedMoney)
@@ -80,7 +80,7 @@ public class LevelClearedFillLabels : MonoBehaviour, IPointerClickHandler
                 break;
             
             case Mode.FillingExpAmount:
-                currentValue += currentFillingSpeed;
+                currentValue += currentFillingSpeed * Time.unscaledDeltaTime;
                 textExpAmount.text = TEXT_EXPERIENCE + Mathf.Round(currentValue);
 
                 if (currentValue >= gainedExp)
@@ -102,7 +102,7 @@ public class LevelClearedFillLabels : MonoBehaviour, IPointerClickHandler
         
         mode = Mode.FillingEnemyKilled;
         
-        textEnemyKilled.fontSize = (int)(textEnemyKilled.fontSize * textZoomFactor);
+        textEnemyKilled.fontSize = (int)(defaultFontSize * textZoomFactor);
 
         currentFillingSpeed = CalculateFillingSpeed(countEnemyDie);
 
@@ -111,7 +111,7 @@ public class LevelClearedFillLabels : MonoBehaviour, IPointerClickHandler
 
     private float CalculateFillingSpeed(int value)
     {
-        return value * Time.fixedDeltaTime / fillingTime;
+        return value / fillingTime;
     }
 
     public void OnPointerClick(PointerEventData eventData)
@@ -134,6 +134,7 @@ public class LevelClearedFillLabels : MonoBehaviour, IPointerClickHandler
     private void SetToFillingAccuracy()
     {
         textEnemyKilled.text = TEXT_ENEMY_KILLED + countEnemyDie;
+        textEnemyKilled.fontSize = defaultFontSize;
         
         mode = Mode.FillingAccuracy;
         currentFillingSpeed = CalculateFillingSpeed(accuracyPercentage);
