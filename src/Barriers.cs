@@ -47,16 +47,16 @@ public class Barriers : MonoBehaviour, IDamageable
 
     public void TakeHitFromAnEnemy(float enemyDamage)
     {
+        if (currentHealthPoints <= 0)
+            return;
         currentHealthPoints -= enemyDamage;
         if (currentHealthPoints <= 0)
         {
             UpdateSprite((int)StageDestructionLevels.COMPLETELY_DESTROYED);
             Destroy();
         }
-        else if (currentHealthPoints < (startHealthPoints * 0.5f))
+        else if (currentHealthPoints < ((IsSpecialSkill ? startHealthPoints : stage.StageArmorAtStart) * 0.5f))
         {
-            // The threshold uses startHealthPoints, so this sprite appears below 12.5 armour
-            // whatever the starting value.
             UpdateSprite((int)StageDestructionLevels.MEDIUM_DAMAGED);
         }
 
@@ -73,9 +73,9 @@ public class Barriers : MonoBehaviour, IDamageable
             // Moving each collider far off by offset, rather than removing it, keeps the
             // components while the broken barrier no longer overlaps anything near it.
             cld.offset = new Vector2(-100, -100);
-            if (IsSpecialSkill)
-                StartCoroutine(DestroyObject());
         }
+        if (IsSpecialSkill)
+            StartCoroutine(DestroyObject());
     }
 
     private void UpdateSprite(int destructionLevel)
