@@ -48,6 +48,7 @@ public class GameUIManager : MonoBehaviour {
     private VocalistController vocalistController;
     private bool vocalistBarAlphaGoUp = false;
     private const float barStep = .01f;
+    private Coroutine healthBarCoroutine;
 
     private Animator moneyTextAnimator;
     private GameManager gameManager;
@@ -224,12 +225,12 @@ public class GameUIManager : MonoBehaviour {
 
     public void UpdateHealthSlider(float currentHealth, float maxHealth) {
         float newMaxHealth = currentHealth / maxHealth;
-        StartCoroutine(HealthBarCoroutine(newMaxHealth));
+        healthBarCoroutine = StartCoroutine(HealthBarCoroutine(newMaxHealth));
     }
 
     public void RefillHealthSlider(float amountToFill) {
         maxHealthImage.fillAmount = amountToFill;
-        StopAllCoroutines();
+        StopCoroutine(healthBarCoroutine);
     }
 
     private IEnumerator HealthBarCoroutine(float purposeBarValue) {
@@ -257,7 +258,7 @@ public class GameUIManager : MonoBehaviour {
     }
 
     private IEnumerator WaveProgressBarCoroutine(float purposeBarValue) {
-        while (maxWaveProgressBarImage.fillAmount <= purposeBarValue) {
+        while (maxWaveProgressBarImage.fillAmount < purposeBarValue) {
             maxWaveProgressBarImage.fillAmount += barStep;
             enemyHeadSlider.value += barStep;
             yield return new WaitForEndOfFrame();
