@@ -1,6 +1,6 @@
 /*
- * Subscribes on enable to the global enemy-disabled event; the first enemy disabled stops the
- * shooting tutorial, hides this object and unsubscribes.
+ * Subscribes on enable (once) to the global enemy-disabled event; the first enemy disabled stops
+ * the shooting tutorial, hides this object and unsubscribes, as its destruction does.
  */
 using UnityEngine;
 
@@ -9,7 +9,13 @@ public class TutorialEnemy : MonoBehaviour
 	
 	private void OnEnable()
 	{
+		EnemyCore.Action_OnDisabled -= ContinueTutorial;
 		EnemyCore.Action_OnDisabled += ContinueTutorial;
+	}
+
+	private void OnDestroy()
+	{
+		EnemyCore.Action_OnDisabled -= ContinueTutorial;
 	}
 
 	private void ContinueTutorial(EnemyCore enemy)
