@@ -68,7 +68,7 @@ public class DraculaController : EnemyControllerBase
         bats.Remove(bat);
         BatNumber--;
 
-        if (BatNumber - 1 == 0)
+        if (BatNumber == 0)
         {
             DraculaBack();
             enemyCore._EnemyAI.SetAIFlag(EnemyAIBase.Modifiers.Dying, true);
@@ -76,6 +76,8 @@ public class DraculaController : EnemyControllerBase
 
             PlayerKillsEnemy();
         }
+        else if (IsLastOne())
+            DraculaBack();
     }
 
     /// <summary>
@@ -86,7 +88,8 @@ public class DraculaController : EnemyControllerBase
     {
         bat.SetActive(false);
         comeBackCounter++;
-        DraculaBack();
+        if (IsLastOne())
+            DraculaBack();
     }
 
     /// <summary>

@@ -17,7 +17,7 @@ public class DraculaMovement : EnemyMovementBase
     {
         base.Update();
 
-        if (gameObject.transform.position.x <= 2f)
+        if (gameObject.transform.position.x <= 2f && !draculaAI.isTransforming)
         {
             draculaAI.isTransforming = true;
             draculaController.SpawningBatAfterDraculaTransform();

@@ -500,12 +500,34 @@ public class GamePlayTests : GamePlayTest
 
         bats[0].ProjectileHitEnemy(1000);
         bats[1].ProjectileHitEnemy(1000);
+        Assert.False(dracula.activeSelf);
+        bats[2].ProjectileHitEnemy(1000);
         Assert.True(dracula.activeSelf);
         Assert.True(dracula.GetComponent<Animator>().IsTriggerSet("die"));
         Assert.Equal(1, Done(GoalType.KillFourthBoss));
         Assert.Equal(1, SavedAchievements.instance.killedDracula);
         EngineHost.Run(5f);
         Assert.False(smog.activeSelf);
+    }
+
+    [Fact]
+    public void J27_DraculasBatsFlyOffAndHeComesBackWithTheLastOfThem()
+    {
+        Play(Scenes.Wave(Scenes.EnemyKind("Dracula"), 1, 60, EnemyInformation.WaveType.Boss));
+        var dracula = EnemiesManager.instance.ActiveEnemies[0];
+        RunWithContacts(1.6f);
+        dracula.transform.position = new Vector3(2.1f, -2);
+        RunWithContacts(0.6f);
+        var bats = Active<DraculaBatController>();
+        Assert.Equal(3, bats.Count);
+        Assert.True(dracula.activeSelf);
+        Assert.All(bats, b => Assert.True((b.transform.position - dracula.transform.position).sqrMagnitude > 0.04f));
+
+        for (int i = 0; i < 40 && bats.All(b => b.gameObject.activeSelf); i++) RunWithContacts(0.5f);
+        Assert.Contains(bats, b => b.gameObject.activeSelf);
+        Assert.False(dracula.activeSelf);
+        for (int i = 0; i < 40 && bats.Any(b => b.gameObject.activeSelf); i++) RunWithContacts(0.5f);
+        Assert.True(dracula.activeSelf);
     }
 
     static void Band(int drummer, int guitarist, int vocalist)
