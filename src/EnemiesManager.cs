@@ -35,7 +35,7 @@ public class EnemiesManager : MonoBehaviour {
 
 				if (enemyCore == null || !enemyCore.IsAlive())
 				{
-					return null;
+					continue;
 				}
 
 				return enemy;
@@ -92,7 +92,7 @@ public class EnemiesManager : MonoBehaviour {
 	private int CountEnemiesOnLevel() {
 
 		if (Data.instance.SurvivalLevel) {
-			return Mathf.RoundToInt(Mathf.Infinity);
+			return int.MaxValue;
 		}
 
 		int count = 0;

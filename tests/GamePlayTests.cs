@@ -194,6 +194,16 @@ public class GamePlayTests : GamePlayTest
     }
 
     [Fact]
+    public void J24_TheFirstLiveEnemyIsFoundPastADyingDove()
+    {
+        Play(Scenes.Wave(Scenes.EnemyKind("Dove"), 2, 30));
+        var enemies = EnemiesManager.instance.ActiveEnemies;
+        enemies[0].GetComponent<EnemyControllerBase>().ProjectileHitEnemy(1000);
+
+        Assert.Same(enemies[1], EnemiesManager.instance.FindActiveEnemy());
+    }
+
+    [Fact]
     public void J25_HeldFingerShootsNotesThatHitAndCountForAccuracy()
     {
         Play(() => SavedFactors.instance.criticalChance = 0);
