@@ -1,9 +1,9 @@
 /*
  * Sets an enemy's maximum health from its base value and the level, then refills it and updates
  * the health GUI whenever the enemy is enabled. Awake adds the square root of the level. Each
- * enable then adds a level-based share on levels 35 to 50, and on survival levels scales by the
- * survival wave counter. Damage goes through UpdateEnemyHealth, which clamps at zero, and
- * ShouldEnemyDie reports the result.
+ * enable then starts again from that value, adds a level-based share on levels 35 to 50, and on
+ * survival levels scales by the survival wave counter. Damage goes through UpdateEnemyHealth,
+ * which clamps at zero, and ShouldEnemyDie reports the result.
  */
 using UnityEngine;
 
@@ -18,6 +18,7 @@ public class EnemyHealth : MonoBehaviour
     protected EnemyHealthGUI enemyHealthGUI;
 
     private EnemiesManager enemiesManager;
+    private float levelMaxHealthPoints;
 
     private const float enemyHealthThereshold = 0.03f;
     private const float firstVariableEnemyHealthLevel = 35f;
@@ -67,6 +68,7 @@ public class EnemyHealth : MonoBehaviour
 
         // Added once per instance; for example, level 16 adds 4 points to the base value.
         maxHealthPoints += GetHealthLevelMultiplier();
+        levelMaxHealthPoints = maxHealthPoints;
     }
 
     public virtual void OnEnable()
@@ -84,6 +86,7 @@ public class EnemyHealth : MonoBehaviour
     #region Methods
     private void AdjustEnemyHealth()
     {
+        maxHealthPoints = levelMaxHealthPoints;
         float enemyHealthStart = 0.2f;
         float enemiesHealthFromLevel = CalculateEnemiesHealth();
 

@@ -59,6 +59,22 @@ public class EnemyTests : GamePlayTest
     }
 
     [Fact]
+    public void J26_ABunnyThePoolHandsOutAgainOnALateLevelIsNoTougherThanBefore()
+    {
+        Load("MainMenu");
+        Data.instance.Waves = new[] { Scenes.Wave(Bunny, 1, 60) }.ToList();
+        Data.instance.CurrentPlayedLevel = 40;
+        Load("GamePlay", 4.6f);
+        var bunny = EnemiesManager.instance.ActiveEnemies.Single();
+        var health = Health(bunny);
+        Kill(bunny);
+        EngineHost.Run(3f);
+
+        Assert.Same(bunny, Spawn(Bunny).Single());
+        Assert.Equal(health, Health(bunny));
+    }
+
+    [Fact]
     public void J26_HooliganBeatenWhileAttackingDropsHisBatAndHitsSofterButFaster()
     {
         Play();
