@@ -48,7 +48,7 @@ public class EnemyAcrobatMovement : EnemyMovementBase
 
 
         transform.RotateAround(rotationCenter.position, Vector3.forward, Time.deltaTime * startMoveSpeed * -1f);
-        if (transform.rotation.eulerAngles.z > 90f)
+        if (transform.rotation.eulerAngles.z > 180f)
         {
             if (transform.rotation.eulerAngles.z - 360 < endRotation)
             {

@@ -221,6 +221,18 @@ public class EnemyTests : GamePlayTest
     }
 
     [Fact]
+    public void J26_AcrobatStartingHisSwingJustPastUprightSwingsOn()
+    {
+        Play();
+        var acrobat = Spawn(Scenes.EnemyKind("Acrobat"))[0];
+        acrobat.GetComponent<EnemyAcrobatMovement>().SetIdleSwinging();
+        acrobat.transform.rotation = Quaternion.Euler(0, 0, 91.9f); // its random start, a little past upright
+
+        EngineHost.Run(0.5f);
+        Assert.Equal(EnemyAcrobatAI.AcrobatState.IdleSwinging, acrobat.GetComponent<EnemyAcrobatAI>().acrobatState);
+    }
+
+    [Fact]
     public void J26_CannonStopsAtItsLineAndFiresCannonMenAtTheStageThenDisappears()
     {
         Play();
