@@ -69,8 +69,8 @@ public class EnemyTrampAI : LandEnemyAI
 
     public override bool CanMove()
     {
-        return base.CanMove() && trampState == TrampState.Walking && trampState == TrampState.ComingUp
-                              && trampState == TrampState.ReturningToBench;
+        return base.CanMove() && (trampState == TrampState.Walking || trampState == TrampState.ComingUp
+                              || trampState == TrampState.ReturningToBench);
     }
 
     public enum TrampState
