@@ -18,7 +18,7 @@ public class EnemyGraffitiManController : LandEnemyController
 
     void OnEnable()
     {
-        this.paintingAmount *= Random.Range(0.9f, 1.1f);
+        this.paintingAmount = 0.23f * Random.Range(0.9f, 1.1f);
         isPainting = false;
     }
 
@@ -63,6 +63,7 @@ public class EnemyGraffitiManController : LandEnemyController
     {
         base.PlayerKillsEnemy();
         StopPaintingCoroutine();
+        graffitiController.OnIndexIncremented -= FinishPainting;
     }
 
     public override void ProjectileHitEnemy(float projectileDamage, float timeStop = 0, float recoilPower = 0, float slowdownPercentageRatio = 0f)

@@ -59,7 +59,7 @@ public class EnemyJugglerMovement : LandEnemyMovement
         {
             var barrierLayerOrder =
                 other.GetComponent<SpriteRenderer>()
-                    .sortingLayerID;
+                    .sortingOrder;
 
             enemyCore._EnemyRenderer.SetRenderersLayer(barrierLayerOrder + 1);
 

@@ -108,7 +108,7 @@ public class EnemyRendererManager : MonoBehaviour
         {
             renderers[i].material.color = renderers[0].material.color.SetAlpha(curentAlpha);
         }
-        shadowSpriteRenderer.color = shadowSpriteRenderer.material.color.SetAlpha(Mathf.LerpUnclamped(shadowSpriteRenderer.color.a, 0f, fadeAmount));
+        shadowSpriteRenderer.color = shadowSpriteRenderer.color.SetAlpha(Mathf.LerpUnclamped(shadowSpriteRenderer.color.a, 0f, fadeAmount));
 
         if (curentAlpha < minimalFadeValue)
         {

@@ -25,7 +25,7 @@ public class SnakesPile : MonoBehaviour
 
     private void Update()
     {
-        if (transform.position.y < fallCoordinate)
+        if (transform.position.y < fallCoordinate && gameObject.GetComponent<Rigidbody2D>().bodyType == RigidbodyType2D.Dynamic)
         {
             transform.position = new Vector3(transform.position.x, transform.position.y, -1);
             gameObject.GetComponent<Animator>().SetTrigger("fall");
