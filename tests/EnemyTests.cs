@@ -213,6 +213,10 @@ public class EnemyTests : GamePlayTest
         Touch(snakes[0].gameObject, Stage);
         Assert.Equal(30 - 1 - 1 / 6f, Stage.HealthActual, 3);
         Assert.True(Flag(snakes[0].gameObject, EnemyAIBase.Modifiers.Fading));
+        snakes[1].gameObject.SetActive(false); // put away and handed out again by the pool
+        snakes[1].gameObject.SetActive(true);
+        Touch(snakes[1].gameObject, Stage);
+        Assert.Equal(30 - 2 * (1 + 1 / 6f), Stage.HealthActual, 3);
 
         acrobat.GetComponent<EnemyControllerBase>().StruckWithThunder(1, 1);
         Assert.False(acrobat.GetComponent<EnemyCore>().IsAlive());
