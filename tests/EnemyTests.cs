@@ -59,6 +59,22 @@ public class EnemyTests : GamePlayTest
     }
 
     [Fact]
+    public void J26_ABunnyThePoolHandsOutAgainOnALateLevelIsNoTougherThanBefore()
+    {
+        Load("MainMenu");
+        Data.instance.Waves = new[] { Scenes.Wave(Bunny, 1, 60) }.ToList();
+        Data.instance.CurrentPlayedLevel = 40;
+        Load("GamePlay", 4.6f);
+        var bunny = EnemiesManager.instance.ActiveEnemies.Single();
+        var health = Health(bunny);
+        Kill(bunny);
+        EngineHost.Run(3f);
+
+        Assert.Same(bunny, Spawn(Bunny).Single());
+        Assert.Equal(health, Health(bunny));
+    }
+
+    [Fact]
     public void J26_HooliganBeatenWhileAttackingDropsHisBatAndHitsSofterButFaster()
     {
         Play();
@@ -197,11 +213,27 @@ public class EnemyTests : GamePlayTest
         Touch(snakes[0].gameObject, Stage);
         Assert.Equal(30 - 1 - 1 / 6f, Stage.HealthActual, 3);
         Assert.True(Flag(snakes[0].gameObject, EnemyAIBase.Modifiers.Fading));
+        snakes[1].gameObject.SetActive(false); // put away and handed out again by the pool
+        snakes[1].gameObject.SetActive(true);
+        Touch(snakes[1].gameObject, Stage);
+        Assert.Equal(30 - 2 * (1 + 1 / 6f), Stage.HealthActual, 3);
 
         acrobat.GetComponent<EnemyControllerBase>().StruckWithThunder(1, 1);
         Assert.False(acrobat.GetComponent<EnemyCore>().IsAlive());
         Assert.Equal(7, Game.EarnedMoney);
         Assert.Single(Active<ThrowableProjectile>());
+    }
+
+    [Fact]
+    public void J26_AcrobatStartingHisSwingJustPastUprightSwingsOn()
+    {
+        Play();
+        var acrobat = Spawn(Scenes.EnemyKind("Acrobat"))[0];
+        acrobat.GetComponent<EnemyAcrobatMovement>().SetIdleSwinging();
+        acrobat.transform.rotation = Quaternion.Euler(0, 0, 91.9f); // its random start, a little past upright
+
+        EngineHost.Run(0.5f);
+        Assert.Equal(EnemyAcrobatAI.AcrobatState.IdleSwinging, acrobat.GetComponent<EnemyAcrobatAI>().acrobatState);
     }
 
     [Fact]
