@@ -36,7 +36,7 @@ public class AutographerSkill : Skill, IBeginDragHandler, IDragHandler, IEndDrag
     {
         if (itemBeingDragged != null && cooldown.CooldownFinished)
         {
-            itemBeingDragged.transform.position = Input.mousePosition;
+            itemBeingDragged.transform.position = (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition);
         }
     }
 

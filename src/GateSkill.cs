@@ -28,7 +28,7 @@ public class GateSkill : Skill, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
         if (itemBeingDragged != null)
         {
-            itemBeingDragged.transform.position = Input.mousePosition;
+            itemBeingDragged.transform.position = (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition);
         }
     }
 

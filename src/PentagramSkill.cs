@@ -34,7 +34,7 @@ public class PentagramSkill : Skill, IBeginDragHandler, IDragHandler, IEndDragHa
     {
         if (itemBeingDragged != null)
         {
-            itemBeingDragged.transform.position = Input.mousePosition;
+            itemBeingDragged.transform.position = (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition);
         }
     }
 

@@ -32,7 +32,7 @@ public class ThunderCloudSkill : Skill, IBeginDragHandler, IDragHandler, IEndDra
         // Check if a cloud exists, and if so - make it follow the finger
         if (itemBeingDragged != null)
         {
-            itemBeingDragged.transform.position = Input.mousePosition;
+            itemBeingDragged.transform.position = (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition);
         }
     }
 

@@ -624,13 +624,14 @@ public class GamePlayTests : GamePlayTest
         Assert.All(skills, k => Assert.True(CoolingDown(k)));
     }
 
+    // The dragged item's frame may run before the drag handler's, so what the handler leaves is what is dropped.
     static void Drag(Skill skill, float x, float y)
     {
         var pointer = new PointerEventData(EventSystem.current) { position = ScreenPoint(x, y) };
         ((IBeginDragHandler)skill).OnBeginDrag(pointer);
         Finger(x, y);
-        ((IDragHandler)skill).OnDrag(pointer);
         EngineHost.Frame();
+        ((IDragHandler)skill).OnDrag(pointer);
         Lift();
         ((IEndDragHandler)skill).OnEndDrag(pointer);
         EngineHost.Frame();
@@ -691,7 +692,7 @@ public class GamePlayTests : GamePlayTest
                 break;
             case "THE_GATES":
                 var gate = Active<Barriers>().Single(b => b.IsSpecialSkill);
-                Assert.Equal(new Vector3(2, -3), gate.transform.position);
+                Assert.True(new Vector3(2, -3) == gate.transform.position);
                 Touch(clown, gate);
                 EngineHost.Run(1.1f);
                 Assert.True(EngineHost.Get<float>(gate, "currentHealthPoints") < 25);
