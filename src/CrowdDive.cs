@@ -26,6 +26,7 @@ public class CrowdDive : MonoBehaviour
     private SpriteRenderer draculaCloudRenderer;
     private PlayerController playerController;
     private bool isCharmed;
+    private bool isDiveWaiting;
 
     private Vector3 targetPosition;
     private Vector3 startingPosition;
@@ -56,6 +57,8 @@ public class CrowdDive : MonoBehaviour
         {
             animator.speed = charmed ? 0 : 1;
             isCharmed = charmed;
+            if (!charmed && isDiveWaiting)
+                ActivateSkill(targetPosition);
         }
     }
 
@@ -148,6 +151,7 @@ public class CrowdDive : MonoBehaviour
 
         // If the player was charmed when the skill was activated
         // then we wait for it to wear out.
+        isDiveWaiting = isCharmed;
         if (isCharmed)
             return;
 

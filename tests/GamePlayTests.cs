@@ -685,6 +685,11 @@ public class GamePlayTests : GamePlayTest
                 RunWithContacts(3f);
                 Assert.Equal(CrowdDive.State.Idle, diver.GetComponent<CrowdDive>().CurrentState);
                 Assert.Equal(stand, diver.transform.position);
+                EngineHost.Run(10f);
+                diver.GetComponent<PlayerCharmEffect>().Charm();
+                Drag(skill, 2, -3);
+                RunWithContacts(4f);
+                Assert.Equal(CrowdDive.State.Slamming, diver.GetComponent<CrowdDive>().CurrentState);
                 break;
             case "PENTAGRAM":
                 RunWithContacts(2f);
