@@ -10,6 +10,7 @@ public class PlayerCharmEffect : MonoBehaviour {
 
     public void Charm() {
         ExtensionMethods.Invoke(OnCharmed, true);
+        StopAllCoroutines();
         StartCoroutine(WaitForCharmToEnd());
     }
 
