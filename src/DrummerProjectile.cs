@@ -23,7 +23,8 @@ public class DrummerProjectile : Projectile
     protected override void OnEnable()
     {
         base.OnEnable();
-        transform.localScale = startingScale;
+        if (startingScale != Vector3.zero)
+            transform.localScale = startingScale;
     }
 
     protected override void Update()

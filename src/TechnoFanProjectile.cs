@@ -36,7 +36,8 @@ public class TechnoFanProjectile : MonoBehaviour
     private void OnEnable()
     {
         GetComponent<Collider2D>().enabled = true;
-        transform.localScale = defaultScale;
+        if (defaultScale != Vector3.zero)
+            transform.localScale = defaultScale;
     }
 
     private void Update()

@@ -347,6 +347,7 @@ public class EnemyTests : GamePlayTest
         EngineHost.Run(0.2f);
         Assert.Equal(1, fan.GetComponent<TechnoFanAttack>().TechnofanWavesCount);
         var wave = Active<TechnoFanProjectile>().Single();
+        Assert.True(wave.transform.localScale.y >= 1);
         var start = wave.transform.position.x;
         EngineHost.Frame();
         Assert.True(wave.transform.position.x < start);

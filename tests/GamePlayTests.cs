@@ -527,11 +527,13 @@ public class GamePlayTests : GamePlayTest
 
         Finger(clowns[0].transform.position.x, clowns[0].transform.position.y);
         EngineHost.Frame();
+        Assert.True(Active<DrummerProjectile>().Single().transform.localScale.x >= 1);
         Touch(Active<DrummerProjectile>().Single().gameObject, clowns[0].transform);
         Assert.InRange(Health(clowns[0]), 2, 2.2f);
         Assert.True(Flag(clowns[0], EnemyAIBase.Modifiers.StunnedByDrummer));
         Assert.True(clowns[0].GetComponent<LandEnemyMovement>().isPushingBack);
         Assert.Equal(1, Done(GoalType.StunWithDrummer));
+        Active<DrummerProjectile>().Single().gameObject.SetActive(false); // met by hand, so the host's contacts do not meet it again
         Touch(Active<HeartProjectile>().Single().gameObject, bunny.transform);
         Assert.True(Flag(bunny, EnemyAIBase.Modifiers.StunnedByHeart));
         Assert.True(bunny.transform.Find("HeartEffect").gameObject.activeSelf);
