@@ -625,7 +625,7 @@ public static partial class Scenes
         var look = Drawn("Look", shot.transform);
         look.AddComponent<ParticleSystem>();
         Set(shot.AddComponent<T>(), "damage", damage);
-        Set(shot.GetComponent<T>(), "projectileVelocity", 750f);
+        Set(shot.GetComponent<T>(), "projectileVelocity", 15f);
         return shot;
     }
 

@@ -72,7 +72,7 @@ public class Projectile : MonoBehaviour
     protected virtual void Update()
     {
         if(!isStopped)
-            shotRigidbody.velocity = (transform.up * currentProjectileVelocity) * Time.deltaTime;
+            shotRigidbody.velocity = transform.up * currentProjectileVelocity;
     }
 
     private void HandleEffects(bool isCritical)

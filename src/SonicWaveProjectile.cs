@@ -6,7 +6,7 @@ public class SonicWaveProjectile : MonoBehaviour
     private float stunTime = 1;
 
     private float projectileAngle;
-    private float speed = 300;
+    private float speed = 5;
     private Vector3 targetWorldMousePosition;
     private Vector2 shootDirection;
     private Transform pointShoot;
@@ -30,7 +30,7 @@ public class SonicWaveProjectile : MonoBehaviour
     }
     private void Update()
     {
-        shotRigidbody.velocity = transform.up * speed * Time.deltaTime;
+        shotRigidbody.velocity = transform.up * speed;
     }
     private void OnTriggerEnter2D(Collider2D other)
     {

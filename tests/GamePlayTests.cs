@@ -204,6 +204,9 @@ public class GamePlayTests : GamePlayTest
         var note = Active<Projectile>().Single();
         Assert.Equal(1, AccuracyManager.instance.NotesFired);
         Assert.True(note.GetComponent<Rigidbody2D>().velocity.x > 0);
+        var velocity = note.GetComponent<Rigidbody2D>().velocity;
+        EngineHost.Frame(0.04f);
+        Assert.True(velocity == note.GetComponent<Rigidbody2D>().velocity);
         Assert.True(GameObject.Find("Guitarist").GetComponent<Animator>().GetBool("attack"));
         EngineHost.Run(1f);
         Assert.Equal(2, AccuracyManager.instance.NotesFired);
@@ -621,6 +624,10 @@ public class GamePlayTests : GamePlayTest
         Lift();
         EngineHost.Run(0.1f);
         Assert.True(PlayerController.canShoot);
+        var orb = Object.FindObjectOfType<SonicWaveProjectile>().GetComponent<Rigidbody2D>();
+        var velocity = orb.velocity;
+        EngineHost.Frame(0.04f);
+        Assert.True(velocity == orb.velocity);
         Touch(Object.FindObjectOfType<SonicWaveProjectile>().gameObject, clowns[1].transform);
         Assert.False(clowns[1].GetComponent<EnemyCore>().IsAlive());
         Assert.All(skills, k => Assert.True(CoolingDown(k)));
