@@ -230,6 +230,9 @@ public class GamePlayTests : GamePlayTest
         var note = Active<Projectile>().Single();
         Assert.Equal(1, AccuracyManager.instance.NotesFired);
         Assert.True(note.GetComponent<Rigidbody2D>().velocity.x > 0);
+        var velocity = note.GetComponent<Rigidbody2D>().velocity;
+        EngineHost.Frame(0.04f);
+        Assert.True(velocity == note.GetComponent<Rigidbody2D>().velocity);
         Assert.True(GameObject.Find("Guitarist").GetComponent<Animator>().GetBool("attack"));
         EngineHost.Run(1f);
         Assert.Equal(2, AccuracyManager.instance.NotesFired);
@@ -575,11 +578,13 @@ public class GamePlayTests : GamePlayTest
 
         Finger(clowns[0].transform.position.x, clowns[0].transform.position.y);
         EngineHost.Frame();
+        Assert.True(Active<DrummerProjectile>().Single().transform.localScale.x >= 1);
         Touch(Active<DrummerProjectile>().Single().gameObject, clowns[0].transform);
         Assert.InRange(Health(clowns[0]), 2, 2.2f);
         Assert.True(Flag(clowns[0], EnemyAIBase.Modifiers.StunnedByDrummer));
         Assert.True(clowns[0].GetComponent<LandEnemyMovement>().isPushingBack);
         Assert.Equal(1, Done(GoalType.StunWithDrummer));
+        Active<DrummerProjectile>().Single().gameObject.SetActive(false); // met by hand, so the host's contacts do not meet it again
         Touch(Active<HeartProjectile>().Single().gameObject, bunny.transform);
         Assert.True(Flag(bunny, EnemyAIBase.Modifiers.StunnedByHeart));
         Assert.True(bunny.transform.Find("HeartEffect").gameObject.activeSelf);
@@ -667,18 +672,23 @@ public class GamePlayTests : GamePlayTest
         Lift();
         EngineHost.Run(0.1f);
         Assert.True(PlayerController.canShoot);
+        var orb = Object.FindObjectOfType<SonicWaveProjectile>().GetComponent<Rigidbody2D>();
+        var velocity = orb.velocity;
+        EngineHost.Frame(0.04f);
+        Assert.True(velocity == orb.velocity);
         Touch(Object.FindObjectOfType<SonicWaveProjectile>().gameObject, clowns[1].transform);
         Assert.False(clowns[1].GetComponent<EnemyCore>().IsAlive());
         Assert.All(skills, k => Assert.True(CoolingDown(k)));
     }
 
+    // The dragged item's frame may run before the drag handler's, so what the handler leaves is what is dropped.
     static void Drag(Skill skill, float x, float y)
     {
         var pointer = new PointerEventData(EventSystem.current) { position = ScreenPoint(x, y) };
         ((IBeginDragHandler)skill).OnBeginDrag(pointer);
         Finger(x, y);
-        ((IDragHandler)skill).OnDrag(pointer);
         EngineHost.Frame();
+        ((IDragHandler)skill).OnDrag(pointer);
         Lift();
         ((IEndDragHandler)skill).OnEndDrag(pointer);
         EngineHost.Frame();
@@ -732,6 +742,11 @@ public class GamePlayTests : GamePlayTest
                 RunWithContacts(3f);
                 Assert.Equal(CrowdDive.State.Idle, diver.GetComponent<CrowdDive>().CurrentState);
                 Assert.Equal(stand, diver.transform.position);
+                EngineHost.Run(10f);
+                diver.GetComponent<PlayerCharmEffect>().Charm();
+                Drag(skill, 2, -3);
+                RunWithContacts(4f);
+                Assert.Equal(CrowdDive.State.Slamming, diver.GetComponent<CrowdDive>().CurrentState);
                 break;
             case "PENTAGRAM":
                 RunWithContacts(2f);
@@ -739,7 +754,7 @@ public class GamePlayTests : GamePlayTest
                 break;
             case "THE_GATES":
                 var gate = Active<Barriers>().Single(b => b.IsSpecialSkill);
-                Assert.Equal(new Vector3(2, -3), gate.transform.position);
+                Assert.True(new Vector3(2, -3) == gate.transform.position);
                 Touch(clown, gate);
                 EngineHost.Run(1.1f);
                 Assert.True(EngineHost.Get<float>(gate, "currentHealthPoints") < 25);
