@@ -552,7 +552,7 @@ public class GamePlayTests : GamePlayTest
         Assert.True(dracula.activeSelf);
         Assert.All(bats, b => Assert.True((b.transform.position - dracula.transform.position).sqrMagnitude > 0.04f));
 
-        for (int i = 0; i < 40 && bats.All(b => b.gameObject.activeSelf); i++) RunWithContacts(0.5f);
+        for (int i = 0; i < 400 && bats.All(b => b.gameObject.activeSelf); i++) RunWithContacts(0.05f);
         Assert.Contains(bats, b => b.gameObject.activeSelf);
         Assert.False(dracula.activeSelf);
         for (int i = 0; i < 40 && bats.Any(b => b.gameObject.activeSelf); i++) RunWithContacts(0.5f);
