@@ -315,7 +315,7 @@ public class AchievementsNotification : MonoBehaviour
 
         achievementTitle.text = "Level up!";
         achievementDescription.text =
-            "You won" + SavedGameProgress.instance + "levels! Take the prize.";
+            "You won " + (SavedGameProgress.instance.maxUnlockedLevel - 1) + " levels! Take the prize.";
         StartCoroutine(WaitForDisappearPopUpAchievementPanel());
     }
 	

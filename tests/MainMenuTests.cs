@@ -359,6 +359,19 @@ public class MainMenuTests : GameTest, IDisposable
     }
 
     [Fact]
+    public void J9_UniqueLevelsPopUpSaysHowManyLevelsWereWon()
+    {
+        Load("MainMenu");
+        SavedGameProgress.instance.maxUnlockedLevel = 6;
+        AchievementsManager.CheckFinishUniqueLevelsAchievement();
+        EngineHost.Frame();
+
+        Assert.True(Find("AchievementPopUp").activeSelf);
+        Assert.Equal("You won 5 levels! Take the prize.", Find("AchievementDescription").GetComponent<Text>().text);
+        NoExceptions();
+    }
+
+    [Fact]
     public void J10_PoppedBubbleCountsInPrefsCounterTextAndContractGoal()
     {
         Load("MainMenu");
