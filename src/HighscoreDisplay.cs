@@ -9,6 +9,7 @@ public class HighscoreDisplay : MonoBehaviour
     public Text[] survivalHighscoreText;
 
     private HighscoreManager highscoreManager;
+    private Coroutine survivalRefreshing;
     // Start is called before the first frame update
     private void Start()
     {
@@ -73,7 +74,11 @@ public class HighscoreDisplay : MonoBehaviour
         {
             theme = Theme.Cementery;
         }
-        StartCoroutine(RefreshSurvivalHighscores(theme));
+        if (survivalRefreshing != null)
+        {
+            StopCoroutine(survivalRefreshing);
+        }
+        survivalRefreshing = StartCoroutine(RefreshSurvivalHighscores(theme));
     }
 
     public void OnHighscoresDownloaded(LevelHighscore[] highscoreList)

@@ -102,6 +102,30 @@ public class AcrossScenesTests : GameTest
     }
 
     [Fact]
+    public void J39_AnotherThemesBoardIsNotOverwrittenByTheFormerThemesScores()
+    {
+        Load("MainMenu");
+        string band = "The Band " + Guid.NewGuid().ToString("N").Substring(0, 8);
+        PlayerPrefs.SetString("BAND_NAME", band);
+        PlayerPrefs.SetFloat("Cementery_Time", 987654.5f);
+        Scenes.FindAny("LeaderboardPanel").SetActive(true);
+        EngineHost.Frame();
+        var display = UnityEngine.Object.FindObjectOfType<HighscoreDisplay>();
+        display.TryToAddNewSurvivalHighscore("Cementery");
+        display.Refresh("Cementery");
+        RunUntil(() => display.survivalHighscoreText[0].text.Contains(band));
+        Assert.Contains(band, display.survivalHighscoreText[0].text);
+
+        EngineHost.Run(30f);
+        display.Refresh("Day");
+        RunUntil(() => !display.survivalHighscoreText[0].text.Contains(band));
+        EngineHost.Run(31f);
+        RunUntil(() => display.survivalHighscoreText[0].text.Contains(band));
+
+        Assert.DoesNotContain(band, display.survivalHighscoreText[0].text);
+    }
+
+    [Fact]
     public void J39_WithTheLeaderboardOutOfReachTheErrorIsLoggedAndTheBoardsWait()
     {
         Load("MainMenu");
