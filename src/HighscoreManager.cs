@@ -142,6 +142,7 @@ public class HighscoreManager : MonoBehaviour
         {
             Debug.Log("Error while downloading highscores: " + www.error);
         }
+        www.Dispose();
     }
 
     #endregion
@@ -178,6 +179,7 @@ public class HighscoreManager : MonoBehaviour
         {
             Debug.Log("Error while downloading highscores: " + www.error);
         }    
+        www.Dispose();
     }
 
     private void FormatSurvivalHighscores(string textStream)
