@@ -258,7 +258,7 @@ public static partial class Scenes
         states.Add(() => cloudAnimator.GetBool("ManagerArrived"), 0.3f, () => cloudShown.OnStateExit(cloudAnimator, default, 0));
         states.Add(() => managerAnimator.GetBool("TextAppear"), 2f, () => talking.OnStateExit(managerAnimator, default, 0));
         states.Add(() => cloudAnimator.GetBool("TextReaded"), 0.3f, () => cloudGone.OnStateExit(cloudAnimator, default, 0));
-        states.Add(() => managerAnimator.GetBool("CloudGone"), 0.5f, () => leaving.OnStateExit(managerAnimator, default, 0));
+        states.Add(() => managerAnimator.GetBool("CloudGone"), 0.5f, () => { leaving.OnStateExit(managerAnimator, default, 0); states.Restart(); });
     }
 
     // The achievement pop-ups and prizes that AchievementsManager reaches in every scene.
@@ -922,6 +922,12 @@ public class AnimatorStates : MonoBehaviour
     public void Add(Func<bool> condition, float length, Action exit)
     {
         states.Add(new State { condition = condition, length = length, exit = exit });
+    }
+
+    // The controller back at its entry: each state can be entered again.
+    public void Restart()
+    {
+        foreach (var state in states) state.held = 0;
     }
 
     void Update()

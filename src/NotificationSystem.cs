@@ -150,10 +150,9 @@ public class NotificationSystem : MonoBehaviour
 
     IEnumerator ShowMessage( string message )
     {
-        currentMessage = message;
-
         if ( false == isBusy )
         {
+            currentMessage = message;
             PrepareCloudAnimation();
 
             while ( false == cloudArrived )

@@ -102,6 +102,17 @@ public class MapTests : GameTest
         Assert.True(SavedGameProgress.instance.isTourFinishedNotificationShown);
     }
 
+    [Fact]
+    public void J12_AMessageAskedForWhileTheTourMessageIsShownComesAfterIt()
+    {
+        StartMap(maxUnlockedLevel: 15, money: 0);
+        Assert.True(Press("MapUIController.ActivateTable", "UpgradesButton"));
+        Assert.True(Press("ProjectileBuyingManager.UpgradeProjectile", "GUITARISTUpgradeButton"));
+
+        Assert.Equal("Congratulations, you have finished the tour.", Said());
+        Assert.Equal("We don't have enough money.", Said());
+    }
+
     // Issue 12 part 1: "Later" on the level-8 rate prompt is kept, so the map does not ask again.
     [Fact]
     public void J12_RatePromptAtLevel8_Later_IsNotShownOnTheNextReturnToTheMap()
