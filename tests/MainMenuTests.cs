@@ -329,6 +329,20 @@ public class MainMenuTests : GameTest, IDisposable
     }
 
     [Fact]
+    public void J8_ContractOpenedInTheEveningFailsOnceMidnightHasPassed()
+    {
+        Load("MainMenu");
+        Open("ContractsPanel");
+        EngineHost.SetField(Find("ContractsPanel").GetComponent<ContractsPanel>(), "thisSessionDueHour", 24); // opened at 16h or later
+        ContractsManager.instance.savedDay = DateTime.Now.Day % 28 + 1; // the game still running the next day
+        EngineHost.Run(4.1f);
+
+        Assert.True(Find("ContractFailedPanel").activeSelf);
+        Assert.False(Saved<SavedContracts>(PlayerProgress.CONTRACTS_FILE_NAME).AreInitialized());
+        NoExceptions();
+    }
+
+    [Fact]
     public void J9_AchievementCounterSavesShowsPopUp_ClaimPaysPrizeAndRaisesTier()
     {
         Load("MainMenu");

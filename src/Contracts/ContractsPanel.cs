@@ -86,7 +86,7 @@ namespace Contracts
 
 		private bool GoalFailedPredicate(System.DateTime now)
 		{
-			return (now.Hour >= this.thisSessionDueHour && now.Day != ContractsManager.instance.savedDay);
+			return (now.Hour >= this.thisSessionDueHour % 24 && now.Day != ContractsManager.instance.savedDay);
 		}
 
 		public void GetContractReward()
