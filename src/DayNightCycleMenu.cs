@@ -67,7 +67,7 @@ public class DayNightCycleMenu : MonoBehaviour {
                     }
                 }
             }
-            yield return new WaitForSeconds(2);
+            yield return new WaitForSeconds(0.25f);
         }
     }
 }
