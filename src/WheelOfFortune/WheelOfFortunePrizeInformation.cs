@@ -17,7 +17,8 @@ namespace WheelOfFortune {
     }
 
     private void FadeIn() {
-      var canvasFader = GetComponent<CanvasFader>() ?? gameObject.AddComponent<CanvasFader>();
+      var canvasFader = GetComponent<CanvasFader>();
+      if (canvasFader == null) canvasFader = gameObject.AddComponent<CanvasFader>();
       canvasFader.SetFadingIn(0.07f);
     }
 
