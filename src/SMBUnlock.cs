@@ -5,6 +5,6 @@ public class SMBUnlock : StateMachineBehaviour
     public override void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
         Debug.Log("unlock on state exit");
-        animator.gameObject.GetComponentInParent<GameObject>().SetActive(false);
+        animator.gameObject.SetActive(false);
     }
 }
