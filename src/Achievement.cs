@@ -368,8 +368,8 @@ public class Achievement : MonoBehaviour
         claimAchievementButton.interactable = false;
         yield return achievementsRewards.ActivateBackground();
         achievementsRewards.StopAllCoroutines();
-        StartCoroutine(achievementsRewards.DeactivateBackground());
-        yield return achievementsRewards.DeactivateBackground();
+        Coroutine deactivation = StartCoroutine(achievementsRewards.DeactivateBackground());
+        yield return deactivation;
         UpdateProgress();
     }
 
