@@ -41,5 +41,5 @@ public class SavedWheelOfFortune
     }
 
     static bool CanReset() =>
-        instance.lastDay != DateTime.Today.DayOfYear || instance.dueHour < DateTime.Now.Hour;
+        instance.lastDay != DateTime.Today.DayOfYear || instance.dueHour <= DateTime.Now.Hour;
 }
