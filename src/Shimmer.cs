@@ -162,6 +162,10 @@ public class Shimmer : MonoBehaviour
         {
             cachedMaterial = image.material;
         }
+        else if (image.material != cachedMaterial)
+        {
+            Destroy(image.material);
+        }
         image.material = Instantiate(shimmerMaterial);
         image.material.SetTexture(shimmerNameInMaterial, shimmerTexture);
         image.material.name = shimmerMaterial.name + "_" + mode;
