@@ -41,8 +41,8 @@ namespace Contracts
                 System.DateTime now = System.DateTime.Now;
                 int targetHour = (now.Hour < 8 ? 8 : now.Hour < 16 ? 16 : 24);
 
-                int minute = 60 - now.Minute;
-                int hour = targetHour - now.Hour - 1;
+                int minute = (60 - now.Minute) % 60;
+                int hour = targetHour - now.Hour - (now.Minute == 0 ? 0 : 1);
 
                 text_dueHour.text = hour + "h " + minute + "min";
 
@@ -83,6 +83,7 @@ namespace Contracts
                     text_experienceReward.enabled = true;
                     experienceIcon.enabled = true;
                     text_experienceReward.text = reward.Award.ToString();
+                    break;
                 }
 
 				else
