@@ -67,8 +67,8 @@ public class DailyRewards : MonoBehaviour
     {
         dailyRewardsTextProvider = GetComponent<AmountTextProvider>();
 
-        SetDayImagesView();
         currentDay = SavedAchievements.instance.dailyRewardsCurrentDay;
+        SetDayImagesView();
         for (int i = currentDay - 1; i >= 0; i--)
         {
             rewardReceivedTickImages[i].SetActive(true);
