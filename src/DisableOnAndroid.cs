@@ -4,6 +4,8 @@ public class DisableOnAndroid : MonoBehaviour {
 
     void Start()
     {
+#if UNITY_ANDROID
         gameObject.SetActive(false);
+#endif
     }
 }
