@@ -329,6 +329,20 @@ public class MainMenuTests : GameTest, IDisposable
     }
 
     [Fact]
+    public void J8_ContractOpenedInTheEveningFailsOnceMidnightHasPassed()
+    {
+        Load("MainMenu");
+        Open("ContractsPanel");
+        EngineHost.SetField(Find("ContractsPanel").GetComponent<ContractsPanel>(), "thisSessionDueHour", 24); // opened at 16h or later
+        ContractsManager.instance.savedDay = DateTime.Now.Day % 28 + 1; // the game still running the next day
+        EngineHost.Run(4.1f);
+
+        Assert.True(Find("ContractFailedPanel").activeSelf);
+        Assert.False(Saved<SavedContracts>(PlayerProgress.CONTRACTS_FILE_NAME).AreInitialized());
+        NoExceptions();
+    }
+
+    [Fact]
     public void J9_AchievementCounterSavesShowsPopUp_ClaimPaysPrizeAndRaisesTier()
     {
         Load("MainMenu");
@@ -355,6 +369,19 @@ public class MainMenuTests : GameTest, IDisposable
         EngineHost.Run(5f);
         Assert.Equal("10/100", Find(Achievement.KILLED_ENEMIES_ACHIEVEMENT_NAME).transform.Find("ProgressText").GetComponent<Text>().text);
         Assert.False(Press("AchievementsManager.ClaimKilledEnemiesAchievement"));
+        NoExceptions();
+    }
+
+    [Fact]
+    public void J9_UniqueLevelsPopUpSaysHowManyLevelsWereWon()
+    {
+        Load("MainMenu");
+        SavedGameProgress.instance.maxUnlockedLevel = 6;
+        AchievementsManager.CheckFinishUniqueLevelsAchievement();
+        EngineHost.Frame();
+
+        Assert.True(Find("AchievementPopUp").activeSelf);
+        Assert.Equal("You won 5 levels! Take the prize.", Find("AchievementDescription").GetComponent<Text>().text);
         NoExceptions();
     }
 
