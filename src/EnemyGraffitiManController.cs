@@ -6,7 +6,7 @@ public class EnemyGraffitiManController : LandEnemyController
     private EnemyGraffitiManAI enemyGraffitiManAI;
     private GraffitiController graffitiController;
     private bool isPainting;
-    private float paintingAmount = 0.23f;
+    private float paintingAmount;
     private Coroutine paintingCoroutine;
 
     protected override void Awake()
