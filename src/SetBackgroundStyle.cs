@@ -36,9 +36,9 @@ public class SetBackgroundStyle : MonoBehaviour
 
     void AddHalos()
     {
-        bool isMonday = Data.instance.SurvivalLevel;
+        bool isSurvivalLevel = Data.instance.SurvivalLevel;
 
-        if (!isMonday)
+        if (!isSurvivalLevel)
         {
             bool isCemeteryLevel = Unlock.IsCemeteryLevel();
             if (isCemeteryLevel)
@@ -57,9 +57,9 @@ public class SetBackgroundStyle : MonoBehaviour
         bool isCemeteryLevel = Unlock.IsCemeteryLevel();
         bool isNightLevel = Unlock.IsNightLevel();
         bool isCircusLevel = Unlock.IsCircusLevel();
-        bool isMonday = Data.instance.SurvivalLevel;
+        bool isSurvivalLevel = Data.instance.SurvivalLevel;
 
-        if (!isMonday)
+        if (!isSurvivalLevel)
         {
             if (isCemeteryLevel)
             {
@@ -103,9 +103,9 @@ public class SetBackgroundStyle : MonoBehaviour
     {
         bool isCemeteryLevel = Unlock.IsCemeteryLevel();
         bool isNightLevel = Unlock.IsNightLevel();
-        bool isMonday = Data.instance.SurvivalLevel;
+        bool isSurvivalLevel = Data.instance.SurvivalLevel;
 
-        if (!isMonday)
+        if (!isSurvivalLevel)
         {
             if (isNightLevel)
             {
@@ -132,9 +132,9 @@ public class SetBackgroundStyle : MonoBehaviour
     void AddGrass()
     {
         bool isCemeteryLevel = Unlock.IsCemeteryLevel();
-        bool isMonday = Data.instance.SurvivalLevel;
+        bool isSurvivalLevel = Data.instance.SurvivalLevel;
 
-        if (!isMonday)
+        if (!isSurvivalLevel)
         {
             if(isCemeteryLevel)
             {
@@ -159,9 +159,9 @@ public class SetBackgroundStyle : MonoBehaviour
     void AddCircusBackground()
     {
         bool isCircusLevel = Unlock.IsCircusLevel();
-        bool isMonday = Data.instance.SurvivalLevel;
+        bool isSurvivalLevel = Data.instance.SurvivalLevel;
 
-        if (!isMonday)
+        if (!isSurvivalLevel)
         {
             if (isCircusLevel)
             {
