@@ -352,31 +352,31 @@ public class Stage : MonoBehaviour, IDamageable
 
     private void ChangeSpeakersToCity()
     {
-        var StageBackRight = this.transform.Find(RIGHT_SPEAKER).gameObject;
-        StageBackRight.GetComponent<SpriteRenderer>().sprite = this.cityRightSpeaker;
+        var rightSpeaker = this.transform.Find(RIGHT_SPEAKER).gameObject;
+        rightSpeaker.GetComponent<SpriteRenderer>().sprite = this.cityRightSpeaker;
 
-        var stageBackLeft = this.transform.Find(LEFT_SPEAKER).gameObject;
-        stageBackLeft.GetComponent<SpriteRenderer>().sprite = this.cityLeftSpeaker;
+        var leftSpeaker = this.transform.Find(LEFT_SPEAKER).gameObject;
+        leftSpeaker.GetComponent<SpriteRenderer>().sprite = this.cityLeftSpeaker;
 
         this.DeactiveLEDS();
     }
 
     private void ChangeSpeakersToCemetery()
     {
-        var StageBackRight = this.transform.Find(RIGHT_SPEAKER).gameObject;
-        StageBackRight.GetComponent<SpriteRenderer>().sprite = this.cemeteryRightSpeaker;
+        var rightSpeaker = this.transform.Find(RIGHT_SPEAKER).gameObject;
+        rightSpeaker.GetComponent<SpriteRenderer>().sprite = this.cemeteryRightSpeaker;
 
-        var stageBackLeft = this.transform.Find(LEFT_SPEAKER).gameObject;
-        stageBackLeft.GetComponent<SpriteRenderer>().sprite = this.cemeteryLeftSpeaker;
+        var leftSpeaker = this.transform.Find(LEFT_SPEAKER).gameObject;
+        leftSpeaker.GetComponent<SpriteRenderer>().sprite = this.cemeteryLeftSpeaker;
     }
 
     private void ChangeSpeakersToCircus()
     {
-        var StageBackRight = this.transform.Find(RIGHT_SPEAKER).gameObject;
-        StageBackRight.GetComponent<SpriteRenderer>().sprite = this.circusRightSpeaker;
+        var rightSpeaker = this.transform.Find(RIGHT_SPEAKER).gameObject;
+        rightSpeaker.GetComponent<SpriteRenderer>().sprite = this.circusRightSpeaker;
 
-        var stageBackLeft = this.transform.Find(LEFT_SPEAKER).gameObject;
-        stageBackLeft.GetComponent<SpriteRenderer>().sprite = this.circusLeftSpeaker;
+        var leftSpeaker = this.transform.Find(LEFT_SPEAKER).gameObject;
+        leftSpeaker.GetComponent<SpriteRenderer>().sprite = this.circusLeftSpeaker;
 
         this.DeactiveLEDS();
     }
@@ -395,8 +395,8 @@ public class Stage : MonoBehaviour, IDamageable
     {
         var stageLights = this.transform.Find(STAGE_LIGHTS).gameObject;
 
-        var firstLamp = stageLights.transform.Find(THIRD_LAMP).gameObject;
-        firstLamp.GetComponent<SpriteRenderer>().sprite = firstDestroyedLamp;
+        var thirdLamp = stageLights.transform.Find(THIRD_LAMP).gameObject;
+        thirdLamp.GetComponent<SpriteRenderer>().sprite = firstDestroyedLamp;
 
         var secondLamp = stageLights.transform.Find(SECOND_LAMP).gameObject;
         secondLamp.GetComponent<SpriteRenderer>().sprite = secondDestroyedLamp;
