@@ -123,7 +123,7 @@ public class GameUIManager : MonoBehaviour {
     }
 
     public void SearchAndTryToSetupEquippedSkills() {
-        for (int i = 0; i < 3; i++) {
+        for (int i = 0; i < SkillsContainer.SKILL_SLOTS_NUMBER; i++) {
             if (SkillsContainer.instance[i] != string.Empty) {
                 TryToSetupSkillOnScreen(SkillsContainer.instance[i], i);
             }
@@ -215,8 +215,7 @@ public class GameUIManager : MonoBehaviour {
     }
 
     private string FloatToTimeString(float time) {
-        string aux = string.Format("{0}:{1:00}", (int)time / 60, (int)time % 60);
-        return(aux);
+        return string.Format("{0}:{1:00}", (int)time / 60, (int)time % 60);
     }
 
     public void FadeOutGameOverPanel() {
@@ -224,8 +223,8 @@ public class GameUIManager : MonoBehaviour {
     }
 
     public void UpdateHealthSlider(float currentHealth, float maxHealth) {
-        float newMaxHealth = currentHealth / maxHealth;
-        healthBarCoroutine = StartCoroutine(HealthBarCoroutine(newMaxHealth));
+        float healthRatio = currentHealth / maxHealth;
+        healthBarCoroutine = StartCoroutine(HealthBarCoroutine(healthRatio));
     }
 
     public void RefillHealthSlider(float amountToFill) {
@@ -241,8 +240,8 @@ public class GameUIManager : MonoBehaviour {
     }
 
     public void UpdateArmorSlider(float actualArmor, float maxArmor) {
-        float aux = actualArmor / maxArmor;
-        StartCoroutine(ArmorBarCoroutine(aux));
+        float armorRatio = actualArmor / maxArmor;
+        StartCoroutine(ArmorBarCoroutine(armorRatio));
     }
 
     private IEnumerator ArmorBarCoroutine(float purposeBarValue) {
@@ -253,8 +252,8 @@ public class GameUIManager : MonoBehaviour {
     }
 
     public void UpdateWaveProgressBar(float actualProgress, float maxProgress) {
-        float aux = actualProgress / maxProgress;
-        StartCoroutine(WaveProgressBarCoroutine(aux));
+        float progressRatio = actualProgress / maxProgress;
+        StartCoroutine(WaveProgressBarCoroutine(progressRatio));
     }
 
     private IEnumerator WaveProgressBarCoroutine(float purposeBarValue) {
