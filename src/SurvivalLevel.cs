@@ -31,25 +31,25 @@ public class SurvivalLevel : MonoBehaviour
         switch (theme)
         {
             case Theme.Day:
-                if (SavedGameProgress.instance.maxUnlockedLevel > 14)
+                if (SavedGameProgress.instance.maxUnlockedLevel > GameSetting.END_LEVEL_HOMETOWN)
                 {
                     StartCoroutine(UnlockTheme(0));
                 }
                 break;
             case Theme.Circus:
-                if (SavedGameProgress.instance.maxUnlockedLevel > 29)
+                if (SavedGameProgress.instance.maxUnlockedLevel > GameSetting.END_LEVEL_CIRCUS)
                 {
                     StartCoroutine(UnlockTheme(1));
                 }
                 break;
             case Theme.City:
-                if (SavedGameProgress.instance.maxUnlockedLevel > 44)
+                if (SavedGameProgress.instance.maxUnlockedLevel > GameSetting.END_LEVEL_CITY)
                 {
                     StartCoroutine(UnlockTheme(2));
                 }
                 break;
             case Theme.Cementery:
-                if (SavedGameProgress.instance.maxUnlockedLevel >= 59)
+                if (SavedGameProgress.instance.maxUnlockedLevel >= GameSetting.END_LEVEL_CEMETERY)
                 {
                     StartCoroutine(UnlockTheme(3));
                 }
@@ -86,8 +86,7 @@ public class SurvivalLevel : MonoBehaviour
 
     string FloatToTimeString(float time)
     {
-        string t = string.Format("{0}:{1:00}", (int)time / 60, (int)time % 60);
-        return t;
+        return string.Format("{0}:{1:00}", (int)time / 60, (int)time % 60);
     }
 
     public void UpgradeSkillsBeforePlaying()
