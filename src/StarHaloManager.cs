@@ -87,8 +87,7 @@ public class StarHaloManager : MonoBehaviour
 
     bool GetBit(int v, int pos)
     {
-        bool bit = (v & (1 << pos)) != 0;
-        return bit;
+        return (v & (1 << pos)) != 0;
     }
 
     int SetBit(int v, int pos, bool value)
