@@ -277,7 +277,7 @@ public class GameManager : MonoBehaviour {
 
 	private void SetIsTourFinishNotificationShown()
 	{
-		if (SavedGameProgress.instance.maxUnlockedLevel % 15 == 1) {
+		if (SavedGameProgress.instance.maxUnlockedLevel % GameSetting.LEVELS_ON_MAP == 1) {
 			SavedGameProgress.instance.isTourFinishedNotificationShown = false;
 			PlayerProgress.SaveGameProgress();
 		}
