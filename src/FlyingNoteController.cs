@@ -43,8 +43,8 @@ public class FlyingNoteController : MonoBehaviour
         randomRotationInBubble = UnityEngine.Random.Range(-40, 40);
 
         float factorByResolution = Screen.width * 0.001f;
-        sinMagnitude = UnityEngine.Random.Range(0.5f, 2.0f) * factorByResolution;
-        sinFrequency = UnityEngine.Random.Range(1.9f, 2.7f) * factorByResolution;
+        sinFrequency = UnityEngine.Random.Range(0.5f, 2.0f) * factorByResolution;
+        sinMagnitude = UnityEngine.Random.Range(1.9f, 2.7f) * factorByResolution;
         forwardMovementSpeed = UnityEngine.Random.Range(150, 220) * factorByResolution;
 
         UpdateUI();
@@ -86,7 +86,7 @@ public class FlyingNoteController : MonoBehaviour
     {
         float step = forwardMovementSpeed * Time.deltaTime;
 
-        float sin = Mathf.Sin(Time.time * sinMagnitude) * sinFrequency;
+        float sin = Mathf.Sin(Time.time * sinFrequency) * sinMagnitude;
         Vector3 perpendicularVector = transform.right * sin;
 
         Vector3 destination = Vector3.MoveTowards(transform.position, directionToFollow.position, step);
