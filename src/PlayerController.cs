@@ -206,8 +206,8 @@ public class PlayerController : MonoBehaviour
 
     private void CalculateTouchPosition()
     {
-        Vector3 toucheScreeRadius = Camera.main.ScreenToWorldPoint(new Vector2(Input.mousePosition.x, Input.mousePosition.y));
-        this.shootDirection = (Vector2)pointShoot.transform.position - (Vector2)toucheScreeRadius;
+        Vector3 touchWorldPosition = Camera.main.ScreenToWorldPoint(new Vector2(Input.mousePosition.x, Input.mousePosition.y));
+        this.shootDirection = (Vector2)pointShoot.transform.position - (Vector2)touchWorldPosition;
 
         float angle = Mathf.Atan2(shootDirection.y, shootDirection.x) * Mathf.Rad2Deg;
 
