@@ -45,12 +45,12 @@ public class Yamato : MonoBehaviour {
                 PlayDrums();
                 return;
             }
-            MoveHorizontally(Vector3.up);
+            MoveVertically(Vector3.up);
         } else
         {
             if(transform.position.y > stopPoint.position.y) 
             {
-                MoveHorizontally(Vector3.down);
+                MoveVertically(Vector3.down);
             } else {
                     landed = true;
                     transform.position = stopPoint.position;
@@ -60,7 +60,7 @@ public class Yamato : MonoBehaviour {
         }
     }
 
-    private void MoveHorizontally(Vector3 direction) {
+    private void MoveVertically(Vector3 direction) {
         transform.localPosition += direction * verticalSpeed * Time.deltaTime;
     }
 
