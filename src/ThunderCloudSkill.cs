@@ -15,9 +15,9 @@ public class ThunderCloudSkill : Skill, IBeginDragHandler, IDragHandler, IEndDra
     #region Drag and drop implementation
     public void OnBeginDrag(PointerEventData eventData)
     {
-        SkillCooldownAnimation sCA = cooldownObject.GetComponent<SkillCooldownAnimation>();
+        SkillCooldownAnimation cooldown = cooldownObject.GetComponent<SkillCooldownAnimation>();
 
-        if (sCA.CooldownFinished)
+        if (cooldown.CooldownFinished)
         {
             PlayerController.canShoot = false;
             itemBeingDragged = Instantiate(thunderCloudPrefab,
