@@ -9,7 +9,7 @@ using Contracts;
 public class DrummerProjectile : Projectile
 {
     private Vector3 scaleMultiplier = new Vector3(0.5f, 0.5f, 0f);
-    private float damageDivider = 1f;
+    private float damageLossPerSecond = 1f;
 
     private Vector3 startingScale;
 
@@ -31,7 +31,7 @@ public class DrummerProjectile : Projectile
     {
         base.Update();
         transform.localScale += scaleMultiplier * Time.deltaTime;
-        if (damage > 0f) damage -= damageDivider * Time.deltaTime;
+        if (damage > 0f) damage -= damageLossPerSecond * Time.deltaTime;
         else damage = 0f;
     }
 
