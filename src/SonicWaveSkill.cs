@@ -16,7 +16,7 @@ public class SonicWaveSkill : Skill
     private void SpawnSonicWaveSkillArrow()
     {
         skillArrow = Instantiate(sonicWaveAttackPrefab, startArrowPosition.position, startArrowPosition.rotation);
-        float arrowHeight = skillArrow.GetComponent<Renderer>().bounds.size.x / 2;
-        skillArrow.transform.position = new Vector2(skillArrow.transform.position.x + (arrowHeight), skillArrow.transform.position.y);
+        float halfArrowWidth = skillArrow.GetComponent<Renderer>().bounds.size.x / 2;
+        skillArrow.transform.position = new Vector2(skillArrow.transform.position.x + (halfArrowWidth), skillArrow.transform.position.y);
     }
 }
