@@ -45,8 +45,7 @@ public class DrummerProjectile : Projectile
     {
         enemy.ProjectileHitEnemy(damage, 0f, 0f, 0f);
 
-        var movementEnemy = enemy.GetComponent<EnemyMovementBase>();
-        movementEnemy.RecoilAfterDrummerShot();
+        enemy.GetComponent<EnemyMovementBase>().RecoilAfterDrummerShot();
         ContractsManager.instance.IncrementGoal(GoalType.StunWithDrummer, true);
     }
 }

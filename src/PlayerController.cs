@@ -264,7 +264,6 @@ public class PlayerController : MonoBehaviour
 
     protected bool IsDoubleShot()
     {
-        float random = Random.value;
-        return random < doubleShotChance;
+        return Random.value < doubleShotChance;
     }
 }

@@ -130,8 +130,7 @@ public class Projectile : MonoBehaviour
     /// <returns><c>true</c>, if critical, <c>false</c> otherwise.</returns>
     protected bool IsCritical()
     {
-        float random = UnityEngine.Random.value;
-        return random < criticalChance;
+        return UnityEngine.Random.value < criticalChance;
     }
 
     private void SetBonuses()
