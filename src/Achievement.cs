@@ -355,9 +355,9 @@ public class Achievement : MonoBehaviour
 
     private void UpdateStarsLevel(Image[] starsImage, int currentLevel)
     {
-        foreach (Image t in starsImage)
+        foreach (Image star in starsImage)
         {
-            t.enabled = false;
+            star.enabled = false;
         }
 
         starsImage[currentLevel].enabled = true;
@@ -368,8 +368,7 @@ public class Achievement : MonoBehaviour
         claimAchievementButton.interactable = false;
         yield return achievementsRewards.ActivateBackground();
         achievementsRewards.StopAllCoroutines();
-        Coroutine deactivation = StartCoroutine(achievementsRewards.DeactivateBackground());
-        yield return deactivation;
+        yield return StartCoroutine(achievementsRewards.DeactivateBackground());
         UpdateProgress();
     }
 
