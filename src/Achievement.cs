@@ -246,7 +246,7 @@ public class Achievement : MonoBehaviour
                 maxAchievementProgress = Achievements.GetAchievementLevelRange(achievementLevel);
                 achievementNameText.text = "Level up!";
                 achievementDescriptionText.text = "Complete " + maxAchievementProgress + " levels.";
-                claimAchievementButton.interactable = achievementLevel != 5 &&
+                claimAchievementButton.interactable = achievementLevel != AchievementsManager.maxAchievementLevel &&
                                                       currentAchievementProgress >= maxAchievementProgress;
                 UpdateStarsLevel(levelStars, achievementLevel);
                 break;
@@ -402,7 +402,7 @@ public class Achievement : MonoBehaviour
 
     private void AdjustMaxLevelProgressLinearly(float achievementLevel, int achievementRatio)
     {
-        if (achievementLevel < 5)
+        if (achievementLevel < AchievementsManager.maxAchievementLevel)
         {
             maxAchievementProgress = (achievementLevel + 1) * achievementRatio;
         }
@@ -414,7 +414,7 @@ public class Achievement : MonoBehaviour
 
     private void AdjustMaxLevelProgressExponentionally(float achievementLevel)
     {
-        if (achievementLevel < 5)
+        if (achievementLevel < AchievementsManager.maxAchievementLevel)
         {
             maxAchievementProgress = Mathf.Pow(10, (achievementLevel + 1));
         }
@@ -429,49 +429,49 @@ public class Achievement : MonoBehaviour
         switch (achievementName)
         {
             case KILLED_ENEMIES_ACHIEVEMENT_NAME:
-                return AchievementsManager.IsMaxLevel(SavedAchievements.instance.killedEnemiesLevel, 5);
+                return AchievementsManager.IsMaxLevel(SavedAchievements.instance.killedEnemiesLevel, AchievementsManager.maxAchievementLevel);
             case MONEY_SPENT_ACHIEVEMENT_NAME:
-                return AchievementsManager.IsMaxLevel(SavedAchievements.instance.moneySpentLevel, 5);
+                return AchievementsManager.IsMaxLevel(SavedAchievements.instance.moneySpentLevel, AchievementsManager.maxAchievementLevel);
             case GOLDEN_RECORDS_SPENT_ACHIEVEMENT_NAME:
-                return AchievementsManager.IsMaxLevel(SavedAchievements.instance.goldenRecordsSpentLevel, 5);
+                return AchievementsManager.IsMaxLevel(SavedAchievements.instance.goldenRecordsSpentLevel, AchievementsManager.maxAchievementLevel);
             case ATTRACT_TO_AUTOGRAPH_ACHIEVEMENT_NAME:
-                return AchievementsManager.IsMaxLevel(SavedAchievements.instance.enemiesAttractToAutographLevel, 5);
+                return AchievementsManager.IsMaxLevel(SavedAchievements.instance.enemiesAttractToAutographLevel, AchievementsManager.maxAchievementLevel);
             case STAGE_DEFENSE_ACHIEVEMENT_NAME:
-                return AchievementsManager.IsMaxLevel(SavedAchievements.instance.stageUpgradeLevel, 5);
+                return AchievementsManager.IsMaxLevel(SavedAchievements.instance.stageUpgradeLevel, AchievementsManager.maxAchievementLevel);
             case BARRIERS_DEFENSE_ACHIEVEMENT_NAME:
-                return AchievementsManager.IsMaxLevel(SavedAchievements.instance.barriersUpgradeLevel, 5);
+                return AchievementsManager.IsMaxLevel(SavedAchievements.instance.barriersUpgradeLevel, AchievementsManager.maxAchievementLevel);
             case WIN_LEVELS_ACHIEVEMENT_NAME:
-                return AchievementsManager.IsMaxLevel(SavedAchievements.instance.winLevelsLevelInRow, 5);
+                return AchievementsManager.IsMaxLevel(SavedAchievements.instance.winLevelsLevelInRow, AchievementsManager.maxAchievementLevel);
             case POPPED_BUBBLES_ACHIEVEMENT_NAME:
-                return AchievementsManager.IsMaxLevel(SavedAchievements.instance.poppedBubblesLevel, 5);
+                return AchievementsManager.IsMaxLevel(SavedAchievements.instance.poppedBubblesLevel, AchievementsManager.maxAchievementLevel);
             case HIT_LIPSTICKS_ACHIEVEMENT_NAME:
-                return AchievementsManager.IsMaxLevel(SavedAchievements.instance.hitLipsticksLevel, 5);
+                return AchievementsManager.IsMaxLevel(SavedAchievements.instance.hitLipsticksLevel, AchievementsManager.maxAchievementLevel);
             case FLAME_IN_PENTAGRAM_ACHIEVEMENT_NAME:
-                return AchievementsManager.IsMaxLevel(SavedAchievements.instance.flameInPentagramLevel, 5);
+                return AchievementsManager.IsMaxLevel(SavedAchievements.instance.flameInPentagramLevel, AchievementsManager.maxAchievementLevel);
             case NO_DESTROYED_STAGE_ACHIEVEMENT_NAME:
-                return AchievementsManager.IsMaxLevel(SavedAchievements.instance.noDestroyedStageWinsLevel, 5);
+                return AchievementsManager.IsMaxLevel(SavedAchievements.instance.noDestroyedStageWinsLevel, AchievementsManager.maxAchievementLevel);
             case FINISH_UNIQUE_LEVELS_ACHIEVEMENT_NAME:
-                return AchievementsManager.IsMaxLevel(SavedAchievements.instance.finishUniqueLevelsLevel, 5);
+                return AchievementsManager.IsMaxLevel(SavedAchievements.instance.finishUniqueLevelsLevel, AchievementsManager.maxAchievementLevel);
             case NACHOS_SLOW_DOWN_ACHIEVEMENT_NAME:
-                return AchievementsManager.IsMaxLevel(SavedAchievements.instance.nachosSlowDownEnemiesLevel, 5);
+                return AchievementsManager.IsMaxLevel(SavedAchievements.instance.nachosSlowDownEnemiesLevel, AchievementsManager.maxAchievementLevel);
             case KILL_BATS_ACHIEVEMENT_NAME:
-                return AchievementsManager.IsMaxLevel(SavedAchievements.instance.killedBatsLevel, 5);
+                return AchievementsManager.IsMaxLevel(SavedAchievements.instance.killedBatsLevel, AchievementsManager.maxAchievementLevel);
             case KILL_BEES_ACHIEVEMENT_NAME:
-                return AchievementsManager.IsMaxLevel(SavedAchievements.instance.killedBeesLevel, 5);
+                return AchievementsManager.IsMaxLevel(SavedAchievements.instance.killedBeesLevel, AchievementsManager.maxAchievementLevel);
             case KILL_DRACULA_ACHIEVEMENT_NAME:
-                return AchievementsManager.IsMaxLevel(SavedAchievements.instance.killedDraculaLevel, 5);
+                return AchievementsManager.IsMaxLevel(SavedAchievements.instance.killedDraculaLevel, AchievementsManager.maxAchievementLevel);
             case KILL_TECHNOFAN_ACHIEVEMENT_NAME:
-                return AchievementsManager.IsMaxLevel(SavedAchievements.instance.killedTechnofanLevel, 5);
+                return AchievementsManager.IsMaxLevel(SavedAchievements.instance.killedTechnofanLevel, AchievementsManager.maxAchievementLevel);
             case BUY_SKILLS_AND_MUSICIANS_ACHIEVEMENT_NAME:
-                return AchievementsManager.IsMaxLevel(SavedAchievements.instance.boughtSkillsAndMusiciansLevel, 5);
+                return AchievementsManager.IsMaxLevel(SavedAchievements.instance.boughtSkillsAndMusiciansLevel, AchievementsManager.maxAchievementLevel);
             case KILL_TECHNOFAN_BEFORE_SIXTH_WAVE_ACHIEVEMENT_NAME:
-                return AchievementsManager.IsMaxLevel(SavedAchievements.instance.killTechnofanBeforeSixthWaveLevel, 5);
+                return AchievementsManager.IsMaxLevel(SavedAchievements.instance.killTechnofanBeforeSixthWaveLevel, AchievementsManager.maxAchievementLevel);
             case KILL_TECHNOFAN_BEFORE_TEN_PROJECTILE_ACHIEVEMENT_NAME:
-                return AchievementsManager.IsMaxLevel(SavedAchievements.instance.killTechnofanAndUnderTenProjectilesNumberLevel, 5);
+                return AchievementsManager.IsMaxLevel(SavedAchievements.instance.killTechnofanAndUnderTenProjectilesNumberLevel, AchievementsManager.maxAchievementLevel);
             case KILL_ENEMIES_BEFORE_DRACULA_ACHIEVEMENT_NAME:
-                return AchievementsManager.IsMaxLevel(SavedAchievements.instance.killEnemiesBeforeDraculaLevel, 5);
+                return AchievementsManager.IsMaxLevel(SavedAchievements.instance.killEnemiesBeforeDraculaLevel, AchievementsManager.maxAchievementLevel);
             case DESTROY_CLOWN_CARS_BEFORE_DEPLOYMENT_ACHIEVEMENT_NAME:
-                return AchievementsManager.IsMaxLevel(SavedAchievements.instance.destroyClownCarsBeforeDeploymentLevel, 5);
+                return AchievementsManager.IsMaxLevel(SavedAchievements.instance.destroyClownCarsBeforeDeploymentLevel, AchievementsManager.maxAchievementLevel);
             default:
                 throw new ArgumentOutOfRangeException("achievementName", achievementName, null);
         }
