@@ -262,8 +262,7 @@ public class AchievementsManager : MonoBehaviour
         int actualAchievementLevel = SavedAchievements.instance.poppedBubblesLevel;
         int actualAchievementProgress = PlayerPrefs.GetInt("PoppedBubbles");
        
-        int[] levelDivs = poppedBubblesLevelValues;
-        int achievementLevelValue = actualAchievementLevel >= 0 && actualAchievementLevel < levelDivs.Length ? levelDivs[actualAchievementLevel] : 500;
+        int achievementLevelValue = actualAchievementLevel >= 0 && actualAchievementLevel < poppedBubblesLevelValues.Length ? poppedBubblesLevelValues[actualAchievementLevel] : 500;
 
         return IsReached(actualAchievementProgress, achievementLevelValue) && !IsMaxLevel(actualAchievementLevel, maxAchievementLevel);
     }
