@@ -23,19 +23,19 @@ public class AchievementsPanel : MonoBehaviour
     {
         // CanBeClaimed is tested before IsFullyReceived, so an entry true for both joins the first
         // group; each group keeps array order.
-        var inProgressAchievements = new List<int>();
-        var doneAchievements = new List<int>();
+        var claimableAchievements = new List<int>();
+        var unfinishedAchievements = new List<int>();
         var fullyCompletedAchievements = new List<int>();
         var cacheHeights = new float[achievements.Length];
 
         for (var i = 0; i < achievements.Length; i++)
         {
             if (achievements[i].CanBeClaimed())
-                inProgressAchievements.Add(i);
+                claimableAchievements.Add(i);
             else if (achievements[i].IsFullyReceived())
                 fullyCompletedAchievements.Add(i);
             else
-                doneAchievements.Add(i);
+                unfinishedAchievements.Add(i);
 
             // The y values are cached before anything moves and used as slots, handed out in order
             // of the concatenated groups.
@@ -44,20 +44,20 @@ public class AchievementsPanel : MonoBehaviour
 
         // Example: entries at y 0, -100 and -200 where only the third is claimable: the third gets
         // 0, the first -100, the second -200.
-        for (var i = 0; i < inProgressAchievements.Count; i++)
-            achievements[inProgressAchievements[i]].transform.localPosition = new Vector3(
-                achievements[inProgressAchievements[i]].transform.localPosition.x,
+        for (var i = 0; i < claimableAchievements.Count; i++)
+            achievements[claimableAchievements[i]].transform.localPosition = new Vector3(
+                achievements[claimableAchievements[i]].transform.localPosition.x,
                 cacheHeights[i],
-                achievements[inProgressAchievements[i]].transform.localPosition.z);
-        for (var i = 0; i < doneAchievements.Count; i++)
-            achievements[doneAchievements[i]].transform.localPosition = new Vector3(
-                achievements[doneAchievements[i]].transform.localPosition.x,
-                cacheHeights[inProgressAchievements.Count + i],
-                achievements[doneAchievements[i]].transform.localPosition.z);
+                achievements[claimableAchievements[i]].transform.localPosition.z);
+        for (var i = 0; i < unfinishedAchievements.Count; i++)
+            achievements[unfinishedAchievements[i]].transform.localPosition = new Vector3(
+                achievements[unfinishedAchievements[i]].transform.localPosition.x,
+                cacheHeights[claimableAchievements.Count + i],
+                achievements[unfinishedAchievements[i]].transform.localPosition.z);
         for (var i = 0; i < fullyCompletedAchievements.Count; i++)
             achievements[fullyCompletedAchievements[i]].transform.localPosition = new Vector3(
                 achievements[fullyCompletedAchievements[i]].transform.localPosition.x,
-                cacheHeights[inProgressAchievements.Count + doneAchievements.Count + i],
+                cacheHeights[claimableAchievements.Count + unfinishedAchievements.Count + i],
                 achievements[fullyCompletedAchievements[i]].transform.localPosition.z);
     }
 }
