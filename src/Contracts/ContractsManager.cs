@@ -31,9 +31,9 @@ namespace Contracts
             {
                 if (internalInstance == null)
                 {
-                    GameObject archievementManagerGameObject = new GameObject("Contracts Manager");
-                    internalInstance = archievementManagerGameObject.AddComponent<ContractsManager>();
-                    DontDestroyOnLoad(archievementManagerGameObject);
+                    GameObject contractsManagerObject = new GameObject("Contracts Manager");
+                    internalInstance = contractsManagerObject.AddComponent<ContractsManager>();
+                    DontDestroyOnLoad(contractsManagerObject);
                     
                     if (SavedContracts.instance.AreInitialized())
                     {
