@@ -125,7 +125,7 @@ namespace Contracts
 			float bandExperience = SavedPlayerVariables.instance.bandExperience;
 			PlayerProgress.SavePlayerProgress();
 
-			if (bandExperience >= 1000)
+			if (bandExperience >= BandExperienceAgent.EXPERIENCE_MAX_AMOUNT)
 			{
 				BandExperienceAgent.instance.IncrementBandLevel();
 				bandLevelIncrementInfo.gameObject.SetActive(true);
