@@ -23,9 +23,9 @@ public class JumpingClickableObjects : MonoBehaviour {
 
     private void Start()
     {
-        bool checkIfCanStartJumping = SavedGameProgress.instance.maxUnlockedLevel < 6;
+        bool isTooEarlyToJump = SavedGameProgress.instance.maxUnlockedLevel < 6;
 
-        if (canJump && !checkIfCanStartJumping)
+        if (canJump && !isTooEarlyToJump)
         {
             GetComponent<Animator>().SetBool("canJump", true);
         }
