@@ -13,7 +13,7 @@ public class MenuController : MonoBehaviour
     private Sprite offSoundImage;
     private Image muteButtonImage;
     private AsyncOperation async;
-    private bool soundMute = true;
+    private bool isSoundOn = true;
     private Color colorImage;
     [SerializeField]
     private Image radialProgressBar;
@@ -26,21 +26,21 @@ public class MenuController : MonoBehaviour
         if (PlayerPrefs.GetInt("sound") == 0)
         {
             muteButtonImage.sprite = onSoundImage;
-            soundMute = true;
+            isSoundOn = true;
             AudioListener.volume = 1f;
         }
         else
         {
             muteButtonImage.sprite = offSoundImage;
-            soundMute = false;
+            isSoundOn = false;
             AudioListener.volume = 0;
         }
     }
 
     public void ToggleMasterVolume()
     {
-        soundMute = !soundMute;
-        if (soundMute)
+        isSoundOn = !isSoundOn;
+        if (isSoundOn)
         {
             AudioListener.volume = 1f;
             PlayerPrefs.SetInt("sound", 0);
