@@ -27,15 +27,15 @@ public class SwipeManager : MonoBehaviour {
     {
         if (Input.touches.Length > 0)
         {
-            Touch t = Input.GetTouch(0);
-            if (t.phase == TouchPhase.Began)
+            Touch touch = Input.GetTouch(0);
+            if (touch.phase == TouchPhase.Began)
             {
-                firstPressPosition = new Vector2(t.position.x, t.position.y);
+                firstPressPosition = new Vector2(touch.position.x, touch.position.y);
             }
 
-            if (t.phase == TouchPhase.Ended)
+            if (touch.phase == TouchPhase.Ended)
             {
-                secondPressPosition = new Vector2(t.position.x, t.position.y);
+                secondPressPosition = new Vector2(touch.position.x, touch.position.y);
                 Vector2 currentSwipe = new Vector2(secondPressPosition.x - firstPressPosition.x, secondPressPosition.y - firstPressPosition.y);
                 currentSwipe.Normalize();
 
