@@ -154,7 +154,7 @@ namespace WheelOfFortune
         /// <param name="lastRewardIndex">index in rewards array</param>
         public void SetRotation(int lastRewardIndex)
         {
-            float angle = ((float) lastRewardIndex + UnityEngine.Random.Range(.25f, .75f)) * 360 / sides;
+            float angle = (lastRewardIndex + UnityEngine.Random.Range(.25f, .75f)) * 360 / sides;
             wheelImage.transform.rotation = Quaternion.Euler(Vector3.forward * angle);
         }
     }
