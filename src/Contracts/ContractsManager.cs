@@ -147,11 +147,11 @@ namespace Contracts
         public void IncrementGoal(GoalType type, bool showManager = true)
         {
             if (areFullfilled) return;
-            int goal = FindGoalInCurrentGoals(type);
-            if (goal != -1)
+            int goalIndex = FindGoalInCurrentGoals(type);
+            if (goalIndex != -1)
             {
-                currentGoals[goal].IncrementFullfilled();
-                if (currentGoals[goal].IsFullfilled())
+                currentGoals[goalIndex].IncrementFullfilled();
+                if (currentGoals[goalIndex].IsFullfilled())
                 {
                     CheckAllFullfilled(showManager);
                 }
@@ -161,10 +161,10 @@ namespace Contracts
         public void ResetGoal(GoalType type)
         {
             if (areFullfilled) return;
-            int goal = FindGoalInCurrentGoals(type);
-            if (goal != -1)
+            int goalIndex = FindGoalInCurrentGoals(type);
+            if (goalIndex != -1)
             {
-                currentGoals[goal].ResetFullfilled();
+                currentGoals[goalIndex].ResetFullfilled();
             }
         }
 
