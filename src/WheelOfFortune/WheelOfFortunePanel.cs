@@ -67,8 +67,8 @@ namespace WheelOfFortune {
     }
 
     public void RandomSpin() {
-      var sector = new Vector2(10, 35);
-      wheelGraphics.SpinWheel(Random.Range(sector.x, sector.y));
+      var torqueRange = new Vector2(10, 35);
+      wheelGraphics.SpinWheel(Random.Range(torqueRange.x, torqueRange.y));
       SetSpinning();
     }
 
