@@ -137,7 +137,7 @@ public class FirstSave : MonoBehaviour {
 		SavedFactors.instance.recoilPower = 0f;
 		SavedFactors.instance.sceneHealth = 30;
 		SavedFactors.instance.skills = new Dictionary<string, bool>();
-		for (int i = 0; i < 3; i++)
+		for (int i = 0; i < SkillsContainer.SKILL_SLOTS_NUMBER; i++)
 		{
 			SavedFactors.instance.slots[i] = String.Empty;
 		}
@@ -149,14 +149,14 @@ public class FirstSave : MonoBehaviour {
 
 		//star achievements
 		SavedGameProgress.instance.starsUnlockedOnLevels.Clear();
-		for (int i = 0; i < 60; i++)
+		for (int i = 0; i < GameSetting.NUMBER_OF_LEVELS; i++)
 		{
 			SavedGameProgress.instance.starsUnlockedOnLevels.Add(0);
 		}
 
 		SavedGameProgress.instance.lastLevelNotificationShown = false;
-		SavedGameProgress.instance.padlockAnimationPlayerArray = new System.Collections.BitArray(3, false);
-		SavedGameProgress.instance.themeAnimationPlayerArray = new System.Collections.BitArray(8, false);
+		SavedGameProgress.instance.padlockAnimationPlayerArray = new System.Collections.BitArray(SavedGameProgress.PadlockAnimationBitArrayLength, false);
+		SavedGameProgress.instance.themeAnimationPlayerArray = new System.Collections.BitArray(SavedGameProgress.ThemeAnimationBitArrayLength, false);
 
 		SetGuitaristPrefs("GUITARIST");
 
