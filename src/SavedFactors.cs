@@ -6,7 +6,7 @@ public class SavedFactors
 {
     public static SavedFactors instance;
     public Dictionary<string, bool> skills = new Dictionary<string, bool>();
-    public string[] slots = new string[3];
+    public string[] slots = new string[SkillsContainer.SKILL_SLOTS_NUMBER];
 
     public int attackDamage;
     public float criticalChance;
