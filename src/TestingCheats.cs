@@ -89,7 +89,7 @@ public class TestingCheats : MonoBehaviour
         PlayerPrefs.DeleteAll();
         FirstSave.SetupFirstPrefs();
 
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < SkillsContainer.SKILL_SLOTS_NUMBER; i++)
         {
             SkillsContainer.instance.ClearSlot(i);
         }
