@@ -130,12 +130,12 @@ public class FirstSave : MonoBehaviour {
 		SavedCosts.instance.lastUpgradeDateAndTime = DateTime.MinValue;
 
 		//savedfactors
-		SavedFactors.instance.attackDamage = 1;
-		SavedFactors.instance.barriersArmor = 0f;
-		SavedFactors.instance.criticalChance = 1.5f;
-		SavedFactors.instance.doubleShotChance = 0.2f;
-		SavedFactors.instance.recoilPower = 0f;
-		SavedFactors.instance.sceneHealth = 30;
+		SavedFactors.instance.attackDamage = GamePrefs.startAttackDamage;
+		SavedFactors.instance.barriersArmor = GamePrefs.stageBarriers;
+		SavedFactors.instance.criticalChance = GamePrefs.startCriticalChance;
+		SavedFactors.instance.doubleShotChance = GamePrefs.startDoubleshotChance;
+		SavedFactors.instance.recoilPower = GamePrefs.startRecoilPower;
+		SavedFactors.instance.sceneHealth = GamePrefs.stageHealth;
 		SavedFactors.instance.skills = new Dictionary<string, bool>();
 		for (int i = 0; i < SkillsContainer.SKILL_SLOTS_NUMBER; i++)
 		{
@@ -165,12 +165,12 @@ public class FirstSave : MonoBehaviour {
 
 	public static void SetGuitaristPrefs(string keyGuitarist)
 	{
-		SavedFactors.instance.attackDamage = 1;
-		SavedFactors.instance.criticalChance = 1.5f;
-		SavedFactors.instance.doubleShotChance = 0.2f;
-		SavedFactors.instance.recoilPower = 0f;
-		SavedFactors.instance.sceneHealth = 30;
-		SavedFactors.instance.barriersArmor = 0f;
+		SavedFactors.instance.attackDamage = GamePrefs.startAttackDamage;
+		SavedFactors.instance.criticalChance = GamePrefs.startCriticalChance;
+		SavedFactors.instance.doubleShotChance = GamePrefs.startDoubleshotChance;
+		SavedFactors.instance.recoilPower = GamePrefs.startRecoilPower;
+		SavedFactors.instance.sceneHealth = GamePrefs.stageHealth;
+		SavedFactors.instance.barriersArmor = GamePrefs.stageBarriers;
 
 		PlayerProgress.SaveFactors();
 	}
