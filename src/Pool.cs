@@ -41,12 +41,12 @@ public class Pool : MonoBehaviour
         {
             pool.Add(type.name, new List<GameObject>());
 
-            GameObject resource = new GameObject(type.name.ToString());
+            GameObject resource = new GameObject(type.name);
             resource.transform.SetParent(poolHolder.transform);
 
             for (int i = 0; i < averageAmount; i++)
             {
-                GameObject newObject = Instantiate(type, poolHolder.transform.Find(type.name)) as GameObject;
+                GameObject newObject = Instantiate(type, poolHolder.transform.Find(type.name));
                 newObject.SetActive(false);
                 pool [type.name].Add(newObject);
             }
@@ -89,7 +89,7 @@ public class Pool : MonoBehaviour
             }
         }
 
-        GameObject newObject = Instantiate(type, poolHolder.transform.Find(type.name.ToString())) as GameObject;
+        GameObject newObject = Instantiate(type, poolHolder.transform.Find(type.name));
         pool [type.name].Add(newObject);
 
         return pool [type.name] [pool [type.name].Count - 1];
