@@ -369,9 +369,7 @@ public class GameSetting : MonoBehaviour {
 
         float scaledValue = (clampedYValue + 5) * 100;
 
-        int result = (int)(1000 - scaledValue + 100);
-
-        return result;
+        return (int)(1000 - scaledValue + 100);
     }
 
     public static bool IsLastMapLevel() {
