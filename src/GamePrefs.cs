@@ -92,18 +92,18 @@ public class GamePrefs : ScriptableObject
 
 	private static int CalculateBarriersCost()
 	{
-		float Health = SavedFactors.instance.barriersArmor;
+		float barriersArmor = SavedFactors.instance.barriersArmor;
 	    costFactor = 400;
-	    if (Health >= 20)
+	    if (barriersArmor >= 20)
 	    {
             costFactor = 550;
 	    }
-	    if (Health > stageHealth)
+	    if (barriersArmor > stageHealth)
 	    {
             costFactor = 1000;
 	    }
 	    int cost = costStageArmor;
-		cost += (Mathf.RoundToInt(Health * 5)) + costFactor;
+		cost += (Mathf.RoundToInt(barriersArmor * 5)) + costFactor;
 
 		return cost;
 	}
