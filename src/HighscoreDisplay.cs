@@ -89,11 +89,11 @@ public class HighscoreDisplay : MonoBehaviour
             if (highscoreList.Length > i)
             {
                 string bandName = highscoreList[i].bandName;
-                var arr = new System.Text.StringBuilder(bandName.Length);
+                var nameBuilder = new System.Text.StringBuilder(bandName.Length);
                 foreach (char c in bandName)
-                    if (c == '+') arr.Append(' ');
-                    else arr.Append(c);
-                bandName = arr.ToString();
+                    if (c == '+') nameBuilder.Append(' ');
+                    else nameBuilder.Append(c);
+                bandName = nameBuilder.ToString();
                 levelHighscoreText[i].text += bandName + " - " + highscoreList[i].level + " lvl";
             }
         }
@@ -107,11 +107,11 @@ public class HighscoreDisplay : MonoBehaviour
             if (highscoreList.Length > i)
             {
                 string bandName = highscoreList[i].bandName;
-                var arr = new System.Text.StringBuilder(bandName.Length);
+                var nameBuilder = new System.Text.StringBuilder(bandName.Length);
                 foreach (char c in bandName)
-                    if (c == '+') arr.Append(' ');
-                    else arr.Append(c);
-                bandName = arr.ToString();
+                    if (c == '+') nameBuilder.Append(' ');
+                    else nameBuilder.Append(c);
+                bandName = nameBuilder.ToString();
                 survivalHighscoreText[i].text += bandName + " - " + highscoreList[i].time + " s";
             }
         }
