@@ -26,9 +26,9 @@ public static class NetworkConnection
                     {
                         // All 80 slots are appended even if fewer characters were read, with
                         // unread slots adding '\0'. So any success yields a non-empty string.
-                        char[] cs = new char[80];
-                        reader.Read(cs, 0, cs.Length);
-                        foreach (char ch in cs)
+                        char[] buffer = new char[80];
+                        reader.Read(buffer, 0, buffer.Length);
+                        foreach (char ch in buffer)
                         {
                             html += ch;
                         }
