@@ -130,14 +130,14 @@ public class FirstSave : MonoBehaviour {
 		SavedCosts.instance.lastUpgradeDateAndTime = DateTime.MinValue;
 
 		//savedfactors
-		SavedFactors.instance.attackDamage = 1;
-		SavedFactors.instance.barriersArmor = 0f;
-		SavedFactors.instance.criticalChance = 1.5f;
-		SavedFactors.instance.doubleShotChance = 0.2f;
-		SavedFactors.instance.recoilPower = 0f;
-		SavedFactors.instance.sceneHealth = 30;
+		SavedFactors.instance.attackDamage = GamePrefs.startAttackDamage;
+		SavedFactors.instance.barriersArmor = GamePrefs.stageBarriers;
+		SavedFactors.instance.criticalChance = GamePrefs.startCriticalChance;
+		SavedFactors.instance.doubleShotChance = GamePrefs.startDoubleshotChance;
+		SavedFactors.instance.recoilPower = GamePrefs.startRecoilPower;
+		SavedFactors.instance.sceneHealth = GamePrefs.stageHealth;
 		SavedFactors.instance.skills = new Dictionary<string, bool>();
-		for (int i = 0; i < 3; i++)
+		for (int i = 0; i < SkillsContainer.SKILL_SLOTS_NUMBER; i++)
 		{
 			SavedFactors.instance.slots[i] = String.Empty;
 		}
@@ -149,14 +149,14 @@ public class FirstSave : MonoBehaviour {
 
 		//star achievements
 		SavedGameProgress.instance.starsUnlockedOnLevels.Clear();
-		for (int i = 0; i < 60; i++)
+		for (int i = 0; i < GameSetting.NUMBER_OF_LEVELS; i++)
 		{
 			SavedGameProgress.instance.starsUnlockedOnLevels.Add(0);
 		}
 
 		SavedGameProgress.instance.lastLevelNotificationShown = false;
-		SavedGameProgress.instance.padlockAnimationPlayerArray = new System.Collections.BitArray(3, false);
-		SavedGameProgress.instance.themeAnimationPlayerArray = new System.Collections.BitArray(8, false);
+		SavedGameProgress.instance.padlockAnimationPlayerArray = new System.Collections.BitArray(SavedGameProgress.PadlockAnimationBitArrayLength, false);
+		SavedGameProgress.instance.themeAnimationPlayerArray = new System.Collections.BitArray(SavedGameProgress.ThemeAnimationBitArrayLength, false);
 
 		SetGuitaristPrefs("GUITARIST");
 
@@ -165,12 +165,12 @@ public class FirstSave : MonoBehaviour {
 
 	public static void SetGuitaristPrefs(string keyGuitarist)
 	{
-		SavedFactors.instance.attackDamage = 1;
-		SavedFactors.instance.criticalChance = 1.5f;
-		SavedFactors.instance.doubleShotChance = 0.2f;
-		SavedFactors.instance.recoilPower = 0f;
-		SavedFactors.instance.sceneHealth = 30;
-		SavedFactors.instance.barriersArmor = 0f;
+		SavedFactors.instance.attackDamage = GamePrefs.startAttackDamage;
+		SavedFactors.instance.criticalChance = GamePrefs.startCriticalChance;
+		SavedFactors.instance.doubleShotChance = GamePrefs.startDoubleshotChance;
+		SavedFactors.instance.recoilPower = GamePrefs.startRecoilPower;
+		SavedFactors.instance.sceneHealth = GamePrefs.stageHealth;
+		SavedFactors.instance.barriersArmor = GamePrefs.stageBarriers;
 
 		PlayerProgress.SaveFactors();
 	}
