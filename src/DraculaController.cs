@@ -109,7 +109,7 @@ public class DraculaController : EnemyControllerBase
         gameObject.transform.position = new Vector3(8, -2, 0);
         enemyCore._Collider2D.enabled = true;
         gameObject.SetActive(true);
-        enemyCore._EnemyHealth.currentHealthPoints = (float)BatNumber / (float)maxBatNumber;
+        enemyCore._EnemyHealth.currentHealthPoints = (float)BatNumber / maxBatNumber;
     }
 
     #region EnemyControllerBase implement

@@ -16,8 +16,8 @@ public class DraculaHealthBarSmoothAnimation : HealthBarSmoothAnimation
 
     protected override void HandleBar()
     {
-        // Both counts are cast to float so the ratio is fractional rather than integer division.
-        Vector2 newHealthBarScale = new Vector2((float)draculaController.BatNumber / (float)draculaController.maxBatNumber * enemyHealthGUI.SaveScaleX,
+        // The bat count is cast to float so the ratio is fractional rather than integer division.
+        Vector2 newHealthBarScale = new Vector2((float)draculaController.BatNumber / draculaController.maxBatNumber * enemyHealthGUI.SaveScaleX,
             transform.localScale.y);
         transform.localScale = newHealthBarScale;
     }
