@@ -44,7 +44,7 @@ public class EnemyDie : StateMachineBehaviour
             AchievementsManager.CheckKillTechnofanAchievement();
 
             // Fewer than ten waves fired by this Technofan earns the early-kill achievement.
-            bool killTechnofanBeforeTenProjectiles = techno.TechnofanWavesCount < 10;
+            bool killTechnofanBeforeTenProjectiles = techno.TechnofanWavesCount < TechnoFanProjectile.maxProjectilesAchievementValue;
 
             if (killTechnofanBeforeTenProjectiles)
             {
