@@ -81,8 +81,8 @@ public class PoliceCarController : MonoBehaviour {
     private void OnTriggerEnter2D(Collider2D other) {
         if(other.CompareTag("drummerProjectile") || other.CompareTag("projectile")) {
             other.gameObject.SetActive(false);
-            var police = Pool.instance.DrawObjectInstanceFromPool(onHitProjectile);
-            police.transform.position = other.transform.position;
+            var hitProjectile = Pool.instance.DrawObjectInstanceFromPool(onHitProjectile);
+            hitProjectile.transform.position = other.transform.position;
 
         }
     }
