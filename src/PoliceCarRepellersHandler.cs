@@ -4,14 +4,14 @@ public class PoliceCarRepellersHandler : MonoBehaviour {
     [SerializeField] private Transform[] repellers;
 
     private void Awake() {
-        foreach(var t in repellers) {
-            EnemyConstraintsAndRepelling.others.Add(t.gameObject);
+        foreach(var repeller in repellers) {
+            EnemyConstraintsAndRepelling.others.Add(repeller.gameObject);
         }
     }
 
     private void OnDestroy() {
-        foreach(var t in repellers) {
-            EnemyConstraintsAndRepelling.others.Remove(t.gameObject);
+        foreach(var repeller in repellers) {
+            EnemyConstraintsAndRepelling.others.Remove(repeller.gameObject);
         }
     }
 }
