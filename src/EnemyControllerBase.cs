@@ -68,13 +68,13 @@ public abstract class EnemyControllerBase : MonoBehaviour
     #region Coroutines
     protected virtual IEnumerator StunCoroutine(float enemyStunTime)
     {
-        EnemyRendererManager erm_ref = enemyCore._EnemyRenderer;
-        erm_ref.UpdateLayer();
-        ShortEnemyHitAnimation(false, erm_ref.colorGetHit, 0f);
+        EnemyRendererManager enemyRenderer = enemyCore._EnemyRenderer;
+        enemyRenderer.UpdateLayer();
+        ShortEnemyHitAnimation(false, enemyRenderer.colorGetHit, 0f);
         
         yield return new WaitForSeconds(enemyStunTime);
         
-        ShortEnemyHitAnimation(true, erm_ref.colorNormal, 1f);
+        ShortEnemyHitAnimation(true, enemyRenderer.colorNormal, 1f);
     }
     #endregion
 
