@@ -29,9 +29,8 @@ public class EnemyJugglerAttack : MonoBehaviour
         var current =
             Pool.instance.DrawObjectInstanceFromPool(throwables[currentProjectileIndex++]);
 
-        var thisTransform = transform;
         current.transform.position =
-            thisTransform.position + throwPoint.localPosition;
+            transform.position + throwPoint.localPosition;
 
         if (currentProjectileIndex >= throwables.Length)
         {

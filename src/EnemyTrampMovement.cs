@@ -26,8 +26,7 @@ public class EnemyTrampMovement : LandEnemyMovement
 
     public void SetComingUp(float scaleFactor)
     {
-        var thisTransform = transform;
-        thisTransform.localScale = Vector3.one * scaleFactor;
+        transform.localScale = Vector3.one * scaleFactor;
         enemyTrampAI.trampState                 = EnemyTrampAI.TrampState.ComingUp;
 
         SetGoingToUpperCoordinate();
