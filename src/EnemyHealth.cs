@@ -107,10 +107,8 @@ public class EnemyHealth : MonoBehaviour
 
     private float CalculateEnemiesHealth()
     {
-        float result = (Unlock.numberLevelStatic -
+        return (Unlock.numberLevelStatic -
             firstVariableEnemyHealthLevel) * enemyHealthThereshold;
-
-        return result;
     }
 
     private static float GetHealthLevelMultiplier()

@@ -56,10 +56,8 @@ public abstract class EnemyMovementBase : MonoBehaviour
         const float maxMultiplier = 2f;
         const float minMultiplier = 1f;
 
-        float mod = Mathf.Clamp(Mathf.Sqrt(Unlock.numberLevelStatic)
+        return Mathf.Clamp(Mathf.Sqrt(Unlock.numberLevelStatic)
             * baseMoveSpeedMultiplier, minMultiplier, maxMultiplier);
-
-        return mod;
     }
 
     /// <summary>
