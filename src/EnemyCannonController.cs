@@ -15,7 +15,7 @@ public class EnemyCannonController : EnemyVehicleControllerBase
 
     private EnemyCannonAI enemyCannonAI;
 
-    private int spawnedCannons;
+    private int spawnedCannonMen;
 
     protected override void Awake()
     {
@@ -33,11 +33,11 @@ public class EnemyCannonController : EnemyVehicleControllerBase
         var cannonMan = Pool.instance.DrawObjectInstanceFromPool(cannonManPrefab);
         cannonMan.transform.position = cannonManSpawnPoint.position;
 
-        spawnedCannons++;
-        if (spawnedCannons >= cannonMenToSpawn)
+        spawnedCannonMen++;
+        if (spawnedCannonMen >= cannonMenToSpawn)
         {
             StartCoroutine(WaitAndDisappearTheCannon());
-            spawnedCannons = 0;
+            spawnedCannonMen = 0;
         }
         else
         {
