@@ -227,10 +227,10 @@ public class EnemiesManager : MonoBehaviour {
 
 	private void SetupEnemy(GameObject enemy) {
 		int uniqueIndex = UniqueSpawnIndex();
-		enemy.transform.position = SetEnemyPosition(uniqueIndex);
+		enemy.transform.position = GetSpawnPointPosition(uniqueIndex);
 	}
 
-	private Vector3 SetEnemyPosition(int uniqueIndex) {
+	private Vector3 GetSpawnPointPosition(int uniqueIndex) {
 		return spawnPoints[uniqueIndex].position;
 	}
 
