@@ -84,9 +84,9 @@ public class EnemyAcrobatController : EnemyControllerBase
     {
         Vector3 acrobatPos = GetComponent<EnemyAcrobatMovement>().SpawnPoint;
 
-        var snakes = Pool.instance.DrawObjectInstanceFromPool(basketCoverPrefab);
-        snakes.transform.position = acrobatPos;
-        snakes.GetComponent<ThrowableProjectile>().SetFreeFalling();
+        var basketCover = Pool.instance.DrawObjectInstanceFromPool(basketCoverPrefab);
+        basketCover.transform.position = acrobatPos;
+        basketCover.GetComponent<ThrowableProjectile>().SetFreeFalling();
     }
 
     private void OnTriggerEnter2D(Collider2D collision)
